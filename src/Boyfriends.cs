@@ -1,0 +1,333 @@
+using System.Collections.Generic;
+
+
+//this dude's profile list
+public class Boyfriends {
+    /// <summary>
+    /// Values in seconds of a timer: 50400 is 14 hours and 43200 is 12 hours, with 0 ending the
+    /// list.
+    /// </summary>
+    public static List<int> checkPoints = new List<int>(){50400,43200,0};
+    public static List<Boyfriend> boyfriendsList = new List<Boyfriend>();
+    /// <summary>
+    /// Seed data for the Boyfriends table. The constructor keeps these list instances rather than
+    /// copying them, so editing a loaded Boyfriend can change these entries too.
+    /// </summary>
+    public static List<Boyfriend> initialBoyfriendsList = new List<Boyfriend>{
+		//1
+		new Boyfriend(1,"Will","Tennis Player","","BF_tennis_mesh",0,10000,0,new List<int>{1,2},new List<int>{37,26,42},new List<int>{1,300,2},new List<int>{30,20,15},new List<int>{0,79,479},new List<int>{0,0,0}, -1,0),
+        //2
+		new Boyfriend(2,"Charlie","Student","","BF_normal_mesh",0,10000,0,new List<int>{1,2},new List<int>{52,26,59},new List<int>{1,300,2},new List<int>{30,20,15},new List<int>{0,79,479},new List<int>{0,0,0}, -1,0),
+		//3
+		new Boyfriend(3,"Sam","Captain","","BF_pilot_mesh",0,10000,0,new List<int>{3,4},new List<int>{50,26,61},new List<int>{1,300,2},new List<int>{30,20,15},new List<int>{0,79,479},new List<int>{0,0,0}, -1,0),
+		//8
+		new Boyfriend(8,"Rich","Banker","","BF_007_mesh",0,10000,0,new List<int>{3,4},new List<int>{44,26,60},new List<int>{1,300,2},new List<int>{30,20,15},new List<int>{0,79,479},new List<int>{0,0,0}, -1,0),
+		//7
+		new Boyfriend(7,"Jim","Werewolf","","BF_wolverine_mesh",0,10000,40,new List<int>{1,2},new List<int>{51,29,56},new List<int>{1,300,2},new List<int>{50,34,25},new List<int>{0,79,479},new List<int>{0,0,0}, -1,3),
+		//11
+		new Boyfriend(11,"Toby","Bear","","BF_Ted_mesh",0,10000,40,new List<int>{1,2},new List<int>{39,29,58},new List<int>{1,300,2},new List<int>{50,34,25},new List<int>{0,79,479},new List<int>{0,0,0}, -1,3),
+		//13
+		new Boyfriend(13,"Jammy","Chef","","BF_jamie_mesh",0,10000,40,new List<int>{1,2},new List<int>{38,29,55},new List<int>{1,300,2},new List<int>{50,34,25},new List<int>{0,79,479},new List<int>{0,0,0}, -1,3),
+		//18
+		new Boyfriend(18,"Carl","Hero","","BF_superman_mesh",0,10000,40,new List<int>{3,4},new List<int>{45,29,46},new List<int>{1,300,2},new List<int>{50,34,25},new List<int>{0,79,479},new List<int>{0,0,0}, -1,3),
+        //16
+		new Boyfriend(16,"Dave","Football Star","","BF_beckham_mesh",0,10000,70,new List<int>{3,4},new List<int>{41,32,47},new List<int>{2,600,4},new List<int>{42,27,20},new List<int>{0,79,479},new List<int>{0,0,0}, -1,3),
+		//17
+		new Boyfriend(17,"Baby","Pop Star","","BF_justin_mesh",0,10000,70,new List<int>{1,2},new List<int>{40,32,48},new List<int>{2,600,4},new List<int>{42,27,20},new List<int>{0,79,479},new List<int>{0,0,0}, -1,3),
+        //19
+		new Boyfriend(19,"Thor","Lord of Storms","","BF_thor_mesh",0,10000,70,new List<int>{3,4},new List<int>{49,32,54},new List<int>{2,600,4},new List<int>{42,27,20},new List<int>{0,79,479},new List<int>{0,0,0}, -1,3),
+        //20
+		new Boyfriend(20,"Toni","Iron Nutcracker","","BF_nut_mesh",0,10000,70,new List<int>{1,2},new List<int>{62,35,63},new List<int>{2,600,4},new List<int>{42,27,20},new List<int>{0,79,479},new List<int>{0,0,0}, -1,3)
+        
+    };
+
+	/// <summary>
+	/// Writes every loaded boyfriend back to the database. It does nothing until the database is
+	/// initialized, so changes made before then exist only in memory.
+	/// </summary>
+	public static void Save() {
+		if (!DatabaseManager.SharedManager.IsInitialized) {
+			return;
+		}
+		using(List<Boyfriend>.Enumerator enumerator = boyfriendsList.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				Boyfriend current = enumerator.Current;
+				// Text fields go through sqlEscape and list fields through intListToString.
+				// Numbers are inserted as they are, so every column is built by string
+				// concatenation.
+				List<string> preOpsInsert = new List<string>{"UPDATE Boyfriends SET "+
+				"  boyfriendName = '"+sqlEscape(current.boyfriendName)+"' "+
+				",meshName = '"+sqlEscape(current.meshName)+"' "+
+				",title = '"+sqlEscape(current.title)+"' "+
+				",meta = '"+sqlEscape(current.meta)+"' "+
+				",flirtExp = "+current.flirtExp+" "+
+				",flirtExpMax = "+current.maxFlirtExp+" "+
+				",charismaRequired = "+current.charismaRequired+" "+
+				",location = '"+intListToString(current.location)+"' "+
+				",rewardIds = '"+intListToString(current.rewardIds)+"' "+
+				",flirtCost = '"+intListToString(current.flirtCost)+"' "+
+				",flirtRepeat = '"+intListToString(current.flirtRepeat)+"' "+
+				",instantGiftCost = '"+intListToString(current.instantGiftCost)+"' "+
+				",rewardClaimed = '"+intListToString(current.rewardClaimed)+"' "+
+				",rewardTimer = "+current.rewardTimer+" "+
+				",dlcId = "+current.dlcId+" "+
+				"WHERE boyfriendId = "+current.boyfriendId
+				};
+
+				// INSERT used when no row with this id exists yet. Its column order must match the
+				// VALUES list below, one value per column.
+				List<string> fallbackOps = new List<string>{
+					"INSERT INTO Boyfriends (" +
+					"boyfriendId"+  // 0
+					", boyfriendName"+ // 1
+					", meshName"+ // 2
+					", title"+ // 3
+					", meta"+ // 4
+					", flirtExp"+ // 5
+					", flirtExpMax"+
+					", charismaRequired"+
+					", location"+
+					", rewardIds"+
+					", flirtCost"+
+					", flirtRepeat"+
+					", instantGiftCost"+
+					", rewardClaimed"+
+					", rewardTimer"+ 
+					", dlcId"+
+					") VALUES ("
+					+current.boyfriendId + ""+ // 0
+					" , '"+sqlEscape(current.boyfriendName)+"'"+
+					" , '"+sqlEscape(current.meshName)+"'"+
+					" , '"+sqlEscape(current.title)+"'"+
+					" , '"+sqlEscape(current.meta)+"'"+
+					" , "+current.flirtExp+""+
+					" , "+current.maxFlirtExp+""+
+					" , "+current.charismaRequired+""+
+					" , '"+intListToString(current.location)+"'"+
+					" , '"+intListToString(current.rewardIds)+"'" +
+					" , '"+intListToString(current.flirtCost)+"'" +
+					" , '"+intListToString(current.flirtRepeat)+"'" +
+					" , '"+intListToString(current.instantGiftCost)+"'" +
+					" , '"+intListToString(current.rewardClaimed)+"'" +
+					" , "+current.rewardTimer+""+
+					" , "+current.dlcId+""+
+					")"
+				};
+
+				// The id is quoted here but not in the UPDATE. SQLite's type affinity still
+				// matches the quoted value against an integer column.
+				DatabaseManager.SharedManager.UpdateOrInsert("SELECT * FROM Boyfriends WHERE boyfriendId = '" + current.boyfriendId + "'", preOpsInsert, fallbackOps);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Doubles single quotes so a name such as O'Neil stays inside its SQL literal. A null value
+	/// comes back as null, and concatenating null into the query gives ''.
+	/// </summary>
+	private static string sqlEscape(string value) {
+		if (value == null) {
+			return null;
+		}
+		return value.Replace("'", "''");
+	}
+
+	/// <summary>
+	/// Replaces the in-memory list with the rows in the table. Rows come back in the database's
+	/// order, not the seed order.
+	/// </summary>
+	public static void Load() {
+		boyfriendsList.Clear();
+		string query = "SELECT * FROM Boyfriends";
+		SQLiteQuery sqliteQuery = new SQLiteQuery(DatabaseManager.SharedManager.db, query);
+		while (sqliteQuery.Step())
+		{
+			// List columns are stored as comma-separated text and parsed back with
+			// stringToIntList.
+			boyfriendsList.Add(new Boyfriend(sqliteQuery.GetInteger("boyfriendId"), sqliteQuery.GetString("boyfriendName"), sqliteQuery.GetString("title"), sqliteQuery.GetString("meta"), sqliteQuery.GetString("meshName"), sqliteQuery.GetInteger("flirtExp"), sqliteQuery.GetInteger("flirtExpMax"), sqliteQuery.GetInteger("charismaRequired"), stringToIntList(sqliteQuery.GetString("location")), stringToIntList(sqliteQuery.GetString("rewardIds")), stringToIntList(sqliteQuery.GetString("flirtCost")), stringToIntList(sqliteQuery.GetString("flirtRepeat")), stringToIntList(sqliteQuery.GetString("instantGiftCost")), stringToIntList(sqliteQuery.GetString("rewardClaimed")), sqliteQuery.GetInteger("rewardTimer"), sqliteQuery.GetInteger("dlcId")));
+		}
+		// Frees the prepared statement. If Step or a getter throws, this line is skipped.
+		sqliteQuery.Release();
+	}
+
+	/// <summary>
+	/// Joins the items with commas, for example {1,300,2} becomes "1,300,2" and an empty list
+	/// becomes "". A null list throws.
+	/// </summary>
+	public static string intListToString (List<int> list){
+		string outString = string.Empty;
+		using (List<int>.Enumerator enumerator = list.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				int current = enumerator.Current;
+				// Only the first item goes in without a leading comma. An item of 0 still makes
+				// the string non-empty, so the next item is separated correctly.
+				if (!outString.Equals(string.Empty)) {
+					outString += ",";
+				}
+				outString = outString + string.Empty + current;
+			}
+		}
+		return outString;
+	}
+
+	/// <summary>
+	/// Parses the text written by intListToString. Null or "" gives an empty list.
+	/// </summary>
+	public static List<int> stringToIntList(string st){
+		List<int> intList = new List<int>();
+		if (st == null) {
+			return intList;
+		}
+		if (!st.Equals(string.Empty)) {
+			string[] array = st.Split(new char[] {
+				','
+			});
+			foreach (string value in array) {
+				// A piece that does not parse, such as the empty piece in "1,,2", is logged and
+				// skipped. The resulting list is shorter, and later items move to earlier indexes.
+				try {
+					intList.Add(int.Parse(value));
+				} catch (System.Exception ex) {
+					Log.Debug(ex);
+				}
+			}
+		}
+		return intList;
+	}
+
+	public static Boyfriend GetBoyfriend(int id){
+		using (List<Boyfriend>.Enumerator enumerator = boyfriendsList.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				Boyfriend current = enumerator.Current;
+				if (current.boyfriendId == id) {
+					return current;
+				}
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Picks a random boyfriend at location loc who is not in exclude. First choice goes to those
+	/// whose charisma requirement is met and whose rewardTimer is -1.
+	/// </summary>
+	public static Boyfriend GetBoyfriendByCriteria(int loc, int charisma, List<Boyfriend> exclude){
+		List<Boyfriend> list = new List<Boyfriend>();
+
+		using (List<Boyfriend>.Enumerator enumerator = boyfriendsList.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				Boyfriend current = enumerator.Current;
+				if (current.location.Contains(loc) && charisma >= current.charismaRequired && current.rewardTimer == -1 && !exclude.Contains(current)) {
+					list.Add(current);
+				}
+			}
+		}
+		if (list.Count > 0) {
+			return list[UnityEngine.Random.Range(0, list.Count)];
+		}
+		// Fallback when nobody qualifies: up to 20 random draws that ignore charisma and the
+		// timer. It can still return null even if a match exists. With an empty boyfriendsList,
+		// Random.Range(0,0) returns 0 and the indexing throws.
+		for (int i = 0; i < 20; i++) {
+			Boyfriend bf = boyfriendsList[UnityEngine.Random.Range(0, boyfriendsList.Count)];
+			if (!exclude.Contains(bf) && bf.location.Contains(loc)) {
+				return bf;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Picks a random boyfriend whose charisma requirement is met and whose flirtExp is still below
+	/// maxFlirtExp. Returns null if there is none.
+	/// </summary>
+	public static Boyfriend GetBoyfriendByCriteria(int charisma){
+		List<Boyfriend> list = new List<Boyfriend>();
+		using (List<Boyfriend>.Enumerator enumerator = boyfriendsList.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				Boyfriend current = enumerator.Current;
+				if (charisma >= current.charismaRequired && current.flirtExp < current.maxFlirtExp)
+				{
+					list.Add(current);
+				}
+			}
+		}
+		if (list.Count > 0) {
+			return list[UnityEngine.Random.Range(0, list.Count)];
+		}
+		return null;
+	}
+
+    /// <summary>
+    /// Loads the icon from Resources/Boyfriends/itemIcon/bf_&lt;id&gt;_icon, for example bf_7_icon.
+    /// Returns null if the asset is missing.
+    /// </summary>
+    public static UnityEngine.Texture2D GetIconOfBoyfriend(Boyfriend i) {
+        UnityEngine.Texture2D tex = null;
+        tex = (UnityEngine.Texture2D) UnityEngine.Resources.Load("Boyfriends/itemIcon/bf_" + i.boyfriendId + "_icon");
+        return tex;
+    }
+}
+
+public class Boyfriend {
+     public int boyfriendId;
+     public string boyfriendName;
+     public string meshName;
+     public string title;
+     public string meta;
+     public int flirtExp;
+     public int maxFlirtExp;
+     public int charismaRequired;
+     public List<int> location;
+     public List<int> rewardIds;
+     public List<int> flirtCost;
+     public List<int> flirtRepeat;
+     public List<int> instantGiftCost;
+     public List<int> rewardClaimed;
+     public int rewardTimer;
+     public int dlcId = 0;
+     public string iconURL;
+     public string md5Hash;
+     public string bundleUrl;
+
+        /// <summary>
+        /// Sets only the id. The lists stay null, so the helpers in Boyfriends that read them will
+        /// throw on such an instance.
+        /// </summary>
+        public Boyfriend(int pBfId){
+            boyfriendId = pBfId;
+        }
+
+        /// <summary>
+        /// Note that title comes before meta and meshName in this order, which differs from the
+        /// column order used in Save.
+        /// </summary>
+        public Boyfriend(int pBfId, string pBfName, string pTitle, string pMeta, string pMeshName, int pFlirtExp, int pMaxFlirtExp, int pCharismaReq, List<int> pLocation, List<int> pRewards, List<int> pFlirtCost, List<int> pFlirtRepeat, List<int> pInstantGiftCost, List<int> pRewardClaimed, int pTimer, int pDlc) {
+            boyfriendId = pBfId;
+            boyfriendName = pBfName;
+            title = pTitle;
+            meta = pMeta;
+            meshName = pMeshName;
+            flirtExp = pFlirtExp;
+            this.maxFlirtExp = pMaxFlirtExp;
+            this.charismaRequired = pCharismaReq;       
+            this.location = pLocation;
+            this.rewardIds = pRewards;
+            this.flirtCost = pFlirtCost;
+            this.flirtRepeat = pFlirtRepeat;
+            this.instantGiftCost = pInstantGiftCost;
+            this.rewardClaimed = pRewardClaimed;
+            this.rewardTimer = pTimer;
+            this.dlcId = pDlc;
+        }
+}

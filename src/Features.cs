@@ -1,0 +1,424 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// This holds the promotions loaded from the Features table. Every lookup below skips entries whose
+/// period is not currently running.
+/// </summary>
+public class Features
+{
+	public static List<Feature> featuresList;
+
+	static Features()
+	{
+		Features.featuresList = new List<Feature>();
+	}
+
+	public Features()
+	{
+	}
+
+	/// <summary>
+	/// Returns the first running feature with this id, or null if none matches.
+	/// </summary>
+	public static Feature GetFeature(int id)
+	{
+		using (List<Feature>.Enumerator enumerator = Features.featuresList.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				Feature current = enumerator.Current;
+				// isRunning parses period on every call, so a malformed period throws from any
+				// lookup that reaches it.
+				if (!current.isRunning())
+				{
+					continue;
+				}
+				if (current.featureId == id)
+				{
+					return current;
+				}
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// This does not filter on featureType. A match on item id is tested before a match on
+	/// subcategory, and the first running feature in list order wins.
+	/// </summary>
+	public static Feature GetFeatureOfItem(Item item)
+	{
+		using (List<Feature>.Enumerator enumerator = Features.featuresList.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				Feature current = enumerator.Current;
+				if (!current.isRunning())
+				{
+					continue;
+				}
+				if (current.itemIds.Contains(item.itemId))
+				{
+					return current;
+				}
+				if (current.subcategoryIds.Contains(item.subCategoryId))
+				{
+					return current;
+				}
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Only running IAP-type features are considered. packageId must match an entry exactly.
+	/// </summary>
+	public static Feature GetFeatureOfIAPPackageId(string packageId)
+	{
+		using (List<Feature>.Enumerator enumerator = Features.featuresList.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				Feature current = enumerator.Current;
+				if (!current.isRunning())
+				{
+					continue;
+				}
+				if (!current.featureType.Equals(Feature.FEATURETYPE.IAP))
+				{
+					continue;
+				}
+				if (current.iapPackageIds.Contains(packageId))
+				{
+					return current;
+				}
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Only running SHOP-type features are considered. The first one whose shopIds lists this shop
+	/// is returned.
+	/// </summary>
+	public static Feature GetFeatureOfShop(Shop shop)
+	{
+		using (List<Feature>.Enumerator enumerator = Features.featuresList.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				Feature current = enumerator.Current;
+				if (!current.isRunning())
+				{
+					continue;
+				}
+				if (!current.featureType.Equals(Feature.FEATURETYPE.SHOP))
+				{
+					continue;
+				}
+				if (current.shopIds != null && !current.shopIds.Equals(string.Empty) && current.shopIds.Contains(shop.shopId))
+				{
+					return current;
+				}
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Both the shop and the subcategory must be listed on the same running SHOPSUBCAT feature.
+	/// </summary>
+	public static Feature GetFeatureOfShopCat(Shop shop, ItemSubcategory subcat)
+	{
+		using (List<Feature>.Enumerator enumerator = Features.featuresList.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				Feature current = enumerator.Current;
+				if (!current.isRunning())
+				{
+					continue;
+				}
+				if (!current.featureType.Equals(Feature.FEATURETYPE.SHOPSUBCAT))
+				{
+					continue;
+				}
+				if (current.shopIds.Contains(shop.shopId) && current.subcategoryIds.Contains(subcat.subcategoryid))
+				{
+					return current;
+				}
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Produces a comma list with no spaces. [1, 2, 3] gives "1,2,3", and an empty list gives "".
+	/// </summary>
+	public static string intListToString(List<int> list)
+	{
+		string empty = string.Empty;
+		using (List<int>.Enumerator enumerator = list.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				int current = enumerator.Current;
+				if (!empty.Equals(string.Empty))
+				{
+					empty = string.Concat(empty, ",");
+				}
+				empty = string.Concat(new object[] { empty, string.Empty, current });
+			}
+		}
+		return empty;
+	}
+
+	public static void Load()
+	{
+		// Clearing first means a reload replaces the list instead of appending duplicates.
+		Features.featuresList.Clear();
+		object[] objArray = new object[] { "SELECT * FROM ", "Features" };
+		SQLiteQuery sQLiteQuery = new SQLiteQuery(DatabaseManager.SharedManager.db, string.Concat(objArray));
+		while (sQLiteQuery.Step())
+		{
+			// The id-list columns are parsed as comma lists. A null or empty column becomes an
+			// empty list.
+			Features.featuresList.Add(new Feature(sQLiteQuery.GetInteger("featureId"), sQLiteQuery.GetString("featureName"), sQLiteQuery.GetString("featureType"), sQLiteQuery.GetInteger("coins"), sQLiteQuery.GetInteger("gems"), sQLiteQuery.GetInteger("discount"), sQLiteQuery.GetString("period"), Features.stringToIntList(sQLiteQuery.GetString("itemIds")), Features.stringToIntList(sQLiteQuery.GetString("shopIds")), Features.stringToIntList(sQLiteQuery.GetString("subcategoryIds")), Features.stringToStringList(sQLiteQuery.GetString("iapPackageIds"))));
+		}
+		Log.Warning(string.Concat("Feature List Count: ", Features.featuresList.Count));
+		sQLiteQuery.Release();
+	}
+
+	public static void Save()
+	{
+		// Nothing is written until the database is ready. Changes made before that exist only in
+		// memory.
+		if (!DatabaseManager.SharedManager.IsInitialized)
+		{
+			return;
+		}
+		using (List<Feature>.Enumerator enumerator = Features.featuresList.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				Feature current = enumerator.Current;
+				List<string> updates = new List<string>();
+				// featureName is written inside double quotes, so only double quotes are doubled
+				// for it. The other text values sit in single quotes and double single quotes
+				// instead.
+				updates.Add(string.Concat(new object[] { "UPDATE Features SET   featureName = \"", Features.SqlText(current.featureName, "\""), "\" ,featureType = '", current.featureType.ToString(), "' ,coins = ", current.coins, " ,gems = ", current.gems, " ,discount = ", current.discount, " ,period = '", Features.SqlText(current.period, "'"), "' ,itemIds = '", Features.intListToString(current.itemIds), "' ,shopIds = '", Features.intListToString(current.shopIds), "' ,subcategoryIds = '", Features.intListToString(current.subcategoryIds), "' ,iapPackageIds = '", Features.SqlText(Features.stringListToString(current.iapPackageIds), "'"), "' WHERE featureId = ", current.featureId }));
+				List<string> inserts = new List<string>();
+				inserts.Add(string.Concat(new object[] { "INSERT INTO Features (featureId, featureName, featureType, coins, gems, discount, period, itemIds, shopIds, subcategoryIds, iapPackageIds) VALUES (", current.featureId, " , \"", Features.SqlText(current.featureName, "\""), "\" , '", current.featureType.ToString(), "' , ", current.coins, " , ", current.gems, " , ", current.discount, " , '", Features.SqlText(current.period, "'"), "' , '", Features.intListToString(current.itemIds), "' , '", Features.intListToString(current.shopIds), "' , '", Features.intListToString(current.subcategoryIds), "' , '", Features.SqlText(Features.stringListToString(current.iapPackageIds), "'"), "')" }));
+				// UpdateOrInsert chooses between the update and insert statements based on whether
+				// this SELECT finds the featureId.
+				DatabaseManager.SharedManager.UpdateOrInsert(string.Concat("SELECT * FROM Features WHERE featureId = '", current.featureId, "'"), updates, inserts);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Doubling the delimiter keeps a quote inside the value from ending the SQL literal. For
+	/// example, O'Neil becomes O''Neil. Null stays null.
+	/// </summary>
+	private static string SqlText(string value, string quote)
+	{
+		return (value == null ? null : value.Replace(quote, quote + quote));
+	}
+
+	public static List<int> stringToIntList(string st)
+	{
+		List<int> nums = new List<int>();
+		if (st == null)
+		{
+			return nums;
+		}
+		if (!st.Equals(string.Empty))
+		{
+			string[] strArrays = st.Split(new char[] { ',' });
+			for (int i = 0; i < (int)strArrays.Length; i++)
+			{
+				string str = strArrays[i];
+				// An entry that is not an integer is logged and dropped. "1,x,3" gives [1, 3].
+				try
+				{
+					nums.Add(int.Parse(str));
+				}
+				catch (Exception exception)
+				{
+					Log.Warning(exception);
+				}
+			}
+		}
+		return nums;
+	}
+
+	public static List<string> stringToStringList(string st)
+	{
+		List<string> strs = new List<string>();
+		if (st == null)
+		{
+			return strs;
+		}
+		if (!st.Equals(string.Empty))
+		{
+			string[] strArrays = st.Split(new char[] { ',' });
+			for (int i = 0; i < (int)strArrays.Length; i++)
+			{
+				string str = strArrays[i];
+				try
+				{
+					// Empty pieces are kept: "a,,b" gives three entries, the middle one "".
+					strs.Add(str);
+				}
+				catch (Exception exception)
+				{
+					Log.Exception(exception);
+				}
+			}
+		}
+		return strs;
+	}
+
+	public static string stringListToString(List<string> list)
+	{
+		string empty = string.Empty;
+		using (List<string>.Enumerator enumerator = list.GetEnumerator())
+		{
+			while (enumerator.MoveNext())
+			{
+				string current = enumerator.Current;
+				if (!empty.Equals(string.Empty))
+				{
+					empty = string.Concat(empty, ",");
+				}
+				empty = string.Concat(empty, current);
+			}
+		}
+		return empty;
+	}
+}
+
+/// <summary>
+/// A time-limited promotion. Its period holds start and end dates separated by '|'.
+/// </summary>
+public class Feature
+{
+	public int featureId;
+
+	public string featureName;
+
+	public Feature.FEATURETYPE featureType;
+
+	public int coins;
+
+	public int gems;
+
+	public int discount;
+
+	public string period;
+
+	public List<int> itemIds;
+
+	public List<int> shopIds;
+
+	public List<int> subcategoryIds;
+
+	public List<string> iapPackageIds;
+
+	public Feature(int pFeatureId, string pFeatureName, string pType, int pCoins, int pGems, int pDiscount, string pPeriod, List<int> pItemIds, List<int> pShopIds, List<int> pSubcategoryIds)
+	{
+		this.featureId = pFeatureId;
+		this.featureName = pFeatureName;
+		// An unrecognised or differently cased type string leaves featureType at ITEM, the enum's
+		// default. A null pType throws.
+		if (pType.Equals("item"))
+		{
+			this.featureType = Feature.FEATURETYPE.ITEM;
+		}
+		else if (pType.Equals("shop"))
+		{
+			this.featureType = Feature.FEATURETYPE.SHOP;
+		}
+		else if (pType.Equals("subcategories"))
+		{
+			this.featureType = Feature.FEATURETYPE.SUBCATEGORY;
+		}
+		else if (pType.Equals("iap"))
+		{
+			this.featureType = Feature.FEATURETYPE.IAP;
+		}
+		else if (pType.Equals("shopsubcat"))
+		{
+			this.featureType = Feature.FEATURETYPE.SHOPSUBCAT;
+		}
+		this.coins = pCoins;
+		this.gems = pGems;
+		this.discount = pDiscount;
+		this.period = pPeriod;
+		this.itemIds = pItemIds;
+		this.shopIds = pShopIds;
+		this.subcategoryIds = pSubcategoryIds;
+	}
+
+	/// <summary>
+	/// Only this overload sets iapPackageIds. The shorter one leaves it null.
+	/// </summary>
+	public Feature(int pFeatureId, string pFeatureName, string pType, int pCoins, int pGems, int pDiscount, string pPeriod, List<int> pItemIds, List<int> pShopIds, List<int> pSubcategoryIds, List<string> pIAPPackageIds) : this(pFeatureId, pFeatureName, pType, pCoins, pGems, pDiscount, pPeriod, pItemIds, pShopIds, pSubcategoryIds)
+	{
+		this.iapPackageIds = pIAPPackageIds;
+	}
+
+	public TimeSpan CalculateRemainSeconds()
+	{
+		// The end date is the part after '|'. The result turns negative once that date has passed.
+		string[] strArrays = this.period.Split(new char[] { '|' });
+		DateTime dateTime = Convert.ToDateTime(strArrays[1]);
+		DateTime utcNow = DateTime.UtcNow;
+		TimeSpan timeSpan = dateTime - utcNow;
+		return timeSpan;
+	}
+
+	public bool isRunning()
+	{
+		string[] strArrays = this.period.Split(new char[] { '|' });
+		string[] strArrays1 = strArrays[0].Split(new char[] { '-' });
+		string[] strArrays2 = strArrays[1].Split(new char[] { '-' });
+		// Dates are parsed as year-month-day split on '-', at midnight.
+		DateTime dateTime = new DateTime(int.Parse(strArrays1[0]), int.Parse(strArrays1[1]), int.Parse(strArrays1[2]), 0, 0, 0);
+		DateTime dateTime1 = new DateTime(int.Parse(strArrays2[0]), int.Parse(strArrays2[1]), int.Parse(strArrays2[2]), 0, 0, 0);
+		DateTime utcNow = DateTime.UtcNow;
+		TimeSpan timeSpan = utcNow - dateTime;
+		TimeSpan timeSpan1 = dateTime1 - utcNow;
+		// Both bounds are exclusive and compared against UTC now. The exact start midnight counts
+		// as not running.
+		return ((int)timeSpan.TotalSeconds <= 0 ? false : (int)timeSpan1.TotalSeconds > 0);
+	}
+
+	public DateTime StartDate
+	{
+		get
+		{
+			string[] strArrays = this.period.Split(new char[] { '|' });
+			return Convert.ToDateTime(strArrays[0]);
+		}
+	}
+
+	public DateTime EndDate
+	{
+		get
+		{
+			string[] strArrays = this.period.Split(new char[] { '|' });
+			return Convert.ToDateTime(strArrays[1]);
+		}
+	}
+
+	public enum FEATURETYPE
+	{
+		ITEM,
+		SHOP,
+		SUBCATEGORY,
+		SHOPSUBCAT,
+		IAP
+	}
+}
