@@ -1,0 +1,100 @@
+using UnityEngine;
+
+/// <summary>
+/// The first scene (Scenes.INITDB): creates the persistent managers, opens the database and fills
+/// it from the initial lists on first run, loads every table, loads or creates the main player
+/// and moves on to the title scene.
+/// </summary>
+public class InitDBScene : MonoBehaviour {
+
+	void Start () {
+		new GameObject("DatabaseManager").AddComponent<DatabaseManager>();
+		new GameObject("SceneManager").AddComponent<SceneManager>();
+
+		if(DatabaseManager.SharedManager.Open()){
+			Log.Debug("Database created");
+			FillDatabase();
+		}
+		LoadDatabase();
+
+		Globals.mainPlayer = Player.LoadMainPlayer();
+		if(Globals.mainPlayer == null){
+			// A new player gets the starting wardrobe and the skills Friends gives a player without any.
+			Globals.mainPlayer = new Player(0, string.Empty, string.Empty, -1, Globals.DEFAULT_purchasedItems, Globals.DEFAULT_wearingItems, string.Empty, new Skill(new int[] { 1, 0, 0, 0, 0 }), 0);
+			Globals.mainPlayer.Save();
+			Log.Debug("Main player created");
+		}
+		Log.Debug("Main player level " + Globals.mainPlayer.Level + ", " + Globals.mainPlayer.owningItems.Count + " items owned");
+		// Friends are the players other than the main one, so they load once it is known.
+		Friends.Load();
+		Log.Debug("Loaded " + Friends.friends.Count + " friends");
+
+		SceneManager.SharedManager.LoadScene(Scenes.TITLE, true);
+	}
+
+	/// <summary>
+	/// Writes every initial list through its class's own Save; the items come first, as the shops
+	/// and conflicts look their items up.
+	/// </summary>
+	private void FillDatabase () {
+		Items.allItems.AddRange(Items.initialItemsList);
+		Items.Save();
+		Jobs.jobsList.AddRange(Jobs.initialJobsList);
+		Jobs.Save();
+		Trainings.trainingsList.AddRange(Trainings.initialTrainingsList);
+		Trainings.Save();
+		Quests.questsList.AddRange(Quests.initialQuestsList);
+		Quests.Save();
+		QuestFlags.listOfFlags.AddRange(QuestFlags.initialListOfFlags);
+		QuestFlags.Save();
+		Rewards.rewardsList.AddRange(Rewards.initialRewardsList);
+		Rewards.Save();
+		Shops.shopsList.AddRange(Shops.initialShopsList);
+		Shops.Save();
+		Boyfriends.boyfriendsList.AddRange(Boyfriends.initialBoyfriendsList);
+		Boyfriends.Save();
+		Posters.postersList.AddRange(Posters.initialPostersList);
+		Posters.Save();
+		ItemConflicts.allConflictDBs.AddRange(ItemConflicts.initialConflictDBs);
+		ItemConflicts.Save();
+		SkillTable.Save();
+		// ExpTable has no Save: level n needs the n-th total, the first level none.
+		for(int i = 0; i < ExpTable.initialExpTable.Length; i++){
+			DatabaseManager.SharedManager.Save("INSERT INTO ExpTable (level, totalExp) VALUES (?, ?)", i + 1, ExpTable.initialExpTable[i]);
+		}
+	}
+
+	/// <summary>
+	/// Reads every table back into its list, items first.
+	/// </summary>
+	private void LoadDatabase () {
+		Items.Load();
+		Log.Debug("Loaded " + Items.allItems.Count + " items");
+		Jobs.Load();
+		Log.Debug("Loaded " + Jobs.jobsList.Count + " jobs");
+		Trainings.Load();
+		Log.Debug("Loaded " + Trainings.trainingsList.Count + " trainings");
+		Quests.Load();
+		Log.Debug("Loaded " + Quests.questsList.Count + " quests");
+		QuestFlags.Load();
+		Log.Debug("Loaded " + QuestFlags.listOfFlags.Count + " quest flags");
+		Rewards.Load();
+		Log.Debug("Loaded " + Rewards.rewardsList.Count + " rewards");
+		Shops.Load();
+		Log.Debug("Loaded " + Shops.shopsList.Count + " shops");
+		Boyfriends.Load();
+		Log.Debug("Loaded " + Boyfriends.boyfriendsList.Count + " boyfriends");
+		Posters.Load();
+		Log.Debug("Loaded " + Posters.postersList.Count + " posters");
+		ItemConflicts.Load();
+		Log.Debug("Loaded " + ItemConflicts.allConflictDBs.Count + " item conflicts");
+		Features.Load();
+		Log.Debug("Loaded " + Features.featuresList.Count + " features");
+		DLCConfigs.Load();
+		Log.Debug("Loaded " + DLCConfigs.allDlcConfigs.Count + " DLC configs");
+		SkillTable.Load();
+		Log.Debug("Loaded " + SkillTable.allSkillTiers.Count + " skill tiers");
+		ExpTable.Load();
+		Log.Debug("Loaded " + (ExpTable.expTable.Count - 1) + " levels");
+	}
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+/// <summary>
+/// What a quest, job, bonus or purchase grants: coins, gems, experience, energy, comma-separated
+/// item ids and skill points.
+/// </summary>
+public class Reward {
+	public int rewardId;
+	public int remainder;
+	public int coins;
+	public int gems;
+	public int exp;
+	public int energy;
+	public string itemIds;
+	public Skill skills;
+
+	public Reward(int pRewardId) {
+		rewardId = pRewardId;
+	}
+
+	public Reward(int pRewardId, int pRemainder, int pCoins, int pGems, int pExp, int pEnergy, string pItemIds, Skill pSkills) {
+		rewardId = pRewardId;
+		remainder = pRemainder;
+		coins = pCoins;
+		gems = pGems;
+		exp = pExp;
+		energy = pEnergy;
+		itemIds = pItemIds;
+		skills = pSkills;
+	}
+
+	public void claim() {
+		throw new System.NotImplementedException();
+	}
+}

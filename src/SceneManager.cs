@@ -1,0 +1,38 @@
+using UnityEngine;
+
+/// <summary>
+/// Persistent singleton that moves between the game's scenes by their Scenes value.
+/// </summary>
+public class SceneManager : MonoBehaviour {
+
+	private static SceneManager instance;
+
+	public static SceneManager SharedManager {
+		get{
+			return instance;
+		}
+	}
+
+	void Awake(){
+		if(instance == null){
+			instance = this;
+			DontDestroyOnLoad(gameObject);
+		}else{
+			Destroy(this);
+		}
+	}
+
+	void OnDestroy(){
+		if(instance == this)
+			instance = null;
+	}
+
+	/// <summary>
+	/// Loads the scene's level. Every caller passes true; what the flag selects is not visible
+	/// from them, so it changes nothing here.
+	/// </summary>
+	public void LoadScene(Scenes scene, bool b){
+		Log.Debug("Loading scene " + scene);
+		Application.LoadLevel((int)scene);
+	}
+}
