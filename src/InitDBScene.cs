@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// The first scene (Scenes.INITDB): creates the persistent managers, opens the database and fills
@@ -37,25 +38,25 @@ public class InitDBScene : MonoBehaviour {
 	/// and conflicts look their items up.
 	/// </summary>
 	private void FillDatabase () {
-		Items.allItems.AddRange(Items.initialItemsList);
+		Items.allItems = new List<Item>(Items.initialItemsList);
 		Items.Save();
-		Jobs.jobsList.AddRange(Jobs.initialJobsList);
+		Jobs.jobsList = new List<Job>(Jobs.initialJobsList);
 		Jobs.Save();
-		Trainings.trainingsList.AddRange(Trainings.initialTrainingsList);
+		Trainings.trainingsList = new List<Training>(Trainings.initialTrainingsList);
 		Trainings.Save();
-		Quests.questsList.AddRange(Quests.initialQuestsList);
+		Quests.questsList = new List<Quest>(Quests.initialQuestsList);
 		Quests.Save();
-		QuestFlags.listOfFlags.AddRange(QuestFlags.initialListOfFlags);
+		QuestFlags.listOfFlags = new List<QuestFlag>(QuestFlags.initialListOfFlags);
 		QuestFlags.Save();
-		Rewards.rewardsList.AddRange(Rewards.initialRewardsList);
+		Rewards.rewardsList = new List<Reward>(Rewards.initialRewardsList);
 		Rewards.Save();
-		Shops.shopsList.AddRange(Shops.initialShopsList);
+		Shops.shopsList = new List<Shop>(Shops.initialShopsList);
 		Shops.Save();
-		Boyfriends.boyfriendsList.AddRange(Boyfriends.initialBoyfriendsList);
+		Boyfriends.boyfriendsList = new List<Boyfriend>(Boyfriends.initialBoyfriendsList);
 		Boyfriends.Save();
-		Posters.postersList.AddRange(Posters.initialPostersList);
+		Posters.postersList = new List<Poster>(Posters.initialPostersList);
 		Posters.Save();
-		ItemConflicts.allConflictDBs.AddRange(ItemConflicts.initialConflictDBs);
+		ItemConflicts.allConflictDBs = new List<ItemConflictDB>(ItemConflicts.initialConflictDBs);
 		ItemConflicts.Save();
 		SkillTable.Save();
 		// ExpTable has no Save: level n needs the n-th total, the first level none.
