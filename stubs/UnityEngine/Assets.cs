@@ -6,8 +6,6 @@ namespace UnityEngine
 {
 	public class Texture : Object
 	{
-		public int width { get; protected set; }
-		public int height { get; protected set; }
 	}
 
 	public class Texture2D : Texture
@@ -16,18 +14,12 @@ namespace UnityEngine
 
 		public Texture2D(int width, int height)
 		{
-			this.width = width;
-			this.height = height;
 		}
 
-		// Keeps the bytes; a PNG's size is read from its header.
+		// Keeps the bytes.
 		public bool LoadImage(byte[] data)
 		{
 			this.data = data;
-			if (data.Length >= 24 && data[0] == 0x89 && data[1] == (byte)'P' && data[2] == (byte)'N' && data[3] == (byte)'G') {
-				width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
-				height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
-			}
 			return true;
 		}
 	}

@@ -89,17 +89,10 @@ namespace UnityEngine
 		}
 	}
 
-	// Fields sent url-encoded, as Unity does for a form without files.
+	// A form of url-encoded fields, as Unity sends one without files; the game adds none.
 	public class WWWForm
 	{
-		List<string> fields = new List<string>();
-
-		public void AddField(string fieldName, string value)
-		{
-			fields.Add(Uri.EscapeDataString(fieldName) + "=" + Uri.EscapeDataString(value));
-		}
-
-		public byte[] data { get { return System.Text.Encoding.UTF8.GetBytes(string.Join("&", fields)); } }
+		public byte[] data { get { return new byte[0]; } }
 
 		public Dictionary<string, string> headers
 		{
