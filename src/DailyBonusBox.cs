@@ -1,13 +1,17 @@
 using UnityEngine;
-using System;
 
 /// <summary>
 /// One day's box in the daily bonus popup; Set shows that day's reward.
 /// </summary>
 public class DailyBonusBox : MonoBehaviour
 {
+	public UILabel amountLabel;
+
+	/// <summary>
+	/// A day gives either coins or gems, so the label shows whichever the reward holds.
+	/// </summary>
 	public void Set(Reward reward)
 	{
-		throw new NotImplementedException();
+		this.amountLabel.text = "" + (reward.gems > 0 ? reward.gems : reward.coins);
 	}
 }

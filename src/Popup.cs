@@ -27,15 +27,18 @@ public class Popup : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The popup goes at the end of the frame, so callbacks still reaching it this frame can hide it again.
+	/// The popup leaves PopupManager's list at once and goes at the end of the frame, so callbacks
+	/// still reaching it this frame can hide it again.
 	/// </summary>
 	public virtual void Hide()
 	{
+		PopupManager.RemovePopup(this);
 		Destroy(gameObject);
 	}
 
 	public virtual void SilentHide()
 	{
+		PopupManager.RemovePopup(this);
 		Destroy(gameObject);
 	}
 

@@ -1,48 +1,90 @@
 using UnityEngine;
 using System;
 using System.Collections;
+using System.Collections.Generic;
 
 /// <summary>
-/// Opens the game's popups and keeps track of the ones showing.
+/// Opens the game's popups and keeps track of the ones showing, the top one last.
+/// Each popup is made from the prefab named after its class. A popup shown on top covers what is
+/// up; one shown otherwise goes under the top popup, so that the next HideLatestPopup leaves it
+/// showing.
 /// </summary>
 public class PopupManager
 {
+	private static List<Popup> popups = new List<Popup>();
+
+	/// <summary>
+	/// Every popup goes silently; its own Hide callbacks are not called.
+	/// </summary>
 	public static void HideAllPopup()
 	{
-		throw new NotImplementedException();
+		Popup[] showing = popups.ToArray();
+		popups.Clear();
+		for(int i = showing.Length - 1; i >= 0; i--)
+		{
+			if(showing[i] != null)
+			{
+				showing[i].SilentHide();
+			}
+		}
 	}
 
+	/// <summary>
+	/// Hides the top popup as its own close button does; one that refuses to close stays on top.
+	/// </summary>
 	public static void HideLatestPopup()
 	{
-		throw new NotImplementedException();
+		popups.RemoveAll(p => p == null);
+		if(popups.Count > 0)
+		{
+			popups[popups.Count - 1].Hide();
+		}
 	}
 
 	public static void HideLoadingFlower()
 	{
-		throw new NotImplementedException();
+		GameObject flower = GameObject.Find("LoadingFlower");
+		if(flower != null)
+		{
+			flower.SetActive(false);
+		}
 	}
 
-	public static void ShowRewardPopup(Reward reward, bool b)
+	/// <summary>
+	/// Called by a popup that hides itself, so it leaves the list.
+	/// </summary>
+	public static void RemovePopup(Popup popup)
+	{
+		popups.Remove(popup);
+	}
+
+	public static void ShowRewardPopup(Reward reward, bool showOnTop)
+	{
+		ShowRewardPopup(reward, null, showOnTop);
+	}
+
+	public static void ShowRewardPopup(Reward reward, string description, bool showOnTop)
+	{
+		RewardPopup popup = Create<RewardPopup>();
+		popup.reward = reward;
+		popup.description = description;
+		Show(popup, showOnTop);
+	}
+
+	public static void ShowDCBannerPopup(string bannerLink, Texture2D texture, bool showOnTop)
+	{
+		DCBannerPopup popup = Create<DCBannerPopup>();
+		popup.bannerLink = bannerLink;
+		popup.texture = texture;
+		Show(popup, showOnTop);
+	}
+
+	public static void ShowQuestCompletePopup(Quest quest, bool showOnTop)
 	{
 		throw new NotImplementedException();
 	}
 
-	public static void ShowRewardPopup(Reward reward, string description, bool b)
-	{
-		throw new NotImplementedException();
-	}
-
-	public static void ShowDCBannerPopup(string bannerLink, Texture2D texture, bool b)
-	{
-		throw new NotImplementedException();
-	}
-
-	public static void ShowQuestCompletePopup(Quest quest, bool b)
-	{
-		throw new NotImplementedException();
-	}
-
-	public static void ShowQuestSkipPopup(Quest quest, bool b)
+	public static void ShowQuestSkipPopup(Quest quest, bool showOnTop)
 	{
 		throw new NotImplementedException();
 	}
@@ -52,13 +94,78 @@ public class PopupManager
 		throw new NotImplementedException();
 	}
 
-	public static void ShowSocialStatePopup(SocialNetwork.Type type, string msg, bool b1, bool b2)
+	public static void ShowSocialStatePopup(SocialNetwork.Type type, string msg, bool isError, bool showOnTop)
 	{
-		throw new NotImplementedException();
+		SocialStatePopup popup = Create<SocialStatePopup>();
+		popup.type = type;
+		popup.message = msg;
+		popup.isError = isError;
+		Show(popup, showOnTop);
 	}
 
-	public static void ShowThrowBoyfriendPopup(bool b)
+	public static void ShowThrowBoyfriendPopup(bool showOnTop)
 	{
-		throw new NotImplementedException();
+		Show(Create<ThrowBoyfriendPopup>(), showOnTop);
+	}
+
+	public static void ShowDailyBonusPopup()
+	{
+		Show(Create<DailyBonusPopup>(), true);
+	}
+
+	public static void ShowDealPopup(Shop shop)
+	{
+		DealPopup popup = Create<DealPopup>();
+		popup.setShop(shop);
+		Show(popup, true);
+	}
+
+	public static void ShowDailyVideoPopup()
+	{
+		Show(Create<DailyVideoPopup>(), true);
+	}
+
+	public static void ShowDetectDiffDevicePopup(Hashtable serverData)
+	{
+		DetectDiffDevicePopup popup = Create<DetectDiffDevicePopup>();
+		popup.serverData = serverData;
+		Show(popup, true);
+	}
+
+	public static void ShowDetectExistingUserPopup(SocialNetwork.Type type, Hashtable userInfo)
+	{
+		DetectExistingUserPopup popup = Create<DetectExistingUserPopup>();
+		popup.type = type;
+		popup.userInfo = userInfo;
+		Show(popup, true);
+	}
+
+	public static void ShowDetectNewUserPopup(SocialNetwork.Type type, Hashtable socialInfo)
+	{
+		DetectNewUserPopup popup = Create<DetectNewUserPopup>();
+		popup.type = type;
+		popup.socialInfo = socialInfo;
+		Show(popup, true);
+	}
+
+	private static T Create<T>() where T : Popup
+	{
+		GameObject go = GameObject.Instantiate(Resources.Load(typeof(T).Name)) as GameObject;
+		go.name = typeof(T).Name;
+		return go.GetComponent<T>();
+	}
+
+	private static void Show(Popup popup, bool showOnTop)
+	{
+		popups.RemoveAll(p => p == null);
+		if(showOnTop || popups.Count == 0)
+		{
+			popups.Add(popup);
+		}
+		else
+		{
+			popups.Insert(popups.Count - 1, popup);
+		}
+		popup.Show();
 	}
 }

@@ -29,7 +29,23 @@ public class Reward {
 		skills = pSkills;
 	}
 
+	/// <summary>
+	/// Gives everything to the main player, each item once, and saves the player; the level
+	/// follows from the new experience.
+	/// </summary>
 	public void claim() {
-		throw new System.NotImplementedException();
+		Player player = Globals.mainPlayer;
+		player.Coins += coins;
+		player.Gems += gems;
+		player.Exp += exp;
+		player.Energy += energy;
+		foreach (Item item in Items.stringToItemList(itemIds)) {
+			if (!player.owningItems.Contains(item))
+				player.owningItems.Add(item);
+		}
+		for (int i = 0; i < Skill.skillTypes; i++) {
+			player.getSkill().skill[i] += skills.skill[i];
+		}
+		player.Save();
 	}
 }

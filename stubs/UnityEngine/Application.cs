@@ -1,5 +1,6 @@
 // Stand-in for Unity's Application and SystemLanguage (UnityEngine): level loads, the data folder and the language, chosen by settings.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -38,6 +39,14 @@ namespace UnityEngine
 			pendingLevel = -1;
 			loadedLevel = 0;
 			LevelLoaded = null;
+		}
+
+		// Stand-in only: the links the game opened, in order; no browser is started.
+		public static readonly List<string> OpenedURLs = new List<string>();
+
+		public static void OpenURL(string url)
+		{
+			OpenedURLs.Add(url);
 		}
 
 		// UNITY_PERSISTENT_DATA_PATH, else ./PersistentData; created when missing.

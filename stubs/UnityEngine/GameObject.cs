@@ -59,7 +59,12 @@ namespace UnityEngine
 
 		public T AddComponent<T>() where T : Component
 		{
-			T c = (T)AddComponentUnawoken(typeof(T));
+			return (T)AddComponent(typeof(T));
+		}
+
+		public Component AddComponent(Type componentType)
+		{
+			Component c = AddComponentUnawoken(componentType);
 			if (activeInHierarchy)
 				c.CallAwake();
 			return c;

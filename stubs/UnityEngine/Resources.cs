@@ -1,4 +1,5 @@
-// Stand-in for Unity's Resources (UnityEngine): assets the host registered, else text and images from the folder UNITY_RESOURCES_PATH names.
+// Stand-in for Unity's Resources (UnityEngine): assets the host registered, else text and images from the folder UNITY_RESOURCES_PATH names,
+// by default the Resources folder that the game's build copies beside the program.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -46,7 +47,7 @@ namespace UnityEngine
 				return asset;
 			string folder = Environment.GetEnvironmentVariable("UNITY_RESOURCES_PATH");
 			if (string.IsNullOrEmpty(folder))
-				return null;
+				folder = Path.Combine(AppContext.BaseDirectory, "Resources");
 			string file = Path.Combine(folder, path);
 			foreach (string ext in new string[] { ".txt", ".bytes", ".json", ".xml" })
 				if (File.Exists(file + ext))

@@ -5,8 +5,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Starts the game as examples/Host does, on a data folder of its own, and plays frames until the
-// title scene is loaded.
+// Starts the game as examples/Host does, with its prefabs, on a data folder of its own, and plays
+// frames until the title scene is loaded.
 public static class GameStart
 {
 	public static string NewDataFolder()
@@ -19,6 +19,7 @@ public static class GameStart
 	public static void Run()
 	{
 		EngineLoop.Reset();
+		Prefabs.Register();
 		new GameObject("InitDBScene").AddComponent<InitDBScene>();
 		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevel == (int)Scenes.TITLE, 100));
 	}

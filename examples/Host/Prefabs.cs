@@ -1,0 +1,55 @@
+// The host's part of Unity's asset database: the prefabs that the game loads with Resources.Load, registered
+// under the names it loads them by. Each is a GameObject tree with the prefab's component and a child object for
+// every widget or object that a public field of it points at; nothing is drawn.
+using System.Reflection;
+using UnityEngine;
+
+public static class Prefabs
+{
+	public static void Register()
+	{
+		Prefab<RewardPopup>();
+		Prefab<SocialStatePopup>();
+		Prefab<ThrowBoyfriendPopup>();
+		Prefab<DCBannerPopup>();
+		Prefab<DealPopup>();
+		Prefab<DailyVideoPopup>();
+		Prefab<DetectDiffDevicePopup>();
+		Prefab<DetectExistingUserPopup>().profilePicTextureObj.AddComponent<UITexture>();
+		Prefab<DetectNewUserPopup>().profilePicTextureObj.AddComponent<UITexture>();
+		DailyBonusPopup bonus = Prefab<DailyBonusPopup>();
+		bonus.boxes = new DailyBonusBox[DailyBonus.cycleLength];
+		for (int i = 0; i < bonus.boxes.Length; i++)
+			bonus.boxes[i] = WithWidgets(Child(bonus.gameObject, "Day" + (i + 1)).AddComponent<DailyBonusBox>());
+	}
+
+	// Registered under its class name, as PopupManager and the scroll lists load them.
+	static T Prefab<T>() where T : MonoBehaviour
+	{
+		GameObject go = new GameObject(typeof(T).Name);
+		T component = WithWidgets(go.AddComponent<T>());
+		Resources.Register(typeof(T).Name, go);
+		return component;
+	}
+
+	// Gives every empty public field that holds a GameObject or a component a child object of the field's name.
+	static T WithWidgets<T>(T owner) where T : MonoBehaviour
+	{
+		foreach (FieldInfo field in owner.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)) {
+			if (field.GetValue(owner) != null)
+				continue;
+			if (field.FieldType == typeof(GameObject))
+				field.SetValue(owner, Child(owner.gameObject, field.Name));
+			else if (typeof(Component).IsAssignableFrom(field.FieldType))
+				field.SetValue(owner, Child(owner.gameObject, field.Name).AddComponent(field.FieldType));
+		}
+		return owner;
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject child = new GameObject(name);
+		child.transform.parent = parent.transform;
+		return child;
+	}
+}
