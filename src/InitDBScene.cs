@@ -11,6 +11,8 @@ public class InitDBScene : MonoBehaviour {
 	void Start () {
 		new GameObject("DatabaseManager").AddComponent<DatabaseManager>();
 		new GameObject("SceneManager").AddComponent<SceneManager>();
+		new GameObject("SoundManager").AddComponent<SoundManager>();
+		new GameObject("MunerisManager").AddComponent<MunerisManager>();
 
 		if(DatabaseManager.SharedManager.Open()){
 			Log.Debug("Database created");

@@ -81,12 +81,16 @@ public class PopupManager
 
 	public static void ShowQuestCompletePopup(Quest quest, bool showOnTop)
 	{
-		throw new NotImplementedException();
+		QuestCompletePopup popup = Create<QuestCompletePopup>();
+		popup.quest = quest;
+		Show(popup, showOnTop);
 	}
 
 	public static void ShowQuestSkipPopup(Quest quest, bool showOnTop)
 	{
-		throw new NotImplementedException();
+		QuestSkipPopup popup = Create<QuestSkipPopup>();
+		popup.quest = quest;
+		Show(popup, showOnTop);
 	}
 
 	public static void ShowRestoreProgressPopup(SocialNetwork.Type type, Hashtable data, bool b1, bool b2)

@@ -32,13 +32,20 @@ public class Quest : Activity {
 		timeLeft = pTimeLeft;
 		gemsToFinish = pGemsToFinish;
 		rewardId = pRewardId;
+		action = Quests.getAction(stringAction);
+		action.quest = this;
 	}
 
 	public void StartQuest() {
-		throw new System.NotImplementedException();
+		isRunning = true;
+		action.OnQuestStart();
 	}
 
+	/// <summary>
+	/// Called on each quest the list shows. The action keeps its targets in the quest flags; only a
+	/// target that was cleared meanwhile is chosen again, as the action's appear requirement does.
+	/// </summary>
 	public void ContinueQuest() {
-		throw new System.NotImplementedException();
+		action.AppearRequirement();
 	}
 }

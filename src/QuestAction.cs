@@ -2,44 +2,36 @@ using UnityEngine;
 
 /// <summary>
 /// The rules of one quest, subclassed per quest (Quest7, Quest24, ...) and created by name from
-/// Quest.stringAction.
+/// Quest.stringAction. Every action has its own requirements and reactions; the description,
+/// progress and reward have a shared default.
 /// </summary>
-public class QuestAction {
+public abstract class QuestAction {
 	public Quest quest;
 
-	public virtual bool AppearRequirement() {
-		throw new System.NotImplementedException();
-	}
+	public abstract bool AppearRequirement();
 
-	public virtual bool FinishRequirement() {
-		throw new System.NotImplementedException();
-	}
+	public abstract bool FinishRequirement();
 
-	public virtual void OnQuestGo() {
-		throw new System.NotImplementedException();
-	}
+	public abstract void OnQuestGo();
 
-	public virtual void OnQuestStart() {
-		throw new System.NotImplementedException();
-	}
+	public abstract void OnQuestStart();
 
-	public virtual void OnQuestStop() {
-		throw new System.NotImplementedException();
-	}
+	public abstract void OnQuestStop();
 
-	public virtual void OnFinishRequirementMeet() {
-		throw new System.NotImplementedException();
-	}
+	public abstract void OnFinishRequirementMeet();
 
 	public virtual string GetQuestDescription() {
-		throw new System.NotImplementedException();
+		return Language.Get(quest.description);
 	}
 
+	/// <summary>
+	/// No progress text, so the card hides its progress.
+	/// </summary>
 	public virtual string GetQuestProgress() {
-		throw new System.NotImplementedException();
+		return string.Empty;
 	}
 
 	public virtual Reward GetQuestReward() {
-		throw new System.NotImplementedException();
+		return Rewards.getReward(quest.rewardId);
 	}
 }

@@ -1,13 +1,12 @@
 using UnityEngine;
-using System;
 
 /// <summary>
-/// Tweens its object's scale; Forward plays the tween.
+/// Tweens its object's scale; Forward plays the TweenScale beside it.
 /// </summary>
 public class ScaleTweener : MonoBehaviour
 {
 	public void Forward()
 	{
-		throw new NotImplementedException();
+		GetComponent<TweenScale>().PlayForward();
 	}
 }

@@ -28,11 +28,15 @@ public class SceneManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Loads the scene's level. Every caller passes true; what the flag selects is not visible
-	/// from them, so it changes nothing here.
+	/// Loads the scene's level, after GameStateManager, when there is one, has decided whether an
+	/// interstitial shows on the way. Every caller passes true; what the flag selects is not
+	/// visible from them, so it changes nothing here.
 	/// </summary>
 	public void LoadScene(Scenes scene, bool b){
 		Log.Debug("Loading scene " + scene);
+		if(GameStateManager.SharedManager != null){
+			GameStateManager.SharedManager.CheckToShowinterstitial(scene);
+		}
 		Application.LoadLevel((int)scene);
 	}
 }

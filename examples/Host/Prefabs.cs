@@ -15,12 +15,28 @@ public static class Prefabs
 		Prefab<DealPopup>();
 		Prefab<DailyVideoPopup>();
 		Prefab<DetectDiffDevicePopup>();
+		Prefab<QuestSkipPopup>();
+		Prefab<QuestCompletePopup>();
+		Prefab<RewardRow>();
 		Prefab<DetectExistingUserPopup>().profilePicTextureObj.AddComponent<UITexture>();
 		Prefab<DetectNewUserPopup>().profilePicTextureObj.AddComponent<UITexture>();
 		DailyBonusPopup bonus = Prefab<DailyBonusPopup>();
 		bonus.boxes = new DailyBonusBox[DailyBonus.cycleLength];
 		for (int i = 0; i < bonus.boxes.Length; i++)
 			bonus.boxes[i] = WithWidgets(Child(bonus.gameObject, "Day" + (i + 1)).AddComponent<DailyBonusBox>());
+
+		// A quest card: the done stamp scales down onto the card when played; the stamp, the reward button
+		// and the new mark show only when the card asks for them.
+		QuestItem card = Prefab<QuestItem>();
+		card.doneButton.AddComponent<ScaleTweener>();
+		TweenScale stamp = card.doneButton.AddComponent<TweenScale>();
+		stamp.from = new Vector3(2f, 2f, 2f);
+		stamp.to = Vector3.one;
+		stamp.duration = 0.2f;
+		stamp.enabled = false;
+		card.doneButton.SetActive(false);
+		card.getRewardButton.SetActive(false);
+		card.newBlock.SetActive(false);
 	}
 
 	// Registered under its class name, as PopupManager and the scroll lists load them.

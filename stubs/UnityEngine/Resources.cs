@@ -1,4 +1,4 @@
-// Stand-in for Unity's Resources (UnityEngine): assets the host registered, else text and images from the folder UNITY_RESOURCES_PATH names,
+// Stand-in for Unity's Resources (UnityEngine): assets the host registered, else text, images and sounds from the folder UNITY_RESOURCES_PATH names,
 // by default the Resources folder that the game's build copies beside the program.
 using System;
 using System.Collections.Generic;
@@ -59,6 +59,9 @@ namespace UnityEngine
 					texture.name = Path.GetFileName(path);
 					return texture;
 				}
+			foreach (string ext in new string[] { ".wav", ".ogg" })
+				if (File.Exists(file + ext))
+					return new AudioClip { name = Path.GetFileName(path) };
 			return null;
 		}
 

@@ -19,7 +19,7 @@ public static class GameStart
 	public static void Run()
 	{
 		EngineLoop.Reset();
-		Prefabs.Register();
+		Program.Setup();
 		new GameObject("InitDBScene").AddComponent<InitDBScene>();
 		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevel == (int)Scenes.TITLE, 100));
 	}

@@ -1,5 +1,6 @@
-// Stand-in for the Muneris SDK's banner ads (namespace Muneris.BannerAd).
+// Stand-in for the Muneris SDK's banner ads (namespace Muneris.BannerAd): registered zones are kept, no banner is fetched.
 using System;
+using System.Collections.Generic;
 
 namespace Muneris.BannerAd
 {
@@ -10,9 +11,12 @@ namespace Muneris.BannerAd
 
 	public static class BannerAds
 	{
+		// Stand-in only: the zones registered, with their banner size.
+		public static readonly Dictionary<string, BannerSize> Registered = new Dictionary<string, BannerSize>();
+
 		public static void RegisterBannerAd(string zone, BannerSize size)
 		{
-			throw new NotImplementedException();
+			Registered[zone] = size;
 		}
 	}
 

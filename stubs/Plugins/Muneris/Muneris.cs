@@ -1,19 +1,29 @@
 // Stand-in for the Muneris SDK's core (namespace Muneris): the SDK entry point, device id, native views and callbacks.
+// The callbacks added are kept; the device id is made once and kept in the game's data folder.
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
 
 namespace Muneris
 {
 	public class Muneris
 	{
+		internal static readonly List<object> callbacks = new List<object>();
+
 		public static void AddCallback(object callback)
 		{
-			throw new NotImplementedException();
+			if (!callbacks.Contains(callback))
+				callbacks.Add(callback);
 		}
 
 		public static string GetDeviceId()
 		{
-			throw new NotImplementedException();
+			string file = Path.Combine(Application.persistentDataPath, "muneris_device_id");
+			if (!File.Exists(file))
+				File.WriteAllText(file, Guid.NewGuid().ToString("N"));
+			return File.ReadAllText(file);
 		}
 
 		public static bool IsReady

@@ -33,3 +33,17 @@ namespace Muneris.PushNotification
 		void OnPushMessageReceive(PushMessage pushMessage);
 	}
 }
+
+namespace Muneris.PushNotification
+{
+	// Stand-in for the SDK's Java class muneris.android.pushnotification.PushNotification, which the host registers with
+	// AndroidJavaClass.Register: the registration id is the one MUNERIS_PUSH_REGISTRATION_ID names, none when unset.
+	public static class PushNotificationJavaClass
+	{
+		public static string getRegistrationId()
+		{
+			string id = Environment.GetEnvironmentVariable("MUNERIS_PUSH_REGISTRATION_ID");
+			return string.IsNullOrEmpty(id) ? null : id;
+		}
+	}
+}

@@ -1,0 +1,125 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Shop quest asking for two items from a randomly picked shop, between Quest7 and Quest9; flags
+/// 13, 14 and 15 hold the target shop, target subcategory and bought count.
+/// </summary>
+public class Quest8 : QuestAction {
+
+	public Quest8()
+	{
+
+	}
+
+
+	public override bool AppearRequirement()
+	{
+		if(Quests.currentQuests.Contains(Quests.GetQuest(107)))
+			return false;
+
+		if(Quests.currentQuests.Contains(Quests.GetQuest(109)))
+			return false;
+
+		// Flag 13 at 0 means no target is chosen yet, so a shop and subcategory are picked only
+		// once and then kept across checks.
+		if(QuestFlags.GetFlag(13).intValue == 0)
+		{
+			Shop levelShop = Shops.getRandomShop();
+
+			if(levelShop != null)
+			{
+				List<int> levelItems = new List<int>();
+				Dictionary<int, int> model = new Dictionary<int, int>();
+				
+				foreach(Item item in levelShop.items)
+				{
+					// Only items the player does not own and is level enough for count, and a
+					// subcategory already in the list is not counted again.
+					if((!Globals.mainPlayer.owningItems.Contains(item)) 
+					   && (!(Globals.mainPlayer.Level < item.requiredLevel))
+					   && (!levelItems.Contains(item.subCategoryId))
+					   )
+					{
+						if(!model.ContainsKey(item.subCategoryId)){
+							model.Add(item.subCategoryId, 1);
+						}
+						else{
+							model[item.subCategoryId] = model[item.subCategoryId] + 1;
+						}
+						
+						// A subcategory qualifies once the shop has two eligible items in it.
+						if(model[item.subCategoryId] >= 2){
+							levelItems.Add(item.subCategoryId);
+						}
+					}
+				}
+				
+				if(levelItems.Count > 0)
+				{
+					QuestFlags.SetFlag(13, levelShop.shopId);
+
+					QuestFlags.SetFlag(14, levelItems[Random.Range(0,levelItems.Count)]);
+				}
+			}
+		}
+
+		// If no shop was picked or no subcategory qualified, flag 13 stays 0 and the quest does
+		// not appear.
+		if(QuestFlags.GetFlag(13).intValue == 0)
+			return false;
+
+		return true;
+	}
+	
+	
+	
+	public override bool FinishRequirement()
+	{
+		if(QuestFlags.GetFlag(15).intValue >= 2)
+			return true;
+		
+		return false;
+	}
+
+	public override void OnQuestGo()
+	{
+		VisitShop.shop = Shops.GetShopById(QuestFlags.GetFlag(13).intValue);
+		SceneManager.SharedManager.LoadScene(Scenes.SHOP,true);
+	}
+
+	public override void OnQuestStart()
+	{
+	}
+	
+	/// <summary>
+	/// Clearing all three flags lets the next appearance check pick a new shop and subcategory.
+	/// </summary>
+	public override void OnQuestStop()
+	{
+		QuestFlags.SetFlag(13,0);
+		QuestFlags.SetFlag(14,0);
+		QuestFlags.SetFlag(15,0);
+	}
+	
+	public override void OnFinishRequirementMeet()
+	{
+		QuestFlags.SetFlag(13,0);
+		QuestFlags.SetFlag(14,0);
+		QuestFlags.SetFlag(15,0);
+	}
+	
+	public override string GetQuestDescription()
+	{
+		
+		return Language.Get(this.quest.description).Replace("%1","2")
+			.Replace("%2",ItemSubcategories.getSubcategory(QuestFlags.GetFlag(14).intValue).subcategoryDescription)
+				.Replace("%3",Shops.GetShopById(QuestFlags.GetFlag(13).intValue).shopName+"");
+	}
+
+	public override string GetQuestProgress()
+	{
+		return QuestFlags.GetFlag(15).intValue + "/" +2;
+	}
+	
+}
