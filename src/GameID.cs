@@ -1,10 +1,13 @@
 using System;
 
 /// <summary>
-/// A player's game id as the server knows it, with its integer form used in checksums.
+/// A player's game id as the server knows it: the player number written in base 36 (0-9, A-Z),
+/// whose integer form is used in checksums.
 /// </summary>
 public class GameID
 {
+	private const string DIGITS = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ";
+
 	public string ID;
 
 	public GameID(string gameId)
@@ -12,8 +15,24 @@ public class GameID
 		this.ID = gameId;
 	}
 
+	public GameID(int playerNumber)
+	{
+		this.ID = string.Empty;
+		do
+		{
+			this.ID = DIGITS[playerNumber % 36] + this.ID;
+			playerNumber /= 36;
+		}
+		while (playerNumber > 0);
+	}
+
 	public int toInt()
 	{
-		throw new NotImplementedException();
+		int number = 0;
+		foreach (char c in this.ID.ToUpperInvariant())
+		{
+			number = number * 36 + DIGITS.IndexOf(c);
+		}
+		return number;
 	}
 }

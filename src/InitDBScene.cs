@@ -12,6 +12,8 @@ public class InitDBScene : MonoBehaviour {
 		new GameObject("DatabaseManager").AddComponent<DatabaseManager>();
 		new GameObject("SceneManager").AddComponent<SceneManager>();
 		new GameObject("SoundManager").AddComponent<SoundManager>();
+		new GameObject("NetworkManager").AddComponent<NetworkManager>();
+		new GameObject("SaveLoadManager").AddComponent<SaveLoadManager>();
 		new GameObject("MunerisManager").AddComponent<MunerisManager>();
 
 		if(DatabaseManager.SharedManager.Open()){
@@ -23,7 +25,9 @@ public class InitDBScene : MonoBehaviour {
 		Globals.mainPlayer = Player.LoadMainPlayer();
 		if(Globals.mainPlayer == null){
 			// A new player gets the starting wardrobe and the skills Friends gives a player without any.
-			Globals.mainPlayer = new Player(0, string.Empty, string.Empty, -1, Globals.DEFAULT_purchasedItems, Globals.DEFAULT_wearingItems, string.Empty, new Skill(new int[] { 1, 0, 0, 0, 0 }), 0);
+			// Its game id, which nothing else hands out, is made from a new player number.
+			string gameId = new GameID(Random.Range(1, int.MaxValue)).ID;
+			Globals.mainPlayer = new Player(0, gameId, string.Empty, -1, Globals.DEFAULT_purchasedItems, Globals.DEFAULT_wearingItems, string.Empty, new Skill(new int[] { 1, 0, 0, 0, 0 }), 0);
 			Globals.mainPlayer.Save();
 			Log.Debug("Main player created");
 		}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -8,9 +7,13 @@ using System.Collections.Generic;
 /// </summary>
 public class NetworkManager : MonoBehaviour
 {
+	/// <summary>
+	/// Failed: the server could not be reached or refused the request.
+	/// </summary>
 	public enum State
 	{
-		Success
+		Success,
+		Failed
 	}
 
 	private static NetworkManager instance;
@@ -34,8 +37,26 @@ public class NetworkManager : MonoBehaviour
 
 	public State NetworkState { get; private set; }
 
+	/// <summary>
+	/// Posts the values as a form; Response holds the answer's text, null when it failed.
+	/// </summary>
 	public IEnumerator ConnectURL(string url, Dictionary<string, string> kvp)
 	{
-		throw new NotImplementedException();
+		WWWForm form = new WWWForm();
+		foreach(KeyValuePair<string, string> field in kvp){
+			form.AddField(field.Key, field.Value);
+		}
+
+		WWW www = new WWW(url, form);
+		yield return www;
+
+		if(www.error == null){
+			this.Response = www.text;
+			this.NetworkState = State.Success;
+		}else{
+			Log.Debug("Connect " + url + " failed: " + www.error);
+			this.Response = null;
+			this.NetworkState = State.Failed;
+		}
 	}
 }

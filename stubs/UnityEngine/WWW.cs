@@ -19,6 +19,11 @@ namespace UnityEngine
 		{
 		}
 
+		// POSTs the form.
+		public WWW(string url, WWWForm form) : this(url, form.data, form.headers)
+		{
+		}
+
 		// GET, or POST when postData is not null.
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
@@ -89,10 +94,17 @@ namespace UnityEngine
 		}
 	}
 
-	// A form of url-encoded fields, as Unity sends one without files; the game adds none.
+	// A form of url-encoded fields, as Unity sends one without files.
 	public class WWWForm
 	{
-		public byte[] data { get { return new byte[0]; } }
+		List<string> fields = new List<string>();
+
+		public void AddField(string fieldName, string value)
+		{
+			fields.Add(Uri.EscapeDataString(fieldName) + "=" + Uri.EscapeDataString(value));
+		}
+
+		public byte[] data { get { return System.Text.Encoding.UTF8.GetBytes(string.Join("&", fields)); } }
 
 		public Dictionary<string, string> headers
 		{

@@ -36,14 +36,16 @@ namespace Muneris
 			throw new NotImplementedException();
 		}
 
+		static readonly Muneris instance = new Muneris();
+
 		public static Muneris Instance
 		{
-			get { throw new NotImplementedException(); }
+			get { return instance; }
 		}
 
 		public DeviceId getDeviceId()
 		{
-			throw new NotImplementedException();
+			return new DeviceId(GetDeviceId());
 		}
 	}
 

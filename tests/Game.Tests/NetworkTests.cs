@@ -1,0 +1,111 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The game's requests to stubs/Server, which GameStart started for the test run.
+public class NetworkTests
+{
+	public NetworkTests()
+	{
+		GameStart.NewDataFolder();
+	}
+
+	// Posts as the game's managers do and plays frames until the answer is in.
+	static Hashtable Post(string action, string checkSumData, params string[] fields)
+	{
+		Dictionary<string, string> kvp = new Dictionary<string, string>();
+		for (int i = 0; i < fields.Length; i += 2)
+			kvp.Add(fields[i], fields[i + 1]);
+		kvp.Add("checkSum", MD5Hash.GetServerCheckSumWithString(action, checkSumData));
+		bool done = false;
+		NetworkManager.SharedManager.StartCoroutine(Wait(NetworkManager.SharedManager.ConnectURL(Globals.serverAPIURL + action + ".php", kvp), () => done = true));
+		Assert.True(EngineLoop.RunUntil(() => done, 300));
+		string response = NetworkManager.SharedManager.Response;
+		return response == null ? null : (Hashtable)SuperstarFashionMiniJSON.JsonDecode(response);
+	}
+
+	static IEnumerator Wait(IEnumerator request, Action done)
+	{
+		yield return NetworkManager.SharedManager.StartCoroutine(request);
+		done();
+	}
+
+	static string Logged(Func<bool> until)
+	{
+		StringWriter log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		try {
+			EngineLoop.RunUntil(until, 300);
+		} finally {
+			Console.SetOut(console);
+		}
+		return log.ToString();
+	}
+
+	[Fact]
+	public void ThePushTokenIsUploadedForTheMainPlayer()
+	{
+		Environment.SetEnvironmentVariable("MUNERIS_PUSH_REGISTRATION_ID", "push-1");
+		try {
+			GameStart.Run();
+			string log = Logged(() => File.Exists(GameStart.ServerRecord(Globals.mainPlayer.GameId)));
+			log += Logged(() => false);
+			Assert.Contains("Uploaded the Push Token to the Server", log);
+			Assert.Contains("push-1", File.ReadAllText(GameStart.ServerRecord(Globals.mainPlayer.GameId)));
+		} finally {
+			Environment.SetEnvironmentVariable("MUNERIS_PUSH_REGISTRATION_ID", null);
+		}
+	}
+
+	[Fact]
+	public void AForcedSaveIsBoundToThisDeviceAndFoundAgainBySocialId()
+	{
+		GameStart.Run();
+		Player player = Globals.mainPlayer;
+		GameID gi = new GameID(player.GameId);
+		player.Coins = 4321;
+		SaveLoadManager.SharedManager.ForceSaveAndSyncPlayerData();
+		string log = Logged(() => false);
+		Assert.Contains("Uploaded the game save to the Server", log);
+		Assert.Equal(4321, Player.LoadMainPlayer().Coins);
+
+		Hashtable serverData = new Hashtable { { "playerInfo", new Hashtable { { "playerName", "Amy" } } } };
+		PopupManager.ShowDetectDiffDevicePopup(serverData);
+		GameObject.Find("DetectDiffDevicePopup").SendMessage("UpdateGameSaveDeviceId", null);
+		Assert.Contains("DifferentDeviceDetected Update game device Successfully!!", Logged(() => false));
+
+		Post("UpdatePlayerSocialFeature", gi.ID + gi.toInt() + "google" + "g-7", "gameId", gi.ID, "socialNetworkType", "google", "socialNetworkId", "g-7");
+		ArrayList answer = new ArrayList(Post("SearchGameSave", "g-7" + "google", "socialNetworkId", "g-7", "socialNetworkType", "google").Values);
+		Hashtable save = (Hashtable)answer[1];
+		Hashtable playerInfo = (Hashtable)save["playerInfo"];
+		Assert.Equal(player.GameId, playerInfo["gameId"]);
+		Assert.Equal(4321.0, playerInfo["coins"]);
+		Assert.Equal(MunerisManager.SharedManager.GetDeviceId(), GameStart.ServerRecordField(player.GameId, "deviceId"));
+		Assert.Null(new ArrayList(Post("SearchGameSave", "g-8" + "google", "socialNetworkId", "g-8", "socialNetworkType", "google").Values)[1]);
+	}
+
+	[Fact]
+	public void ARequestWithAWrongChecksumIsRefused()
+	{
+		GameStart.Run();
+		GameID gi = new GameID(Globals.mainPlayer.GameId);
+		Assert.Null(Post("UpdateGameSaveDeviceId", gi.ID + "0" + "device", "gameId", gi.ID, "deviceId", "device"));
+		Assert.Equal(NetworkManager.State.Failed, NetworkManager.SharedManager.NetworkState);
+	}
+
+	[Fact]
+	public void TheNetworkIsOfflineWhenTheServerDoesNotAnswer()
+	{
+		Assert.NotEqual(NetworkConnection.State.Offline, NetworkConnection.checkNetworkState());
+		GameStart.Server.Stop();
+		try {
+			Assert.Equal(NetworkConnection.State.Offline, NetworkConnection.checkNetworkState());
+		} finally {
+			GameStart.RestartServer();
+		}
+	}
+}
