@@ -56,9 +56,11 @@ public class DailyVideoPopup : Popup
 		Globals.mainPlayer.UpdateDailyVideoTimeStamp();
 		this.Hide();
 		
-		// Called without a null check, so a listener must be attached before a daily video
-		// completes.
-		onUpdateDailyVideoTimeStamp();
+		// Only a listener that is attached hears of it.
+		if(onUpdateDailyVideoTimeStamp != null)
+		{
+			onUpdateDailyVideoTimeStamp();
+		}
 	}
 
 	public void onVideoOfferPressed ()

@@ -15,6 +15,7 @@ public class InitDBScene : MonoBehaviour {
 		new GameObject("NetworkManager").AddComponent<NetworkManager>();
 		new GameObject("SaveLoadManager").AddComponent<SaveLoadManager>();
 		new GameObject("MunerisManager").AddComponent<MunerisManager>();
+		new GameObject("GameStateManager").AddComponent<GameStateManager>();
 
 		if(DatabaseManager.SharedManager.Open()){
 			Log.Debug("Database created");

@@ -23,6 +23,7 @@ public class Player {
 	public int EyeShadowAlpha { get; set; }
 	public int PlayerDLCVersion { get; set; }
 	public bool ScrolledQuest { get; set; }
+	public string DailyVideoTimeStamp { get; set; }
 
 	public List<Item> owningItems;
 	public List<Item> wearingItems;
@@ -43,6 +44,7 @@ public class Player {
 		skills = pSkills;
 		TitleSkill = pTitleSkill;
 		LastSyncDate = string.Empty;
+		DailyVideoTimeStamp = string.Empty;
 		RougeAlpha = Globals.DEFAULT_rougeAlpha;
 		EyeShadowAlpha = Globals.DEFAULT_eyeShadowAlpha;
 		PlayerDLCVersion = Globals.DEFAULT_dlcVersion;
@@ -89,8 +91,12 @@ public class Player {
 		wearingItems.Add(item);
 	}
 
+	/// <summary>
+	/// Keeps when the daily video was watched, in UTC, and saves it.
+	/// </summary>
 	public void UpdateDailyVideoTimeStamp() {
-		throw new System.NotImplementedException();
+		DailyVideoTimeStamp = System.DateTime.UtcNow.ToString("o");
+		Save();
 	}
 
 	/// <summary>
@@ -109,6 +115,7 @@ public class Player {
 		foreach (KeyValuePair<string, int> meta in new Dictionary<string, int> { { "rougeAlpha", RougeAlpha }, { "eyeShadowAlpha", EyeShadowAlpha }, { "playerDLCVersion", PlayerDLCVersion } }) {
 			dm.Save("INSERT OR REPLACE INTO PlayerMeta (playerId, metaKey, intValue, strValue) VALUES (?, ?, ?, '')", playerId, meta.Key, meta.Value);
 		}
+		dm.Save("INSERT OR REPLACE INTO PlayerMeta (playerId, metaKey, intValue, strValue) VALUES (?, 'dailyVideoTimeStamp', 0, ?)", playerId, DailyVideoTimeStamp);
 		foreach (SocialElement social in new SocialElement[] { facebookElement, googlePlusElement, twitterElement }) {
 			dm.Save("INSERT OR REPLACE INTO PlayersToSocials (playerId, socialType, socialId, appearName, loginName, loginPassword) VALUES (?, ?, ?, ?, ?, ?)",
 				playerId, social.socialType.ToString(), social.socialId, social.appearName, social.loginName, social.loginPassword);
@@ -155,6 +162,9 @@ public class Player {
 				break;
 			case "playerDLCVersion":
 				player.PlayerDLCVersion = query.GetInteger("intValue");
+				break;
+			case "dailyVideoTimeStamp":
+				player.DailyVideoTimeStamp = query.GetString("strValue");
 				break;
 			}
 		}

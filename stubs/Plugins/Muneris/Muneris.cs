@@ -1,5 +1,5 @@
 // Stand-in for the Muneris SDK's core (namespace Muneris): the SDK entry point, device id, native views and callbacks.
-// The callbacks added are kept; the device id is made once and kept in the game's data folder.
+// The callbacks added are kept, one per class; the device id is made once and kept in the game's data folder.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,10 +12,12 @@ namespace Muneris
 	{
 		internal static readonly List<object> callbacks = new List<object>();
 
+		// A callback takes the place of one of the same class added before, as a game started again in this process
+		// adds a new one.
 		public static void AddCallback(object callback)
 		{
-			if (!callbacks.Contains(callback))
-				callbacks.Add(callback);
+			callbacks.RemoveAll(c => c.GetType() == callback.GetType());
+			callbacks.Add(callback);
 		}
 
 		public static string GetDeviceId()
@@ -26,14 +28,15 @@ namespace Muneris
 			return File.ReadAllText(file);
 		}
 
+		// Ready as soon as the game is up: the stand-in waits for no server.
 		public static bool IsReady
 		{
-			get { throw new NotImplementedException(); }
+			get { return true; }
 		}
 
 		public static Hashtable GetCargo()
 		{
-			throw new NotImplementedException();
+			return (Hashtable)Settings.ToValue(Settings.Section("cargo"));
 		}
 
 		static readonly Muneris instance = new Muneris();
@@ -59,6 +62,7 @@ namespace Muneris
 		}
 	}
 
+	// A view the SDK draws over the game; it only records its state ("loaded", "shown", "hidden" or "removed").
 	public class NativeUIView
 	{
 		public enum UIPosition
@@ -66,19 +70,21 @@ namespace Muneris
 			UP,
 		}
 
+		public string State { get; private set; } = "loaded";
+
 		public void Show(NativeUIView.UIPosition position)
 		{
-			throw new NotImplementedException();
+			State = "shown";
 		}
 
 		public void Hide()
 		{
-			throw new NotImplementedException();
+			State = "hidden";
 		}
 
 		public void Remove()
 		{
-			throw new NotImplementedException();
+			State = "removed";
 		}
 	}
 

@@ -1,5 +1,7 @@
-// Stand-in for the Muneris SDK's takeovers (namespace Muneris.Takeover): full-screen offers shown on app events.
+// Stand-in for the Muneris SDK's takeovers (namespace Muneris.Takeover): full-screen offers shown on app events, as many
+// available per event as the settings file's "takeovers" lists.
 using System;
+using System.Text.Json.Nodes;
 
 namespace Muneris.Takeover
 {
@@ -7,9 +9,12 @@ namespace Muneris.Takeover
 	{
 		public static bool ShowBuiltinUI { get; set; }
 
+		// No count for an event the settings file does not list.
 		public static TakeoverEligibilityStatus CheckAvailability(string eventName)
 		{
-			throw new NotImplementedException();
+			JsonNode takeovers = Settings.Section("takeovers");
+			JsonNode count = takeovers == null ? null : takeovers[eventName];
+			return new TakeoverEligibilityStatus(count == null ? (int?)null : count.GetValue<int>());
 		}
 	}
 

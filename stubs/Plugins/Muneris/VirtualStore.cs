@@ -1,6 +1,8 @@
-// Stand-in for the Muneris SDK's virtual store (namespace Muneris.VirtualStore): in-app purchases.
+// Stand-in for the Muneris SDK's virtual store (namespace Muneris.VirtualStore): in-app purchases. The packages are those
+// of the settings file; a purchase is never paid and a restore finds nothing.
 using System;
 using System.Collections.Generic;
+using System.Text.Json.Nodes;
 
 namespace Muneris.VirtualStore
 {
@@ -8,17 +10,42 @@ namespace Muneris.VirtualStore
 	{
 		public static void QueryProductPackages(ProductPackageQuery query)
 		{
-			throw new NotImplementedException();
+			List<ProductPackage> packages = Packages();
+			Settings.Call<IVirtualStoreCallback>(c => c.OnProductPackagesQuery(packages, null));
 		}
 
+		// A listed package is cancelled and an unknown one fails: no payment is ever taken.
 		public static void Purchase(string packageId)
 		{
-			throw new NotImplementedException();
+			ProductPackage package = Packages().Find(p => p.PackageId == packageId);
+			VirtualStoreException unpaid = package != null
+				? new VirtualStorePurchaseCancelledException("The stand-in store takes no payment")
+				: new VirtualStoreException("Unknown package " + packageId);
+			if (package == null)
+				package = new ProductPackage(packageId, 0, null);
+			Settings.Call<IVirtualStoreCallback>(c => c.OnProductPackagePurchase(package, unpaid));
 		}
 
 		public static void Restore()
 		{
-			throw new NotImplementedException();
+			Settings.Call<IVirtualStoreCallback>(c => c.OnProductPackageRestore(new List<ProductPackage>(), null));
+		}
+
+		// Stand-in only, for a test's own call: hands a product message to the callbacks, as the SDK does for a paid
+		// purchase or a remote credit.
+		public static void DeliverProductMessage(ProductMessage message)
+		{
+			Settings.Call<IProductMessageCallback>(c => c.OnProductMessageReceive(message));
+		}
+
+		static List<ProductPackage> Packages()
+		{
+			List<ProductPackage> packages = new List<ProductPackage>();
+			JsonNode listed = Settings.Section("packages");
+			if (listed != null)
+				foreach (JsonNode p in listed.AsArray())
+					packages.Add(new ProductPackage((string)p["packageId"], (double)p["price"], new AppStoreInfo((string)p["localPrice"])));
+			return packages;
 		}
 	}
 
