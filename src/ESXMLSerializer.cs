@@ -1,17 +1,24 @@
-using System;
+using System.IO;
+using System.Xml.Serialization;
 
 /// <summary>
-/// Saves and loads an object as XML under a name through Easy Save.
+/// Saves and loads an object as XML under a name, in the file LocalSaveConfig gives that name.
 /// </summary>
 public class ESXMLSerializer
 {
 	public static void Serialize<T>(string name, T obj)
 	{
-		throw new NotImplementedException();
+		using (StreamWriter writer = new StreamWriter(LocalSaveConfig.GetSavePath(name)))
+		{
+			new XmlSerializer(typeof(T)).Serialize(writer, obj);
+		}
 	}
 
 	public static T Deserialize<T>(string name)
 	{
-		throw new NotImplementedException();
+		using (StreamReader reader = new StreamReader(LocalSaveConfig.GetSavePath(name)))
+		{
+			return (T)new XmlSerializer(typeof(T)).Deserialize(reader);
+		}
 	}
 }

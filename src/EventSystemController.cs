@@ -75,6 +75,9 @@ public class EventSystemController : MonoBehaviour
         // get local saves first
         loadEventSaves();
 
+        // then register or log in to the event system
+        yield return StartCoroutine (registerOrLogin ());
+
         // then fetch event
         yield return StartCoroutine (fetchEvents ());
     }

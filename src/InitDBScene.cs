@@ -16,6 +16,8 @@ public class InitDBScene : MonoBehaviour {
 		new GameObject("SaveLoadManager").AddComponent<SaveLoadManager>();
 		new GameObject("MunerisManager").AddComponent<MunerisManager>();
 		new GameObject("GameStateManager").AddComponent<GameStateManager>();
+		// The event system keeps no object of its own across scenes, so the start keeps it.
+		DontDestroyOnLoad(new GameObject("EventSystemController").AddComponent<EventSystemController>().gameObject);
 
 		if(DatabaseManager.SharedManager.Open()){
 			Log.Debug("Database created");

@@ -88,6 +88,9 @@ public sealed partial class GameServer
 				case "SearchGameSave.php": return SearchGameSave(request);
 			}
 		}
+		Reply events = RespondEvents(request);
+		if (events != null)
+			return events;
 		// The game times a bare request to see how fast the server answers.
 		if (request.Method == "HEAD" || request.Method == "GET")
 			return new Reply(200);
@@ -99,6 +102,8 @@ public sealed partial class GameServer
 		public string Method;
 		public string Target;
 		public string Endpoint;
+		public string Path;
+		public string Query;
 		public Dictionary<string, string> Headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		public byte[] Body;
 		Dictionary<string, string> form;
@@ -124,6 +129,9 @@ public sealed partial class GameServer
 			request.Method = parts[0];
 			request.Target = parts.Length > 1 ? parts[1] : "";
 			request.Endpoint = EndpointOf(request.Target);
+			request.Path = PathOf(request.Target);
+			int query = request.Target.IndexOf('?');
+			request.Query = query < 0 ? "" : request.Target.Substring(query + 1);
 			for (int i = 1; i < lines.Length; i++) {
 				int colon = lines[i].IndexOf(':');
 				if (colon > 0)
@@ -154,6 +162,13 @@ public sealed partial class GameServer
 		// "/a/UpdatePlayerDevice.php?x" or "http://host/a/UpdatePlayerDevice.php" (through a proxy) -> "UpdatePlayerDevice.php".
 		static string EndpointOf(string target)
 		{
+			string path = PathOf(target);
+			return path.Substring(path.LastIndexOf('/') + 1);
+		}
+
+		// The target's path without its query: "/a/b.php?x" or "http://host/a/b.php" -> "/a/b.php".
+		static string PathOf(string target)
+		{
 			string path = target;
 			Uri uri;
 			if (!target.StartsWith("/") && Uri.TryCreate(target, UriKind.Absolute, out uri))
@@ -161,7 +176,7 @@ public sealed partial class GameServer
 			int query = path.IndexOf('?');
 			if (query >= 0)
 				path = path.Substring(0, query);
-			return path.Substring(path.LastIndexOf('/') + 1);
+			return path;
 		}
 
 		/// <summary>
@@ -195,9 +210,13 @@ public sealed partial class GameServer
 			Status = status;
 		}
 
-		public Reply(string json)
+		public Reply(string json) : this(200, json)
 		{
-			Status = 200;
+		}
+
+		public Reply(int status, string json)
+		{
+			Status = status;
 			ContentType = "application/json; charset=utf-8";
 			Body = Encoding.UTF8.GetBytes(json);
 		}
@@ -207,6 +226,8 @@ public sealed partial class GameServer
 			string reason;
 			switch (Status) {
 				case 200: reason = "OK"; break;
+				case 201: reason = "Created"; break;
+				case 401: reason = "Unauthorized"; break;
 				case 403: reason = "Forbidden"; break;
 				case 404: reason = "Not Found"; break;
 				default: reason = "Internal Server Error"; break;

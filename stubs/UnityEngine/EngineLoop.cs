@@ -15,6 +15,7 @@ namespace UnityEngine
 		internal static List<Object> pendingDestroys = new List<Object>();
 		internal static List<Invocation> invokes = new List<Invocation>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
+		static List<Task> requests = new List<Task>();
 		internal static int frameCount;
 		internal static float time;
 		static Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
@@ -118,10 +119,17 @@ namespace UnityEngine
 			return list;
 		}
 
+		// Stand-in only: a plug-in's request in flight, which frames wait on as on a WWW download.
+		public static void WaitFor(Task request)
+		{
+			requests.Add(request);
+		}
+
 		// A frame that waits on a download lasts up to one step of real time, as a real frame would.
 		static void WaitForDownloads()
 		{
-			List<Task> pending = new List<Task>();
+			requests.RemoveAll(t => t.IsCompleted);
+			List<Task> pending = new List<Task>(requests);
 			foreach (Coroutine c in coroutines)
 				if (c.waitWWW != null && !c.waitWWW.isDone && c.owner != null)
 					pending.Add(c.waitWWW.task);

@@ -19,9 +19,12 @@ namespace UnityEngine
 			assets[path] = asset;
 		}
 
+		// An asset's components count as never awoken, as in Unity, so they get no OnDestroy either.
 		static void MarkAsset(GameObject go)
 		{
 			go.isAsset = true;
+			foreach (Component c in go.components)
+				c.awoken = false;
 			for (int i = 0; i < go.transform.childCount; i++)
 				MarkAsset(go.transform.GetChild(i).gameObject);
 		}

@@ -116,7 +116,7 @@ namespace UnityEngine
 		}
 	}
 
-	// Stand-in only (no such class in Unity): maps the game's server host names to local ones, from UNITY_HOST_MAP = "host1=127.0.0.1:8080;host2=...".
+	// Stand-in only (no such class in Unity): maps the game's server host names to local ones, from UNITY_HOST_MAP = "host1=127.0.0.1:8080;host2=http://...".
 	public static class HostMap
 	{
 		public static string Resolve(string url)
@@ -133,7 +133,9 @@ namespace UnityEngine
 				string from = entry.Substring(0, eq).Trim();
 				if (!string.Equals(from, hostPort, StringComparison.OrdinalIgnoreCase) && !string.Equals(from, uri.Host, StringComparison.OrdinalIgnoreCase))
 					continue;
-				return uri.Scheme + "://" + entry.Substring(eq + 1).Trim() + uri.PathAndQuery + uri.Fragment;
+				// "host=http://127.0.0.1:8080" also names the scheme, e.g. to serve an https host over plain HTTP.
+				string to = entry.Substring(eq + 1).Trim();
+				return (to.Contains("://") ? to : uri.Scheme + "://" + to) + uri.PathAndQuery + uri.Fragment;
 			}
 			return url;
 		}

@@ -51,6 +51,18 @@ public class StoreTests : IDisposable
 	}
 
 	[Fact]
+	public void AnInterstitialShowsOnlyAtItsScenesAndOncePerSession()
+	{
+		int featured = AppEvents.Reported.FindAll(e => e.Key == "featured").Count;
+		GameStateManager.SharedManager.CheckToShowinterstitial(Scenes.HOME);
+		Assert.Equal(0, Globals.takeoverShownCount);
+		for (int i = 0; i < 4; i++)
+			GameStateManager.SharedManager.CheckToShowinterstitial(Scenes.LOADING);
+		Assert.Equal(1, Globals.takeoverShownCount);
+		Assert.InRange(AppEvents.Reported.FindAll(e => e.Key == "featured").Count - featured, 0, 1);
+	}
+
+	[Fact]
 	public void APurchaseIsNeverPaidAndThePricesAreKept()
 	{
 		MunerisCallback.onProductPackagesQueryCallback = () => { };

@@ -41,7 +41,7 @@ namespace HTTP
 		/// </summary>
 		public void Send()
 		{
-			Task.Run(Run);
+			EngineLoop.WaitFor(Task.Run(Run));
 		}
 
 		private async Task Run()
