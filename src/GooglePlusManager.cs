@@ -383,6 +383,9 @@ public class GooglePlusManager : MonoBehaviour
 						}
 						
 						userId = socialNetworkId;
+						// The main player keeps the id, so a later start signs in silently with it.
+						Globals.mainPlayer.googlePlusElement.socialId = userId;
+						Globals.mainPlayer.Save();
 						
 						if(callbackList != null){
 							for(int i = 0 ; i < callbackList.Count ; i++) {

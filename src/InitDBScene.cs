@@ -38,6 +38,10 @@ public class InitDBScene : MonoBehaviour {
 		// Friends are the players other than the main one, so they load once it is known.
 		Friends.Load();
 		Log.Debug("Loaded " + Friends.friends.Count + " friends");
+		// The social managers read the main player's accounts, so they come once it is known.
+		new GameObject("GooglePlusManager").AddComponent<GooglePlusManager>();
+		new GameObject("FacebookManager").AddComponent<FacebookManager>();
+		new GameObject("TwitterManager").AddComponent<TwitterManager>();
 
 		SceneManager.SharedManager.LoadScene(Scenes.TITLE, true);
 	}

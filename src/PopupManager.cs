@@ -1,5 +1,4 @@
 using UnityEngine;
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -93,9 +92,18 @@ public class PopupManager
 		Show(popup, showOnTop);
 	}
 
-	public static void ShowRestoreProgressPopup(SocialNetwork.Type type, Hashtable data, bool b1, bool b2)
+	/// <summary>
+	/// isNewAccount binds a new social account to the local save; bindDevice binds a restored save
+	/// to this device.
+	/// </summary>
+	public static void ShowRestoreProgressPopup(SocialNetwork.Type type, Hashtable data, bool isNewAccount, bool bindDevice)
 	{
-		throw new NotImplementedException();
+		RestoreProgressPopup popup = Create<RestoreProgressPopup>();
+		popup.type = type;
+		popup.data = data;
+		popup.isNewAccount = isNewAccount;
+		popup.bindDevice = bindDevice;
+		Show(popup, true);
 	}
 
 	public static void ShowSocialStatePopup(SocialNetwork.Type type, string msg, bool isError, bool showOnTop)

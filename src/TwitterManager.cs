@@ -1,12 +1,14 @@
 using UnityEngine;
-using System;
+using System.Collections.Generic;
 
 /// <summary>
-/// Persistent singleton that drives the Twitter bridge and reports results to its callbacks.
+/// Persistent singleton for the main player's Twitter account, reporting to its callbacks. Signed
+/// in means the main player's twitterElement holds an id.
 /// </summary>
 public class TwitterManager : MonoBehaviour
 {
 	private static TwitterManager instance;
+	private List<TwitterManagerCallbackInterface> callbackList = new List<TwitterManagerCallbackInterface>();
 
 	public static TwitterManager SharedManager {
 		get{
@@ -25,21 +27,32 @@ public class TwitterManager : MonoBehaviour
 
 	public bool IsLoggedIn()
 	{
-		throw new NotImplementedException();
+		return !string.IsNullOrEmpty(Globals.mainPlayer.twitterElement.socialId);
 	}
 
+	/// <summary>
+	/// Removing first prevents a callback from being registered twice.
+	/// </summary>
 	public void SetCallback(TwitterManagerCallbackInterface cb)
 	{
-		throw new NotImplementedException();
+		callbackList.Remove(cb);
+		callbackList.Add(cb);
 	}
 
 	public void RemoveCallback(TwitterManagerCallbackInterface cb)
 	{
-		throw new NotImplementedException();
+		callbackList.Remove(cb);
 	}
 
+	/// <summary>
+	/// Forgets the account, saves the player and tells the callbacks.
+	/// </summary>
 	public void Logout()
 	{
-		throw new NotImplementedException();
+		Globals.mainPlayer.twitterElement.socialId = string.Empty;
+		Globals.mainPlayer.Save();
+		foreach(TwitterManagerCallbackInterface call in callbackList.ToArray()){
+			call.OnTwitterManagerLogout();
+		}
 	}
 }

@@ -17,6 +17,7 @@ public static class Prefabs
 		Prefab<DetectDiffDevicePopup>();
 		Prefab<QuestSkipPopup>();
 		Prefab<QuestCompletePopup>();
+		Prefab<RestoreProgressPopup>();
 		Prefab<RewardRow>();
 		Prefab<DetectExistingUserPopup>().profilePicTextureObj.AddComponent<UITexture>();
 		Prefab<DetectNewUserPopup>().profilePicTextureObj.AddComponent<UITexture>();

@@ -21,14 +21,15 @@ public static class Program
 		return started ? 0 : 1;
 	}
 
-	// stubs/Server on a free port of this machine, keeping its data in folder. The game's API host and the event
-	// system's https hosts go there over plain HTTP (UNITY_HOST_MAP), and so does every System.Net request of this
-	// process (HTTP_PROXY, read at its first request).
+	// stubs/Server on a free port of this machine, keeping its data in folder. The game's API host, the event
+	// system's https hosts and the profile picture hosts go there over plain HTTP (UNITY_HOST_MAP), and so does every
+	// System.Net request of this process (HTTP_PROXY, read at its first request).
 	public static GameServer StartServer(string folder)
 	{
 		GameServer server = GameServer.Start(folder);
 		string local = "=http://" + server.Address;
-		Environment.SetEnvironmentVariable("UNITY_HOST_MAP", new Uri(Globals.serverAPIURL).Host + local + ";eventsys-api.example" + local + ";tycoon-api.example" + local);
+		Environment.SetEnvironmentVariable("UNITY_HOST_MAP", new Uri(Globals.serverAPIURL).Host + local + ";eventsys-api.example" + local + ";tycoon-api.example" + local
+			+ ";plus.google.com" + local + ";graph.facebook.com" + local);
 		Environment.SetEnvironmentVariable("HTTP_PROXY", "http://" + server.Address);
 		return server;
 	}
@@ -38,5 +39,6 @@ public static class Program
 	{
 		Prefabs.Register();
 		AndroidJavaClass.Register("muneris.android.pushnotification.PushNotification", typeof(Muneris.PushNotification.PushNotificationJavaClass));
+		AndroidJavaClass.Register(GooglePlusManager.GooglePlusBridgeClass, typeof(GooglePlusBridge));
 	}
 }

@@ -91,9 +91,11 @@ public sealed partial class GameServer
 		Reply events = RespondEvents(request);
 		if (events != null)
 			return events;
-		// The game times a bare request to see how fast the server answers.
-		if (request.Method == "HEAD" || request.Method == "GET")
+		// The game times a bare request to see how fast the server answers; any other picture it asks for is blank.
+		if (request.Method == "HEAD")
 			return new Reply(200);
+		if (request.Method == "GET")
+			return new Reply(200) { ContentType = "image/png", Body = blankPng };
 		return new Reply(404);
 	}
 

@@ -41,6 +41,15 @@ public static class GameStart
 		return folder;
 	}
 
+	// Plays frames until done() holds, in real time as a device would, for up to 10 seconds.
+	public static void Until(Func<bool> done)
+	{
+		Assert.True(EngineLoop.RunUntil(() => {
+			System.Threading.Thread.Sleep(5);
+			return done();
+		}, 2000));
+	}
+
 	public static void Run()
 	{
 		EngineLoop.Reset();
