@@ -1,9 +1,14 @@
 using UnityEngine;
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Security.Cryptography;
 
 /// <summary>
 /// Persistent singleton that checks for and downloads extra content (DLC) and reports progress and completion to its callbacks.
+/// Each content is a config from the game's API server, stored with DLCConfigs, checked, and
+/// committed once its package files are saved and match their hashes.
 /// </summary>
 public class DownloadManager : MonoBehaviour
 {
@@ -11,6 +16,16 @@ public class DownloadManager : MonoBehaviour
 	public bool haveDLC;
 
 	private static DownloadManager instance;
+	private List<DownloadManagerCallbackInterface> callbackList = new List<DownloadManagerCallbackInterface>();
+	/// <summary>
+	/// The contents the last check found, oldest first: dlcId, dlcVersion, dlcLevel, isAppUpdate.
+	/// </summary>
+	private List<Hashtable> newContents = new List<Hashtable>();
+	private float progress;
+	/// <summary>
+	/// What the complete popup's tick does after an upgrade asked for; null for nothing.
+	/// </summary>
+	private DLCCompletePopup.OnDLCCompletePopupOKClicked afterUpgrade;
 
 	public static DownloadManager SharedManager {
 		get{
@@ -29,46 +44,203 @@ public class DownloadManager : MonoBehaviour
 
 	public void SetCallback(DownloadManagerCallbackInterface cb)
 	{
-		throw new NotImplementedException();
+		callbackList.Remove(cb);
+		callbackList.Add(cb);
 	}
 
 	public void RemoveCallback(DownloadManagerCallbackInterface cb)
 	{
-		throw new NotImplementedException();
+		callbackList.Remove(cb);
 	}
 
 	public void ResetProgress()
 	{
-		throw new NotImplementedException();
+		progress = 0;
 	}
 
+	/// <summary>
+	/// Downloads and applies what the last check found.
+	/// </summary>
 	public void StartDLC(bool isBoundedByLevel, int toDlcId, int maxSize)
 	{
-		throw new NotImplementedException();
+		StartCoroutine(Download());
 	}
 
+	/// <summary>
+	/// Asks the server for contents newer than the current version, up to toDlcId (-1 for the
+	/// newest), only those the player's level allows when isBoundedByLevel, and at most maxSize of
+	/// them when it is above 0.
+	/// </summary>
 	public IEnumerator CheckDLC(bool isBoundedByLevel, int toDlcId, int maxSize, Action<bool> result)
 	{
-		throw new NotImplementedException();
+		string dlcVersion = "" + Globals.currentDLCVersion;
+		Hashtable answer = null;
+		yield return StartCoroutine(Post("GetDLCList", dlcVersion, "dlcVersion", dlcVersion, (Hashtable a) => answer = a));
+
+		newContents.Clear();
+		ArrayList contents = answer == null ? new ArrayList() : (ArrayList)answer["1"];
+		foreach(Hashtable content in contents)
+		{
+			int dlcId = Convert.ToInt32(content["dlcId"]);
+			if(dlcId > Globals.currentDLCVersion && (toDlcId == -1 || dlcId <= toDlcId)
+			   && (!isBoundedByLevel || Convert.ToInt32(content["dlcLevel"]) <= Globals.mainPlayer.Level)
+			   && (maxSize <= 0 || newContents.Count < maxSize))
+			{
+				newContents.Add(content);
+			}
+		}
+		haveDLC = newContents.Count > 0;
+		result(haveDLC);
 	}
 
+	/// <summary>
+	/// A fraction from 0 to 1: each content counts one half for its config and one half for its
+	/// packages.
+	/// </summary>
 	public float GetApparentProgress()
 	{
-		throw new NotImplementedException();
+		return progress;
 	}
 
 	public void AskForDLCUpgrade(bool isBoundedByLevel, int toDlcId, int maxSize)
 	{
-		throw new NotImplementedException();
+		AskForDLCUpgrade(isBoundedByLevel, toDlcId, maxSize, (int)Scenes.NONE, false);
 	}
 
-	public void AskForDLCUpgrade(bool isBoundedByLevel, int toDlcId, int a, int b, bool c)
+	/// <summary>
+	/// Opens the download popup; once done, the complete popup's tick loads sceneAfterUpgrade when
+	/// loadSceneAfterUpgrade is set (Quest33 reloads through the loading scene).
+	/// </summary>
+	public void AskForDLCUpgrade(bool isBoundedByLevel, int toDlcId, int maxSize, int sceneAfterUpgrade, bool loadSceneAfterUpgrade)
 	{
-		throw new NotImplementedException();
+		afterUpgrade = null;
+		if(loadSceneAfterUpgrade)
+		{
+			afterUpgrade = () => SceneManager.SharedManager.LoadScene((Scenes)sceneAfterUpgrade, true);
+		}
+		PopupManager.ShowDLCBetweenPopup(isBoundedByLevel, toDlcId, maxSize);
 	}
 
+	/// <summary>
+	/// The same popup over a running download, which it only follows.
+	/// </summary>
 	public void AskForDLCProgress(bool isBoundedByLevel, int toDlcId, int maxSize)
 	{
-		throw new NotImplementedException();
+		PopupManager.ShowDLCBetweenPopup(isBoundedByLevel, toDlcId, maxSize);
+	}
+
+	private IEnumerator Download()
+	{
+		isDownloading = true;
+		List<Hashtable> contents = new List<Hashtable>(newContents);
+		bool applied = true;
+		for(int i = 0; i < contents.Count && applied; i++)
+		{
+			yield return StartCoroutine(DownloadContent(contents[i], i, contents.Count, (bool ok) => applied = ok));
+			if(!applied)
+			{
+				Log.Debug("DLC " + contents[i]["dlcId"] + " could not be applied");
+			}
+			else
+			{
+				progress = (float)(i + 1) / contents.Count;
+			}
+		}
+		newContents.Clear();
+		haveDLC = false;
+		// One frame for the progress bar to show where the download ended before the popup closes.
+		yield return null;
+		isDownloading = false;
+
+		foreach(DownloadManagerCallbackInterface call in callbackList.ToArray())
+		{
+			call.OnDownloadManagerDLCCompleted();
+		}
+		// Only content that was all applied is said to be complete.
+		if(applied)
+		{
+			PopupManager.ShowDLCCompletePopup(afterUpgrade);
+		}
+		afterUpgrade = null;
+	}
+
+	/// <summary>
+	/// Stores, checks and applies one content; invalid content and packages that fail their hash
+	/// are not applied.
+	/// </summary>
+	private IEnumerator DownloadContent(Hashtable content, int index, int count, Action<bool> applied)
+	{
+		string dlcId = "" + content["dlcId"];
+		Hashtable answer = null;
+		yield return StartCoroutine(Post("GetDLC", dlcId, "dlcId", dlcId, (Hashtable a) => answer = a));
+		Hashtable dlc = answer == null ? null : (Hashtable)answer["1"];
+		if(dlc == null)
+		{
+			applied(false);
+			yield break;
+		}
+
+		Hashtable dlcItems = (Hashtable)dlc["dlcItems"];
+		DLCConfig config = new DLCConfig(Convert.ToInt32(dlc["dlcId"]), "" + dlc["dlcVersion"],
+			(Hashtable)dlcItems["Items"], (Hashtable)dlcItems["Rewards"], (Hashtable)dlcItems["Jobs"], (Hashtable)dlcItems["ItemConflicts"],
+			(Hashtable)dlcItems["Shops"], (Hashtable)dlcItems["Boyfriends"], (Hashtable)dlcItems["Packages"]);
+		config.isAppUpdate = Convert.ToInt32(dlc["isAppUpdate"]) == 1;
+		config.dlcLevel = Convert.ToInt32(content["dlcLevel"]);
+		config.dlcContent = dlc.toJson();
+		progress = (index + 0.5f) / count;
+
+		if(config.isAppUpdate)
+		{
+			DLCConfigs.allDlcConfigs.Add(config);
+			DLCConfigs.Save();
+			config.CommitAppUpdate();
+			applied(true);
+			yield break;
+		}
+
+		config.ConvertToListInside();
+		if(!config.CheckValidity())
+		{
+			applied(false);
+			yield break;
+		}
+		DLCConfigs.allDlcConfigs.Add(config);
+		DLCConfigs.Save();
+
+		foreach(DLCPackage package in config.packages)
+		{
+			WWW www = new WWW(package.url);
+			yield return www;
+			if(www.error != null || !Convert.ToHexString(MD5.HashData(www.bytes)).Equals(package.hashValue, StringComparison.OrdinalIgnoreCase))
+			{
+				Log.Debug("DLC package " + package.url + " failed: " + (www.error ?? "hash mismatch"));
+				applied(false);
+				yield break;
+			}
+			File.WriteAllBytes(Path.Combine(Application.persistentDataPath, Path.GetFileName(new Uri(package.url).AbsolutePath)), www.bytes);
+		}
+
+		config.Commit();
+		applied(true);
+	}
+
+	/// <summary>
+	/// Posts to the API server, signed over the action and data; answer is null when it failed.
+	/// </summary>
+	private IEnumerator Post(string action, string checkSumData, string field, string value, Action<Hashtable> answer)
+	{
+		Dictionary<string, string> kvp = new Dictionary<string, string>();
+		kvp.Add(field, value);
+		kvp.Add("checkSum", MD5Hash.GetServerCheckSumWithString(action, checkSumData));
+
+		yield return StartCoroutine(NetworkManager.SharedManager.ConnectURL(Globals.serverAPIURL + action + ".php", kvp));
+
+		string response = NetworkManager.SharedManager.Response;
+		Hashtable decoded = null;
+		if(NetworkManager.SharedManager.NetworkState.Equals(NetworkManager.State.Success) && response != null)
+		{
+			decoded = (Hashtable)SuperstarFashionMiniJSON.JsonDecode(response);
+		}
+		answer(decoded);
 	}
 }

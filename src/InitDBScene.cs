@@ -15,6 +15,7 @@ public class InitDBScene : MonoBehaviour {
 		new GameObject("NetworkManager").AddComponent<NetworkManager>();
 		new GameObject("SaveLoadManager").AddComponent<SaveLoadManager>();
 		new GameObject("MunerisManager").AddComponent<MunerisManager>();
+		new GameObject("DownloadManager").AddComponent<DownloadManager>();
 		new GameObject("GameStateManager").AddComponent<GameStateManager>();
 		// The event system keeps no object of its own across scenes, so the start keeps it.
 		DontDestroyOnLoad(new GameObject("EventSystemController").AddComponent<EventSystemController>().gameObject);
@@ -35,6 +36,11 @@ public class InitDBScene : MonoBehaviour {
 			Log.Debug("Main player created");
 		}
 		Log.Debug("Main player level " + Globals.mainPlayer.Level + ", " + Globals.mainPlayer.owningItems.Count + " items owned");
+		// Stored content newer than the player's version, which a download left unapplied, is applied
+		// now that the version is known, before any scene uses the lists.
+		DLCConfigs.Load();
+		Log.Debug("Loaded " + DLCConfigs.allDlcConfigs.Count + " DLC configs to apply");
+		DLCConfigs.ExecuteDLC();
 		// Friends are the players other than the main one, so they load once it is known.
 		Friends.Load();
 		Log.Debug("Loaded " + Friends.friends.Count + " friends");
@@ -104,8 +110,6 @@ public class InitDBScene : MonoBehaviour {
 		Log.Debug("Loaded " + ItemConflicts.allConflictDBs.Count + " item conflicts");
 		Features.Load();
 		Log.Debug("Loaded " + Features.featuresList.Count + " features");
-		DLCConfigs.Load();
-		Log.Debug("Loaded " + DLCConfigs.allDlcConfigs.Count + " DLC configs");
 		SkillTable.Load();
 		Log.Debug("Loaded " + SkillTable.allSkillTiers.Count + " skill tiers");
 		ExpTable.Load();

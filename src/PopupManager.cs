@@ -160,6 +160,22 @@ public class PopupManager
 		Show(popup, true);
 	}
 
+	public static void ShowDLCBetweenPopup(bool isBoundedByLevel, int toDlcId, int maxSize)
+	{
+		DLCBetweenPopup popup = Create<DLCBetweenPopup>();
+		popup.isBoundedByLevel = isBoundedByLevel;
+		popup.toDlcId = toDlcId;
+		popup.maxSize = maxSize;
+		Show(popup, true);
+	}
+
+	public static void ShowDLCCompletePopup(DLCCompletePopup.OnDLCCompletePopupOKClicked ok)
+	{
+		DLCCompletePopup popup = Create<DLCCompletePopup>();
+		popup.ok = ok;
+		Show(popup, true);
+	}
+
 	private static T Create<T>() where T : Popup
 	{
 		GameObject go = GameObject.Instantiate(Resources.Load(typeof(T).Name)) as GameObject;

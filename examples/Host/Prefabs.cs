@@ -18,6 +18,11 @@ public static class Prefabs
 		Prefab<QuestSkipPopup>();
 		Prefab<QuestCompletePopup>();
 		Prefab<RestoreProgressPopup>();
+		Prefab<DLCCompletePopup>();
+		// The download popup: its bar holds the filled sprite, which the popup hides with the bar.
+		DLCBetweenPopup download = Prefab<DLCBetweenPopup>();
+		download.descLabel.AddComponent<UISysFontLabel>();
+		download.filledSpriteProgress.transform.parent = Child(download.gameObject, "ProgressBar").transform;
 		Prefab<RewardRow>();
 		Prefab<DetectExistingUserPopup>().profilePicTextureObj.AddComponent<UITexture>();
 		Prefab<DetectNewUserPopup>().profilePicTextureObj.AddComponent<UITexture>();

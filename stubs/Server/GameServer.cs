@@ -88,9 +88,9 @@ public sealed partial class GameServer
 				case "SearchGameSave.php": return SearchGameSave(request);
 			}
 		}
-		Reply events = RespondEvents(request);
-		if (events != null)
-			return events;
+		Reply other = RespondEvents(request) ?? RespondContent(request);
+		if (other != null)
+			return other;
 		// The game times a bare request to see how fast the server answers; any other picture it asks for is blank.
 		if (request.Method == "HEAD")
 			return new Reply(200);

@@ -113,6 +113,20 @@ public class SocialTests : IDisposable
 	}
 
 	[Fact]
+	public void TickOnASaveOfNewerContentSignsOutAndOffersTheUpgrade()
+	{
+		SaveOfAnotherPlayer("g-newer", 777, 120, 5);
+		PopupManager.ShowDetectExistingUserPopup(SocialNetwork.Type.GooglePlus, ExistingSaveOf("g-newer"));
+		DetectExistingUserPopup popup = GameObject.Find("DetectExistingUserPopup").GetComponent<DetectExistingUserPopup>();
+		Assert.True(popup.dlcLabel.activeSelf);
+
+		popup.TickPressed();
+		Assert.False(GooglePlusManager.SharedManager.IsSignedIn());
+		Assert.Equal(5, GameObject.Find("DLCBetweenPopup").GetComponent<DLCBetweenPopup>().toDlcId);
+		Assert.NotEqual("Bea", Player.LoadMainPlayer().Name);
+	}
+
+	[Fact]
 	public void AnotherDevicesSaveIsRestoredAndBoundWithAOrReplacedByTheLocalOneWithB()
 	{
 		SaveOfAnotherPlayer("g-cara", 555, 0, 0);

@@ -1,0 +1,107 @@
+using System;
+using System.IO;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+// Content downloads from stubs/Server through DownloadManager and the content popups.
+public class ContentTests : IDisposable
+{
+	static readonly string Sample = Path.Combine(AppContext.BaseDirectory, "content-sample");
+	readonly string contentFolder = Path.Combine(Path.GetTempPath(), "game-tests-content-" + Guid.NewGuid().ToString("N"));
+
+	public ContentTests()
+	{
+		Directory.CreateDirectory(contentFolder);
+		Environment.SetEnvironmentVariable("GAME_SERVER_CONTENT", Sample);
+		GameStart.NewDataFolder();
+		Globals.currentDLCVersion = 0;
+		GameStart.Run();
+	}
+
+	public void Dispose()
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER_CONTENT", null);
+	}
+
+	static DLCBetweenPopup DownloadPopup()
+	{
+		return GameObject.Find("DLCBetweenPopup").GetComponent<DLCBetweenPopup>();
+	}
+
+	[Fact]
+	public void GoOnTheContentQuestDownloadsAndAppliesTheSampleForGood()
+	{
+		Quest quest = Quests.GetQuest(133);
+		Quests.currentQuests = new System.Collections.Generic.List<Quest> { quest };
+		QuestScrollListManager list = new GameObject("QuestList").AddComponent<QuestScrollListManager>();
+		list.leftArrow = new GameObject("Left");
+		list.rightArrow = new GameObject("Right");
+		list.LoadQuests();
+		list.GetComponentsInChildren<QuestItem>()[0].SendMessage("GreenPressed", null);
+		DLCBetweenPopup popup = DownloadPopup();
+		GameStart.Until(() => GameObject.Find("DLCCompletePopup") != null);
+		Assert.Equal(1f, popup.filledSpriteProgress.fillAmount);
+		Assert.Equal("100%", popup.labelProgress.text);
+		Assert.Null(GameObject.Find("DLCBetweenPopup"));
+
+		Assert.Equal(1, Globals.currentDLCVersion);
+		Assert.True(quest.action.FinishRequirement());
+		Assert.Equal(300, Rewards.getReward(1001).coins);
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "sample-top.unity3d")));
+		GameObject.Find("DLCCompletePopup").GetComponent<DLCCompletePopup>().TickPressed();
+		EngineLoop.Step();
+		Assert.Equal((int)Scenes.LOADING, Application.loadedLevel);
+
+		GameStart.Run();
+		Assert.Equal(1, Globals.currentDLCVersion);
+		Assert.Equal("Sample Top", Items.getItem(1001).itemName);
+		Assert.Contains(Items.getItem(1001), Shops.GetShopById(1).items);
+	}
+
+	[Fact]
+	public void WithNothingNewerThePopupSaysTheContentIsTheLatest()
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER_CONTENT", contentFolder);
+		DownloadManager.SharedManager.AskForDLCUpgrade(false, -1, 0);
+		DLCBetweenPopup popup = DownloadPopup();
+		GameStart.Until(() => !popup.labelProgress.gameObject.activeSelf);
+		Assert.Equal(Language.Get("dlc_latestVersion"), popup.descLabel.GetComponent<UISysFontLabel>().Text);
+		Assert.False(popup.filledSpriteProgress.transform.parent.gameObject.activeSelf);
+		Assert.Equal(0, Globals.currentDLCVersion);
+	}
+
+	[Fact]
+	public void AContentWhoseShopNamesAnUnknownItemIsNotApplied()
+	{
+		JsonNode content = JsonNode.Parse(File.ReadAllText(Path.Combine(Sample, "dlc_1.json")));
+		content["dlcItems"]["Shops"]["0"]["items"] = "303,99999";
+		File.WriteAllText(Path.Combine(contentFolder, "dlc_1.json"), content.ToJsonString());
+		Environment.SetEnvironmentVariable("GAME_SERVER_CONTENT", contentFolder);
+		DownloadManager.SharedManager.AskForDLCUpgrade(false, -1, 0);
+		GameStart.Until(() => GameObject.Find("DLCBetweenPopup") == null);
+		Assert.Null(GameObject.Find("DLCCompletePopup"));
+		Assert.Equal(0, Globals.currentDLCVersion);
+		Assert.Null(Items.getItem(1001));
+		Assert.DoesNotContain(Shops.GetShopById(1).items, i => i != null && i.itemId == 99999);
+	}
+
+	[Fact]
+	public void AnAppUpdateRunsItsBundledScript()
+	{
+		File.WriteAllText(Path.Combine(contentFolder, "dlc_2.json"), "{\"dlcId\": 2, \"dlcVersion\": \"2.0\", \"dlcLevel\": 1, \"isAppUpdate\": 1, \"dlcItems\": {}}");
+		string scripts = Path.Combine(AppContext.BaseDirectory, "Resources", "DLC Query");
+		Directory.CreateDirectory(scripts);
+		File.WriteAllText(Path.Combine(scripts, "dlc_queryfile_2.txt"), "UPDATE Rewards SET coins = 4242 WHERE rewardId = 1;");
+		try {
+			Environment.SetEnvironmentVariable("GAME_SERVER_CONTENT", contentFolder);
+			DownloadManager.SharedManager.AskForDLCUpgrade(false, -1, 0);
+			GameStart.Until(() => GameObject.Find("DLCCompletePopup") != null);
+		} finally {
+			File.Delete(Path.Combine(scripts, "dlc_queryfile_2.txt"));
+		}
+		Assert.Equal(2, Globals.currentDLCVersion);
+		Rewards.Load();
+		Assert.Equal(4242, Rewards.getReward(1).coins);
+	}
+}
