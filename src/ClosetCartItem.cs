@@ -1,5 +1,4 @@
 using UnityEngine;
-using System;
 using System.Collections.Generic;
 
 /// <summary>
@@ -7,8 +6,22 @@ using System.Collections.Generic;
 /// </summary>
 public class ClosetCartItem : MonoBehaviour
 {
+	public UILabel shopLabel;
+
+	private List<Shop> shops;
+
 	public void SetShops(List<Shop> shops)
 	{
-		throw new NotImplementedException();
+		this.shops = shops;
+		this.shopLabel.text = string.Join(", ", shops.ConvertAll(shop => shop.shopName));
+	}
+
+	/// <summary>
+	/// Visits the first of the shops, coming back to the closet.
+	/// </summary>
+	public void CartPressed()
+	{
+		VisitShop.Visit(shops[0], "CLOSET");
+		SceneManager.SharedManager.LoadScene(Scenes.SHOP, true);
 	}
 }

@@ -1,6 +1,8 @@
 // The host's part of Unity's asset database: the prefabs that the game loads with Resources.Load, registered
 // under the names it loads them by. Each is a GameObject tree with the prefab's component and a child object for
-// every widget or object that a public field of it points at; nothing is drawn.
+// every widget or object that a public field of it points at; nothing is drawn. The character model is a blank
+// placeholder rig.
+using System;
 using System.Reflection;
 using UnityEngine;
 
@@ -43,25 +45,68 @@ public static class Prefabs
 		card.doneButton.SetActive(false);
 		card.getRewardButton.SetActive(false);
 		card.newBlock.SetActive(false);
+
+		// The closet's rows: a category shows its icon, an item its tick, the cart the shops.
+		Prefab<CategoryScrollListItem>().gameObject.AddComponent<UISprite>();
+		Prefab<ClosetItem>();
+		Prefab<ClosetCartItem>("ClosetCart").gameObject.AddComponent<UIPanel>();
+
+		RegisterCharacter();
 	}
 
-	// Registered under its class name, as PopupManager and the scroll lists load them.
-	static T Prefab<T>() where T : MonoBehaviour
+	// The female character: the bones, face and eyeballs that CharacterManager looks up, with the materials it
+	// colours, and the two hair parts it colours; no meshes, textures or clips.
+	static void RegisterCharacter()
+	{
+		GameObject female = new GameObject("FEMALE");
+		female.AddComponent<Animation>();
+		Materials(Child(female, "body").AddComponent<SkinnedMeshRenderer>(), "body_mat");
+		GameObject bone = female;
+		foreach (string name in new string[] { "Bip001", "Bip001 Pelvis", "Bip001 Spine", "Bip001 Spine1", "Bip001 Spine2", "Bip001 Neck", "Bip001 Head" })
+			bone = Child(bone, name);
+		GameObject head = Child(bone, "head");
+		head.AddComponent<Animation>();
+		head.AddComponent<MegaMorph>();
+		head.AddComponent<HeadMorphUpdater>();
+		Materials(head.AddComponent<SkinnedMeshRenderer>(), "face_red_mat", "lips_mat", "eyeshadow_mat", "eyelash_mat", "head_uv_col");
+		Materials(Child(Child(bone, "DM_Leyeball"), "eyeballL").AddComponent<MeshRenderer>(), "eyeball_mat");
+		Materials(Child(Child(bone, "DM_Reyeball"), "eyeballR").AddComponent<MeshRenderer>(), "eyeball_mat");
+		Resources.Register("CharacterAssets/FEMALE", female);
+
+		foreach (string part in new string[] { "FRONTHAIR/item801", "BACKHAIR/item802" }) {
+			GameObject hair = new GameObject(part);
+			SkinnedMeshRenderer renderer = hair.AddComponent<SkinnedMeshRenderer>();
+			renderer.sharedMesh = new Mesh();
+			Materials(renderer, "hair_mat");
+			Resources.Register("CharacterAssets/Parts/" + part, hair);
+		}
+	}
+
+	static void Materials(Renderer renderer, params string[] names)
+	{
+		renderer.sharedMaterials = Array.ConvertAll(names, name => new Material { name = name, shader = Shader.Find("Unlit/Texture") });
+	}
+
+	// Registered under its class name, as PopupManager and the scroll lists load them, unless another is given.
+	static T Prefab<T>(string path = null) where T : MonoBehaviour
 	{
 		GameObject go = new GameObject(typeof(T).Name);
 		T component = WithWidgets(go.AddComponent<T>());
-		Resources.Register(typeof(T).Name, go);
+		Resources.Register(path ?? typeof(T).Name, go);
 		return component;
 	}
 
-	// Gives every empty public field that holds a GameObject or a component a child object of the field's name.
-	static T WithWidgets<T>(T owner) where T : MonoBehaviour
+	// Gives every empty public field that holds a GameObject or a component a child object of the field's name;
+	// the tests build the objects of a scene with it too.
+	public static T WithWidgets<T>(T owner) where T : MonoBehaviour
 	{
 		foreach (FieldInfo field in owner.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)) {
 			if (field.GetValue(owner) != null)
 				continue;
 			if (field.FieldType == typeof(GameObject))
 				field.SetValue(owner, Child(owner.gameObject, field.Name));
+			else if (field.FieldType == typeof(Transform))
+				field.SetValue(owner, Child(owner.gameObject, field.Name).transform);
 			else if (typeof(Component).IsAssignableFrom(field.FieldType))
 				field.SetValue(owner, Child(owner.gameObject, field.Name).AddComponent(field.FieldType));
 		}

@@ -5,6 +5,7 @@ using UnityEngine;
 public class UIPanel : MonoBehaviour
 {
 	public Vector4 clipRange { get; set; }
+	public float alpha { get; set; } = 1f;
 }
 
 public class UIScrollView : MonoBehaviour

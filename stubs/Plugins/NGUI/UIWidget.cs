@@ -1,5 +1,4 @@
 // Stand-in for NGUI's widgets (UIWidget, UIBasicSprite, UISprite, UITexture, UILabel): what is set on them, drawn nowhere.
-using System;
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -22,9 +21,9 @@ public class UISprite : UIBasicSprite
 {
 	public string spriteName { get; set; }
 
+	// Nothing is drawn, so there is no sprite size to fit the widget to.
 	public void MakePixelPerfect()
 	{
-		throw new NotImplementedException();
 	}
 }
 
