@@ -330,8 +330,10 @@ public class Feature
 	{
 		this.featureId = pFeatureId;
 		this.featureName = pFeatureName;
-		// An unrecognised or differently cased type string leaves featureType at ITEM, the enum's
+		// Save writes the enum's own name, which TryParse reads back; the lower-case names are
+		// matched below. A string that neither reads leaves featureType at ITEM, the enum's
 		// default. A null pType throws.
+		Enum.TryParse(pType, out this.featureType);
 		if (pType.Equals("item"))
 		{
 			this.featureType = Feature.FEATURETYPE.ITEM;

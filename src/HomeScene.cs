@@ -1,5 +1,4 @@
 using UnityEngine;
-using System;
 
 /// <summary>
 /// Script of the home scene; it can regenerate the characters shown there.
@@ -8,8 +7,11 @@ public class HomeScene : MonoBehaviour
 {
 	public GameObject giftThinkingObj;
 
+	/// <summary>
+	/// Rebuilds the home's girl, the object named FEMALE, from the main player.
+	/// </summary>
 	public void RegenCharacters()
 	{
-		throw new NotImplementedException();
+		GameObject.Find("FEMALE").GetComponent<CharacterManager>().GenerateCharacter(Globals.mainPlayer);
 	}
 }

@@ -51,6 +51,13 @@ public static class Prefabs
 		Prefab<ClosetItem>();
 		Prefab<ClosetCartItem>("ClosetCart").gameObject.AddComponent<UIPanel>();
 
+		// A coin-drop bling star shrinks away as its tween plays.
+		GameObject star = new GameObject("BlingStar");
+		star.transform.localScale = new Vector3(40f, 20f, 1f);
+		star.AddComponent<UISprite>();
+		star.AddComponent<TweenScale>().to = new Vector3(0f, 0f, 1f);
+		Resources.Register("Prefab/BlingStar", star);
+
 		RegisterCharacter();
 	}
 

@@ -40,5 +40,6 @@ public static class Program
 		Prefabs.Register();
 		AndroidJavaClass.Register("muneris.android.pushnotification.PushNotification", typeof(Muneris.PushNotification.PushNotificationJavaClass));
 		AndroidJavaClass.Register(GooglePlusManager.GooglePlusBridgeClass, typeof(GooglePlusBridge));
+		AndroidJavaClass.Register(UtilsHelper.UtilsBridgeClass, typeof(UtilsBridge));
 	}
 }

@@ -118,7 +118,18 @@ namespace UnityEngine
 
 	public sealed class MeshFilter : Component
 	{
-		public Mesh mesh { get; set; }
+		Mesh meshField;
+
+		// As in Unity, reading it before one is set gives a new empty mesh.
+		public Mesh mesh
+		{
+			get {
+				if (meshField == null)
+					meshField = new Mesh();
+				return meshField;
+			}
+			set { meshField = value; }
+		}
 	}
 
 	public class Renderer : Component
