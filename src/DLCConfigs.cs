@@ -67,17 +67,7 @@ public class DLCConfigs
 				// kept in memory.
 				if(dlcHashTable!=null && dlcId > Globals.currentDLCVersion)
 				{
-					DLCConfig config = new DLCConfig (int.Parse (dlcHashTable ["dlcId"].ToString ()),
-				                                 dlcHashTable["dlcVersion"].ToString (),
-				                                 (Hashtable)((Hashtable)dlcHashTable ["dlcItems"]) ["Items"],
-				                                 (Hashtable)((Hashtable)dlcHashTable ["dlcItems"]) ["Rewards"],
-				                                 (Hashtable)((Hashtable)dlcHashTable ["dlcItems"]) ["Jobs"],
-				                                 (Hashtable)((Hashtable)dlcHashTable ["dlcItems"]) ["ItemConflicts"],
-				                                 (Hashtable)((Hashtable)dlcHashTable ["dlcItems"]) ["Shops"],
-				                                 (Hashtable)((Hashtable)dlcHashTable ["dlcItems"]) ["Boyfriends"],
-				                                 (Hashtable)((Hashtable)dlcHashTable ["dlcItems"]) ["Packages"]);
-
-					 config.isAppUpdate = int.Parse (dlcHashTable ["isAppUpdate"].ToString ()) == 1;
+					DLCConfig config = FromContent(dlcHashTable);
 					 config.dlcLevel = dlcLevel;
 					 config.dlcContent = dlcContent;
 
@@ -88,6 +78,25 @@ public class DLCConfigs
 			}             
 		}
 		qr.Release();
+	}
+
+	/// <summary>
+	/// The config that decoded content describes, its tables not yet converted.
+	/// </summary>
+	public static DLCConfig FromContent(Hashtable dlcHashTable)
+	{
+		DLCConfig config = new DLCConfig (int.Parse (dlcHashTable ["dlcId"].ToString ()),
+		                                 dlcHashTable["dlcVersion"].ToString (),
+		                                 (Hashtable)((Hashtable)dlcHashTable ["dlcItems"]) ["Items"],
+		                                 (Hashtable)((Hashtable)dlcHashTable ["dlcItems"]) ["Rewards"],
+		                                 (Hashtable)((Hashtable)dlcHashTable ["dlcItems"]) ["Jobs"],
+		                                 (Hashtable)((Hashtable)dlcHashTable ["dlcItems"]) ["ItemConflicts"],
+		                                 (Hashtable)((Hashtable)dlcHashTable ["dlcItems"]) ["Shops"],
+		                                 (Hashtable)((Hashtable)dlcHashTable ["dlcItems"]) ["Boyfriends"],
+		                                 (Hashtable)((Hashtable)dlcHashTable ["dlcItems"]) ["Packages"]);
+
+		config.isAppUpdate = int.Parse (dlcHashTable ["isAppUpdate"].ToString ()) == 1;
+		return config;
 	}
 
 	public static void ExecuteDLC()

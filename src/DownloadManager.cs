@@ -75,7 +75,7 @@ public class DownloadManager : MonoBehaviour
 	{
 		string dlcVersion = "" + Globals.currentDLCVersion;
 		Hashtable answer = null;
-		yield return StartCoroutine(Post("GetDLCList", dlcVersion, "dlcVersion", dlcVersion, (Hashtable a) => answer = a));
+		yield return StartCoroutine(Post("GetDLCList", "dlcVersion", dlcVersion, (Hashtable a) => answer = a));
 
 		newContents.Clear();
 		ArrayList contents = answer == null ? new ArrayList() : (ArrayList)answer["1"];
@@ -172,7 +172,7 @@ public class DownloadManager : MonoBehaviour
 	{
 		string dlcId = "" + content["dlcId"];
 		Hashtable answer = null;
-		yield return StartCoroutine(Post("GetDLC", dlcId, "dlcId", dlcId, (Hashtable a) => answer = a));
+		yield return StartCoroutine(Post("GetDLC", "dlcId", dlcId, (Hashtable a) => answer = a));
 		Hashtable dlc = answer == null ? null : (Hashtable)answer["1"];
 		if(dlc == null)
 		{
@@ -180,11 +180,7 @@ public class DownloadManager : MonoBehaviour
 			yield break;
 		}
 
-		Hashtable dlcItems = (Hashtable)dlc["dlcItems"];
-		DLCConfig config = new DLCConfig(Convert.ToInt32(dlc["dlcId"]), "" + dlc["dlcVersion"],
-			(Hashtable)dlcItems["Items"], (Hashtable)dlcItems["Rewards"], (Hashtable)dlcItems["Jobs"], (Hashtable)dlcItems["ItemConflicts"],
-			(Hashtable)dlcItems["Shops"], (Hashtable)dlcItems["Boyfriends"], (Hashtable)dlcItems["Packages"]);
-		config.isAppUpdate = Convert.ToInt32(dlc["isAppUpdate"]) == 1;
+		DLCConfig config = DLCConfigs.FromContent(dlc);
 		config.dlcLevel = Convert.ToInt32(content["dlcLevel"]);
 		config.dlcContent = dlc.toJson();
 		progress = (index + 0.5f) / count;
@@ -225,15 +221,11 @@ public class DownloadManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Posts to the API server, signed over the action and data; answer is null when it failed.
+	/// Posts one field to the API server; answer gets the decoded reply, null when it failed.
 	/// </summary>
-	private IEnumerator Post(string action, string checkSumData, string field, string value, Action<Hashtable> answer)
+	private IEnumerator Post(string action, string field, string value, Action<Hashtable> answer)
 	{
-		Dictionary<string, string> kvp = new Dictionary<string, string>();
-		kvp.Add(field, value);
-		kvp.Add("checkSum", MD5Hash.GetServerCheckSumWithString(action, checkSumData));
-
-		yield return StartCoroutine(NetworkManager.SharedManager.ConnectURL(Globals.serverAPIURL + action + ".php", kvp));
+		yield return StartCoroutine(NetworkManager.SharedManager.PostToServer(action, value, field, value));
 
 		string response = NetworkManager.SharedManager.Response;
 		Hashtable decoded = null;

@@ -59,4 +59,19 @@ public class NetworkManager : MonoBehaviour
 			this.NetworkState = State.Failed;
 		}
 	}
+
+	/// <summary>
+	/// Posts the name, value pairs of fields to the API server's action, signed over the action and
+	/// checkSumData as the server checks it; the answer is in Response as for ConnectURL.
+	/// </summary>
+	public IEnumerator PostToServer(string action, string checkSumData, params string[] fields)
+	{
+		Dictionary<string, string> kvp = new Dictionary<string, string>();
+		for(int i = 0; i < fields.Length; i += 2){
+			kvp.Add(fields[i], fields[i + 1]);
+		}
+		kvp.Add("checkSum", MD5Hash.GetServerCheckSumWithString(action, checkSumData));
+
+		yield return this.StartCoroutine(this.ConnectURL(Globals.serverAPIURL + action + ".php", kvp));
+	}
 }

@@ -45,8 +45,9 @@ public class RestoreProgressPopup : Popup
 
 			gi = new GameID(player.GameId);
 			string networkType = this.NetworkTypeOf(this.type);
-			yield return this.StartCoroutine(this.Post("UpdatePlayerSocialFeature", gi.ID + gi.toInt() + networkType + socialId,
+			yield return this.StartCoroutine(NetworkManager.SharedManager.PostToServer("UpdatePlayerSocialFeature", gi.ID + gi.toInt() + networkType + socialId,
 				"gameId", gi.ID, "socialNetworkType", networkType, "socialNetworkId", socialId));
+			Log.Debug("Restore UpdatePlayerSocialFeature: " + NetworkManager.SharedManager.Response);
 		}
 		else
 		{
@@ -57,8 +58,9 @@ public class RestoreProgressPopup : Popup
 			{
 				gi = new GameID(player.GameId);
 				string deviceId = MunerisManager.SharedManager.GetDeviceId();
-				yield return this.StartCoroutine(this.Post("UpdateGameSaveDeviceId", gi.ID + gi.toInt() + deviceId,
+				yield return this.StartCoroutine(NetworkManager.SharedManager.PostToServer("UpdateGameSaveDeviceId", gi.ID + gi.toInt() + deviceId,
 					"gameId", gi.ID, "deviceId", deviceId));
+				Log.Debug("Restore UpdateGameSaveDeviceId: " + NetworkManager.SharedManager.Response);
 			}
 		}
 
@@ -177,21 +179,5 @@ public class RestoreProgressPopup : Popup
 			return Globals.mainPlayer.twitterElement;
 		}
 		return null;
-	}
-
-	/// <summary>
-	/// Posts the fields to the API server, signed as the game signs them; the answer is only logged.
-	/// </summary>
-	private IEnumerator Post(string action, string checkSumData, params string[] fields)
-	{
-		Dictionary<string, string> kvp = new Dictionary<string, string>();
-		for(int i = 0; i < fields.Length; i += 2)
-		{
-			kvp.Add(fields[i], fields[i + 1]);
-		}
-		kvp.Add("checkSum", MD5Hash.GetServerCheckSumWithString(action, checkSumData));
-
-		yield return this.StartCoroutine(NetworkManager.SharedManager.ConnectURL(Globals.serverAPIURL + action + ".php", kvp));
-		Log.Debug("Restore " + action + ": " + NetworkManager.SharedManager.Response);
 	}
 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 /// <summary>
 /// Persistent singleton that saves the player's data and syncs it with the server.
@@ -44,15 +43,8 @@ public class SaveLoadManager : MonoBehaviour
 
 		// The checksum covers the game id, its integer form, the device id and the save, in that
 		// order, as the server builds it.
-		string checkSum = MD5Hash.GetServerCheckSumWithString("UpdateGameSave", gi.ID + gi.toInt() + deviceId + gameSave);
-
-		Dictionary<string, string> kvp = new Dictionary<string, string>();
-		kvp.Add("gameId", gi.ID);
-		kvp.Add("deviceId", deviceId);
-		kvp.Add("gameSave", gameSave);
-		kvp.Add("checkSum", checkSum);
-
-		yield return StartCoroutine(NetworkManager.SharedManager.ConnectURL(Globals.serverAPIURL + "UpdateGameSave.php", kvp));
+		yield return StartCoroutine(NetworkManager.SharedManager.PostToServer("UpdateGameSave", gi.ID + gi.toInt() + deviceId + gameSave,
+			"gameId", gi.ID, "deviceId", deviceId, "gameSave", gameSave));
 
 		string response = NetworkManager.SharedManager.Response;
 		if(NetworkManager.SharedManager.NetworkState.Equals(NetworkManager.State.Success) && response != null && !response.Equals(string.Empty))

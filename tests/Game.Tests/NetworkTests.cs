@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -13,15 +12,11 @@ public class NetworkTests
 		GameStart.NewDataFolder();
 	}
 
-	// Posts as the game's managers do and plays frames until the answer is in.
+	// Posts as the game does and plays frames until the answer is in.
 	static Hashtable Post(string action, string checkSumData, params string[] fields)
 	{
-		Dictionary<string, string> kvp = new Dictionary<string, string>();
-		for (int i = 0; i < fields.Length; i += 2)
-			kvp.Add(fields[i], fields[i + 1]);
-		kvp.Add("checkSum", MD5Hash.GetServerCheckSumWithString(action, checkSumData));
 		bool done = false;
-		NetworkManager.SharedManager.StartCoroutine(Wait(NetworkManager.SharedManager.ConnectURL(Globals.serverAPIURL + action + ".php", kvp), () => done = true));
+		NetworkManager.SharedManager.StartCoroutine(Wait(NetworkManager.SharedManager.PostToServer(action, checkSumData, fields), () => done = true));
 		Assert.True(EngineLoop.RunUntil(() => done, 300));
 		string response = NetworkManager.SharedManager.Response;
 		return response == null ? null : (Hashtable)SuperstarFashionMiniJSON.JsonDecode(response);
