@@ -4,9 +4,9 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Opens the game's popups and keeps track of the ones showing, the top one last.
-/// Each popup is made from the prefab named after its class. A popup shown on top covers what is
-/// up; one shown otherwise goes under the top popup, so that the next HideLatestPopup leaves it
-/// showing.
+/// Each popup is made from the prefab named after its class, the quest list from "QuestPopup". A
+/// popup shown on top covers what is up; one shown otherwise goes under the top popup, so that the
+/// next HideLatestPopup leaves it showing.
 /// </summary>
 public class PopupManager
 {
@@ -33,11 +33,20 @@ public class PopupManager
 	/// </summary>
 	public static void HideLatestPopup()
 	{
-		popups.RemoveAll(p => p == null);
-		if(popups.Count > 0)
+		Popup latest = GetLatestPopup();
+		if(latest != null)
 		{
-			popups[popups.Count - 1].Hide();
+			latest.Hide();
 		}
+	}
+
+	/// <summary>
+	/// The popup on top, or null when none is showing.
+	/// </summary>
+	public static Popup GetLatestPopup()
+	{
+		popups.RemoveAll(p => p == null);
+		return popups.Count > 0 ? popups[popups.Count - 1] : null;
 	}
 
 	public static void HideLoadingFlower()
@@ -83,6 +92,25 @@ public class PopupManager
 		QuestCompletePopup popup = Create<QuestCompletePopup>();
 		popup.quest = quest;
 		Show(popup, showOnTop);
+	}
+
+	/// <summary>
+	/// The quest list; the current quests are drawn first when none are.
+	/// </summary>
+	public static void ShowQuestPopup()
+	{
+		if(Quests.currentQuests.Count == 0)
+		{
+			Quests.RefreshQuestList();
+		}
+		Popup popup = Create<Popup>("QuestPopup");
+		Show(popup, true);
+		popup.GetComponentInChildren<QuestScrollListManager>().LoadQuests();
+	}
+
+	public static void ShowIAPPopup()
+	{
+		Show(Create<IAPPopup>(), true);
 	}
 
 	public static void ShowQuestSkipPopup(Quest quest, bool showOnTop)
@@ -178,8 +206,13 @@ public class PopupManager
 
 	private static T Create<T>() where T : Popup
 	{
-		GameObject go = GameObject.Instantiate(Resources.Load(typeof(T).Name)) as GameObject;
-		go.name = typeof(T).Name;
+		return Create<T>(typeof(T).Name);
+	}
+
+	private static T Create<T>(string prefab) where T : Popup
+	{
+		GameObject go = GameObject.Instantiate(Resources.Load(prefab)) as GameObject;
+		go.name = prefab;
 		return go.GetComponent<T>();
 	}
 

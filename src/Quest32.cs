@@ -16,7 +16,8 @@ public class Quest32 : QuestAction {
 	}
 
 	public override void OnQuestGo () {
-		// The list is closed by Go already; nothing else opens.
+		// The list is closed by Go already; the store opens in its place.
+		PopupManager.ShowIAPPopup();
 	}
 
 	public override void OnQuestStart () {

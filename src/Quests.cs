@@ -662,6 +662,8 @@ public class Quests {
 			}
 		}
 		
+		// The appear rules read currentQuests, so the quests kept and drawn so far count in each draw.
+		currentQuests = questHold;
 		// With three or more unfinished quests this is zero or less and nothing new is drawn.
 		int amountNeeded = 3 - questHold.Count;
 		for(int i = 0; i < amountNeeded; i++)
@@ -673,8 +675,6 @@ public class Quests {
 				questHold.Add(q);
 			}
 		}
-		
-		currentQuests = questHold;
 		
 		foreach(Quest q in currentQuests)
 		{

@@ -17,6 +17,7 @@ public class SceneManager : MonoBehaviour {
 		if(instance == null){
 			instance = this;
 			DontDestroyOnLoad(gameObject);
+			ScenesMap.Build();
 		}else{
 			Destroy(this);
 		}
@@ -25,6 +26,22 @@ public class SceneManager : MonoBehaviour {
 	void OnDestroy(){
 		if(instance == this)
 			instance = null;
+	}
+
+	/// <summary>
+	/// The device's back key goes to the popup on top; with none showing, a scene below the title
+	/// goes back to the scene above it.
+	/// </summary>
+	void Update(){
+		if(!Input.GetKeyDown(KeyCode.Escape)){
+			return;
+		}
+		Popup popup = PopupManager.GetLatestPopup();
+		if(popup != null){
+			popup.OnBackPressed();
+		}else if(Application.loadedLevel > (int)Scenes.TITLE){
+			LoadScene(ScenesMap.FindParentScenesWithScenes((Scenes)Application.loadedLevel), true);
+		}
 	}
 
 	/// <summary>

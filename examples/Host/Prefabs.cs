@@ -16,7 +16,10 @@ public static class Prefabs
 		Prefab<DCBannerPopup>();
 		Prefab<DealPopup>();
 		Prefab<DailyVideoPopup>();
-		Prefab<DetectDiffDevicePopup>();
+		// The other-device popup opens with neither save's toggle on.
+		DetectDiffDevicePopup diffDevice = Prefab<DetectDiffDevicePopup>();
+		diffDevice.spriteToggleA.spriteName = "setting_off";
+		diffDevice.spriteToggleB.spriteName = "setting_off";
 		Prefab<QuestSkipPopup>();
 		Prefab<QuestCompletePopup>();
 		Prefab<RestoreProgressPopup>();
@@ -32,6 +35,18 @@ public static class Prefabs
 		bonus.boxes = new DailyBonusBox[DailyBonus.cycleLength];
 		for (int i = 0; i < bonus.boxes.Length; i++)
 			bonus.boxes[i] = WithWidgets(Child(bonus.gameObject, "Day" + (i + 1)).AddComponent<DailyBonusBox>());
+
+		// The quest list popup: the list centres on a card and shows an arrow on each side that has more.
+		GameObject questPopup = new GameObject("QuestPopup");
+		questPopup.AddComponent<Popup>();
+		GameObject questList = Child(questPopup, "QuestList");
+		questList.AddComponent<UICenterOnChild>();
+		WithWidgets(questList.AddComponent<QuestScrollListManager>());
+		Resources.Register("QuestPopup", questPopup);
+
+		// The store: one price label per package.
+		IAPPopup store = Prefab<IAPPopup>();
+		store.priceLabels = Array.ConvertAll(Enum.GetNames(typeof(IAPPopup.IAPPackageIds)), id => Child(store.gameObject, id).AddComponent<UILabel>());
 
 		// A quest card: the done stamp scales down onto the card when played; the stamp, the reward button
 		// and the new mark show only when the card asks for them.

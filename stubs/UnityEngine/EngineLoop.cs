@@ -36,9 +36,10 @@ namespace UnityEngine
 			}
 		}
 
-		// One frame: Start, Update, invokes and coroutines, end-of-frame coroutines, destroys, level load; then time advances.
+		// One frame: the keys pressed go down, Start, Update, invokes and coroutines, end-of-frame coroutines, destroys, level load; then time advances.
 		public static void Step()
 		{
+			Input.NextFrame();
 			foreach (MonoBehaviour b in LiveBehaviours())
 				if (!b.started && b.enabled && b.gameObject.activeInHierarchy && !b.destroyed) {
 					b.started = true;

@@ -74,6 +74,24 @@ public class PopupTests
 	}
 
 	[Fact]
+	public void TheBackKeyClosesThePopupOnTopAndWithNoneGoesUpTheSceneMap()
+	{
+		PopupManager.ShowDailyBonusPopup();
+		PopupManager.ShowDailyVideoPopup();
+		Input.Press(KeyCode.Escape);
+		EngineLoop.Step();
+		Assert.Null(Showing<DailyVideoPopup>());
+		Assert.NotNull(Showing<DailyBonusPopup>());
+
+		PopupManager.HideAllPopup();
+		SceneManager.SharedManager.LoadScene(Scenes.CLOSET, true);
+		EngineLoop.Step();
+		Input.Press(KeyCode.Escape);
+		EngineLoop.Step();
+		Assert.Equal((int)Scenes.HOME, Application.loadedLevel);
+	}
+
+	[Fact]
 	public void ThePopupOnTopClosesFirstAndHideAllClosesEvenTheDailyBonus()
 	{
 		Texture2D banner = new Texture2D(2, 2);

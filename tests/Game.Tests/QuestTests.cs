@@ -13,23 +13,12 @@ public class QuestTests
 		Quests.currentQuests = new List<Quest>();
 	}
 
-	// The list as a quest popup holds it, with its arrows; the cards come from the host's prefab.
-	static QuestScrollListManager NewList()
-	{
-		GameObject go = new GameObject("QuestList");
-		go.AddComponent<UICenterOnChild>();
-		QuestScrollListManager list = go.AddComponent<QuestScrollListManager>();
-		list.leftArrow = new GameObject("Left");
-		list.rightArrow = new GameObject("Right");
-		return list;
-	}
-
+	// The quest list popup, from the host's prefab, showing quest alone.
 	static QuestItem CardOf(Quest quest)
 	{
 		Quests.currentQuests = new List<Quest> { quest };
-		QuestScrollListManager list = NewList();
-		list.LoadQuests();
-		return list.GetComponentsInChildren<QuestItem>()[0];
+		PopupManager.ShowQuestPopup();
+		return GameObject.Find("QuestPopup").GetComponentInChildren<QuestItem>();
 	}
 
 	static void CompleteUnskippables()
@@ -46,10 +35,9 @@ public class QuestTests
 
 		CompleteUnskippables();
 		Quests.currentQuests = new List<Quest>();
-		Quests.RefreshQuestList();
 		Globals.mainPlayer.ScrolledQuest = true;
-		QuestScrollListManager list = NewList();
-		list.LoadQuests();
+		PopupManager.ShowQuestPopup();
+		QuestScrollListManager list = GameObject.Find("QuestPopup").GetComponentInChildren<QuestScrollListManager>();
 		QuestItem[] cards = list.GetComponentsInChildren<QuestItem>();
 		Assert.Equal(3, cards.Length);
 		foreach (QuestItem card in cards) {
@@ -84,11 +72,9 @@ public class QuestTests
 	{
 		Quest quest = Quests.GetQuest(124);
 		QuestItem card = CardOf(quest);
-		// The quest list is shown in a popup; any popup stands for it here.
-		PopupManager.ShowDailyVideoPopup();
 		card.SendMessage("OrangePressed", null);
 		EngineLoop.Step();
-		Assert.Null(GameObject.Find("DailyVideoPopup"));
+		Assert.Null(GameObject.Find("QuestPopup"));
 		QuestSkipPopup popup = GameObject.Find("QuestSkipPopup").GetComponent<QuestSkipPopup>();
 
 		Globals.mainPlayer.Gems = quest.gemsToFinish - 1;
@@ -115,6 +101,9 @@ public class QuestTests
 		int coins = Globals.mainPlayer.Coins;
 
 		card.SendMessage("GreenPressed", null);
+		EngineLoop.Step();
+		Assert.Null(GameObject.Find("QuestPopup"));
+		Assert.NotNull(GameObject.Find("QuestCompletePopup"));
 		Assert.Equal(coins + reward.coins, Player.LoadMainPlayer().Coins);
 		Assert.Equal(reward.exp, Globals.mainPlayer.Exp);
 		Assert.True(quest.completedOnce);
@@ -142,6 +131,18 @@ public class QuestTests
 		Assert.True(repeatable.isNew);
 		Assert.True(oneOff.isCompleted);
 		Assert.DoesNotContain(oneOff, Quests.currentQuests);
+	}
+
+	[Fact]
+	public void NoTwoShopQuestsAreDrawnTogether()
+	{
+		CompleteUnskippables();
+		int[] shopQuests = { 107, 108, 109 };
+		for (int i = 0; i < 100; i++) {
+			Quests.currentQuests = new List<Quest>();
+			Quests.RefreshQuestList();
+			Assert.True(Quests.currentQuests.Count(q => shopQuests.Contains(q.activityId)) <= 1);
+		}
 	}
 
 	[Fact]

@@ -136,6 +136,11 @@ public class SocialTests : IDisposable
 		Assert.Equal("Bea", popup.labelAccNameA.Text);
 		Assert.Equal("555", popup.labelCoinsA.text);
 		Assert.Equal("" + Globals.mainPlayer.Coins, popup.labelCoinsB.text);
+		// With neither save chosen, tick does nothing.
+		popup.TickPressed();
+		EngineLoop.Step();
+		Assert.NotNull(GameObject.Find("DetectDiffDevicePopup"));
+		Assert.NotEqual(555, Player.LoadMainPlayer().Coins);
 		popup.AccountAToggled();
 		popup.TickPressed();
 		Assert.Equal(555, Player.LoadMainPlayer().Coins);

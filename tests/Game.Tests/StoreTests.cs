@@ -63,13 +63,14 @@ public class StoreTests : IDisposable
 	}
 
 	[Fact]
-	public void APurchaseIsNeverPaidAndThePricesAreKept()
+	public void TheStoreShowsThePricesAndAPurchaseIsNeverPaid()
 	{
-		MunerisCallback.onProductPackagesQueryCallback = () => { };
-		MunerisManager.SharedManager.QueryProductPackages();
-		Assert.Equal("US$4.99", MunerisManager.SharedManager.IapProductDict["gems_550"]);
+		PopupManager.ShowIAPPopup();
+		IAPPopup popup = GameObject.Find("IAPPopup").GetComponent<IAPPopup>();
+		Assert.Equal("US$4.99", popup.priceLabels[2].text);
+		Assert.Equal("US$9.99", popup.priceLabels[3].text);
 
-		MunerisManager.SharedManager.MakePurchase("gems_100");
+		popup.BuyPressed(IAPPopup.IAPPackageIds.gems_100);
 		MunerisManager.SharedManager.MakePurchase("no_such_package");
 		Assert.Equal("In_App_Purchase_Cancelled", AppEvents.Reported[AppEvents.Reported.Count - 2].Key);
 		Assert.Equal("In_App_Purchase_Failed", AppEvents.Reported[AppEvents.Reported.Count - 1].Key);
