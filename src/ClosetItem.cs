@@ -1,5 +1,5 @@
 using UnityEngine;
-using System.Collections.Generic;
+using System.Collections;
 
 /// <summary>
 /// One item row of the closet scroll list; tick marks the item being worn. Pressing the row wears
@@ -23,8 +23,9 @@ public class ClosetItem : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Takes off what the item conflicts with, wears it and saves, regenerates that part with the
-	/// closet pose for it, moves the tick and brings the row to the middle of the list.
+	/// Takes off what the item conflicts with, wears it and saves, marks the clothes changed for the
+	/// quest, regenerates the girl with the closet pose for it, moves the tick of its list and
+	/// brings the row to the middle of the list.
 	/// </summary>
 	public void ItemPressed()
 	{
@@ -32,14 +33,25 @@ public class ClosetItem : MonoBehaviour
 		ItemConflicts.Attack(item, player);
 		player.wearItem(item);
 		player.Save();
+		QuestFlags.SetFlag(1, true);
+		QuestFlags.Save();
 
 		ItemSubcategory subcategory = ItemSubcategories.getSubcategory(item.subCategoryId);
 		CharacterManager characterManager = girl.GetComponent<CharacterManager>();
-		characterManager.PartialGenerateCharacter(player, new List<ItemSubcategory> { subcategory });
-		characterManager.InsertAnimation(characterManager.GetClosetAnimationString(subcategory));
+		characterManager.StartCoroutine(RegenerateWithClosetPose(characterManager, player, subcategory));
 
-		manager.refreshTicks();
+		manager.refreshTicks(scrollPanel);
 		manager.showItemName(item);
 		SpringPanel.Begin(scrollPanel, new Vector3(0f, -transform.localPosition.y, 0f), 5f);
+	}
+
+	/// <summary>
+	/// The regeneration ends on the default pose, so the closet pose comes once it has finished. It
+	/// runs on the girl, so a row that goes meanwhile does not stop it.
+	/// </summary>
+	private static IEnumerator RegenerateWithClosetPose(CharacterManager characterManager, Player player, ItemSubcategory subcategory)
+	{
+		yield return characterManager.StartCoroutine(characterManager.EnumGenerateCharacter(player));
+		characterManager.InsertAnimation(characterManager.GetClosetAnimationString(subcategory));
 	}
 }

@@ -252,16 +252,7 @@ public class ClosetScrollListManager : MonoBehaviour
 		}
 		for (int j = 0; j < list.Count; j++)
 		{
-			Item item2 = list[j];
-			GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("ClosetItem") as GameObject);
-			gameObject.name = item2.itemName;
-			gameObject.transform.parent = transform;
-			gameObject.GetComponent<ClosetItem>().item = item2;
-			gameObject.GetComponent<ClosetItem>().sortOrder = j + 1;
-			gameObject.GetComponent<ClosetItem>().AssignFindings(this, scrollPanelT, girl);
-			gameObject.transform.localPosition = new Vector3(0f, yPos, 0f);
-			gameObject.transform.localRotation = Quaternion.identity;
-			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+			AddItemRow(list[j], j + 1, scrollPanelT, yPos);
 			// Each item row is 159 units tall; after n rows yPos is -159n, which also bounds
 			// scrolling in relativeItem.
 			yPos -= 159f;
@@ -284,6 +275,22 @@ public class ClosetScrollListManager : MonoBehaviour
 		refreshTicks();
 		LoadPanels();
 		StartCoroutine(DelayedUnload());
+	}
+
+	/// <summary>
+	/// One ClosetItem row under the list at height y; the colour list makes its rows here too.
+	/// </summary>
+	public void AddItemRow(Item item, int sortOrder, GameObject list, float y)
+	{
+		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("ClosetItem") as GameObject);
+		gameObject.name = item.itemName;
+		gameObject.transform.parent = list.transform;
+		gameObject.GetComponent<ClosetItem>().item = item;
+		gameObject.GetComponent<ClosetItem>().sortOrder = sortOrder;
+		gameObject.GetComponent<ClosetItem>().AssignFindings(this, list, girl);
+		gameObject.transform.localPosition = new Vector3(0f, y, 0f);
+		gameObject.transform.localRotation = Quaternion.identity;
+		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
 	}
 
 	/// <summary>
@@ -483,7 +490,15 @@ public class ClosetScrollListManager : MonoBehaviour
 
 	public void refreshTicks()
 	{
-		ClosetItem[] componentsInChildren = scrollPanelT.GetComponentsInChildren<ClosetItem>();
+		refreshTicks(scrollPanelT);
+	}
+
+	/// <summary>
+	/// Ticks the worn items among the rows of a list: the item list or the colour list.
+	/// </summary>
+	public void refreshTicks(GameObject list)
+	{
+		ClosetItem[] componentsInChildren = list.GetComponentsInChildren<ClosetItem>();
 		foreach (ClosetItem closetItem in componentsInChildren)
 		{
 			if (Globals.mainPlayer.isWearingItem(closetItem.item))

@@ -11,8 +11,22 @@ public class HairColorScrollListManager : MonoBehaviour
 	/// </summary>
 	public List<Item> colorItems = new List<Item>();
 
+	/// <summary>
+	/// Lists one closet row per owned colour, 159 units apart as the closet's item rows; pressing a
+	/// row wears that colour.
+	/// </summary>
 	public void SetSubcategory(ItemSubcategory subcategory)
 	{
 		colorItems = Items.getPurchasedItemsFromSubcategory(subcategory.subcategoryid, Globals.mainPlayer);
+		for (int i = transform.childCount - 1; i >= 0; i--)
+		{
+			Destroy(transform.GetChild(i).gameObject);
+		}
+		ClosetScrollListManager closet = (ClosetScrollListManager)FindObjectOfType(typeof(ClosetScrollListManager));
+		for (int i = 0; i < colorItems.Count; i++)
+		{
+			closet.AddItemRow(colorItems[i], i + 1, gameObject, i * -159f);
+		}
+		closet.refreshTicks(gameObject);
 	}
 }

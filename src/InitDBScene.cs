@@ -32,6 +32,8 @@ public class InitDBScene : MonoBehaviour {
 			// Its game id, which nothing else hands out, is made from a new player number.
 			string gameId = new GameID(Random.Range(1, int.MaxValue)).ID;
 			Globals.mainPlayer = new Player(0, gameId, string.Empty, -1, Globals.DEFAULT_purchasedItems, Globals.DEFAULT_wearingItems, string.Empty, new Skill(new int[] { 1, 0, 0, 0, 0 }), 0);
+			// It wears a random outfit of what it owns; the draw reads Globals.mainPlayer's items.
+			Globals.mainPlayer.wearingItems = CharacterManager.GenerateRandomDefaultWearingItem();
 			Globals.mainPlayer.Save();
 			Log.Debug("Main player created");
 		}

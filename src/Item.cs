@@ -30,4 +30,16 @@ public class Item {
 	public Item(int pItemId) {
 		itemId = pItemId;
 	}
+
+	/// <summary>
+	/// An item is the same item by its id, whichever list it was read into (the built-in list or
+	/// the Items table), so the player's lists find it either way.
+	/// </summary>
+	public override bool Equals(object other) {
+		return other is Item && ((Item)other).itemId == itemId;
+	}
+
+	public override int GetHashCode() {
+		return itemId;
+	}
 }

@@ -189,6 +189,12 @@ namespace UnityEngine
 				go.dontDestroyOnLoad = true;
 		}
 
+		public static Object FindObjectOfType(Type type)
+		{
+			Object[] found = FindObjectsOfType(type);
+			return found.Length > 0 ? found[0] : null;
+		}
+
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> found = new List<Object>();

@@ -40,6 +40,8 @@ public class AvatarTests
 	{
 		Items.getItem(818).meta = "255_0_0_255";
 		Items.getItem(808).meta = "1_0_1_0";
+		Globals.mainPlayer.wearItem(Items.getItem(818));
+		Globals.mainPlayer.wearItem(Items.getItem(808));
 		CharacterManager girl = NewGirl();
 		Assert.Equal(new Vector3(1f, 2f, 3f).ToString(), girl.transform.localPosition.ToString());
 		Color hair = girl.transform.Find("FRONTHAIR").GetComponent<SkinnedMeshRenderer>().materials[0].color;
@@ -68,11 +70,48 @@ public class AvatarTests
 		ClosetItem worn = System.Array.Find(rows, r => Globals.mainPlayer.isWearingItem(r.item));
 		ClosetItem other = System.Array.Find(rows, r => !Globals.mainPlayer.isWearingItem(r.item) && !Items.isNoneItem(r.item));
 		Assert.True(worn.tick.activeSelf);
+		Assert.False(Quests.GetQuest(101).action.FinishRequirement());
 		other.ItemPressed();
 		Assert.False(worn.tick.activeSelf);
 		Assert.True(other.tick.activeSelf);
-		Assert.Equal("closet_upper", girl.animationQueue[0].name);
 		Assert.True(Player.LoadMainPlayer().isWearingItem(other.item));
+		Assert.True(Quests.GetQuest(101).action.FinishRequirement());
+		// The closet pose follows the regeneration, which ends on the default pose.
+		EngineLoop.Run(5);
+		Assert.Equal("closet_upper", girl.animationQueue[0].name);
+	}
+
+	[Fact]
+	public void AColourRowWearsItsColourOnTheHairAndIsSaved()
+	{
+		Globals.mainPlayer.wearItem(Items.getItem(918));
+		CharacterManager girl = NewGirl();
+		ClosetScrollListManager closet = NewCloset();
+		GameStart.Until(() => closet.scrollPanelT.GetComponentsInChildren<ClosetItem>().Length > 0);
+		closet.hcsl.SetSubcategory(ItemSubcategories.getSubcategory("HAIRCOLOR"));
+		ClosetItem colour = System.Array.Find(closet.hcsl.GetComponentsInChildren<ClosetItem>(), r => r.item.itemId == 818);
+		Assert.False(colour.tick.activeSelf);
+		colour.ItemPressed();
+		EngineLoop.Run(5);
+		Assert.True(colour.tick.activeSelf);
+		Assert.Equal(1f, girl.transform.Find("FRONTHAIR").GetComponent<SkinnedMeshRenderer>().materials[0].color.r);
+		Assert.True(Player.LoadMainPlayer().isWearingItem(Items.getItem(818)));
+	}
+
+	[Fact]
+	public void ANewPlayerWearsARandomOutfitWithItsHairAndTheGirlBuilds()
+	{
+		HashSet<string> outfits = new HashSet<string>();
+		for (int i = 0; i < 5 && outfits.Count < 2; i++) {
+			if (i > 0) {
+				GameStart.NewDataFolder();
+				GameStart.Run();
+			}
+			Assert.DoesNotContain(Globals.mainPlayer.wearingItems, item => item.itemId == 901 || item.itemId == 902);
+			outfits.Add(Items.itemListToString(Globals.mainPlayer.wearingItems));
+		}
+		Assert.Equal(2, outfits.Count);
+		NewGirl();
 	}
 
 	[Fact]
@@ -84,6 +123,10 @@ public class AvatarTests
 		EngineLoop.Run(2);
 		closet.UnlockAllItems();
 		Assert.Equal(Items.initialItemsList.Count, Player.LoadMainPlayer().owningItems.Count);
+		// A dress worn from the unlocked items comes off for a top.
+		Globals.mainPlayer.wearItem(Globals.mainPlayer.owningItems.Find(i => i.itemId == 12));
+		System.Array.Find(closet.scrollPanelT.GetComponentsInChildren<ClosetItem>(), r => r.item.itemId == 180).ItemPressed();
+		Assert.DoesNotContain(Globals.mainPlayer.wearingItems, i => i.itemId == 12);
 		closet.ResetToDefaultOwnItem();
 		Assert.Equal(Globals.DEFAULT_purchasedItems, Items.itemListToString(Player.LoadMainPlayer().owningItems));
 	}

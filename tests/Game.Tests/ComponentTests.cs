@@ -24,6 +24,7 @@ public class ComponentTests
 	[Fact]
 	public void InvitingABoyfriendMakesHimCurrentAndRegeneratesTheHomesGirl()
 	{
+		Globals.mainPlayer.wearItem(Items.getItem(818));
 		new GameObject("ClothShop").AddComponent<ClothShopScene>();
 		new GameObject("CharacterReference");
 		GameStart.Until(() => GameObject.Find("FEMALE") != null && GameObject.Find("FEMALE").GetComponent<CharacterManager>().animationQueue.Count > 0);
