@@ -7,7 +7,7 @@ using System.Security.Cryptography;
 
 /// <summary>
 /// Persistent singleton that checks for and downloads extra content (DLC) and reports progress and completion to its callbacks.
-/// Each content is a config from the game's API server, stored with DLCConfigs, checked, and
+/// Each content is a config from the game's API server, checked, then stored with DLCConfigs and
 /// committed once its package files are saved and match their hashes.
 /// </summary>
 public class DownloadManager : MonoBehaviour
@@ -132,6 +132,7 @@ public class DownloadManager : MonoBehaviour
 	private IEnumerator Download()
 	{
 		isDownloading = true;
+		ResetProgress();
 		List<Hashtable> contents = new List<Hashtable>(newContents);
 		bool applied = true;
 		for(int i = 0; i < contents.Count && applied; i++)
@@ -165,8 +166,8 @@ public class DownloadManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Stores, checks and applies one content; invalid content and packages that fail their hash
-	/// are not applied.
+	/// Checks, stores and applies one content; invalid content and packages that fail their hash
+	/// are neither stored nor applied.
 	/// </summary>
 	private IEnumerator DownloadContent(Hashtable content, int index, int count, Action<bool> applied)
 	{
@@ -185,12 +186,14 @@ public class DownloadManager : MonoBehaviour
 		config.dlcContent = dlc.toJson();
 		progress = (index + 0.5f) / count;
 
+		// An app update is kept even when this app cannot apply it, so that the start applies it once
+		// the app can; it is applied only when the version moved to it.
 		if(config.isAppUpdate)
 		{
 			DLCConfigs.allDlcConfigs.Add(config);
 			DLCConfigs.Save();
 			config.CommitAppUpdate();
-			applied(true);
+			applied(Globals.currentDLCVersion == config.dlcId);
 			yield break;
 		}
 
@@ -200,9 +203,6 @@ public class DownloadManager : MonoBehaviour
 			applied(false);
 			yield break;
 		}
-		DLCConfigs.allDlcConfigs.Add(config);
-		DLCConfigs.Save();
-
 		foreach(DLCPackage package in config.packages)
 		{
 			WWW www = new WWW(package.url);
@@ -213,9 +213,15 @@ public class DownloadManager : MonoBehaviour
 				applied(false);
 				yield break;
 			}
-			File.WriteAllBytes(Path.Combine(Application.persistentDataPath, Path.GetFileName(new Uri(package.url).AbsolutePath)), www.bytes);
+			// An item's package is the asset bundle CharacterManager reads as "<meta>.dlc".
+			Item owner = config.items.Find(item => item.bundleUrls.Contains(package.url));
+			string fileName = owner != null ? owner.meta.Split('|')[0] + ".dlc" : Path.GetFileName(new Uri(package.url).AbsolutePath);
+			File.WriteAllBytes(Path.Combine(Application.persistentDataPath, fileName), www.bytes);
 		}
 
+		// Only content whose packages all passed is stored, so the start never applies a refused one.
+		DLCConfigs.allDlcConfigs.Add(config);
+		DLCConfigs.Save();
 		config.Commit();
 		applied(true);
 	}

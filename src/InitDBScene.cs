@@ -9,6 +9,9 @@ using System.Collections.Generic;
 public class InitDBScene : MonoBehaviour {
 
 	void Start () {
+		// What reaches the servers in the player's language, the push token among it, goes in the
+		// device's.
+		Globals.langCode = UtilsHelper.GetDeviceLanguage().ToString();
 		new GameObject("DatabaseManager").AddComponent<DatabaseManager>();
 		new GameObject("SceneManager").AddComponent<SceneManager>();
 		new GameObject("SoundManager").AddComponent<SoundManager>();

@@ -1,7 +1,7 @@
 // The start, doing what Unity does at launch: starts stubs/Server and points the game's server host names at it,
 // loads the prefabs into the asset database and the Java classes that the game's Android bridges reach, opens the
-// first scene (Scenes.INITDB), whose one object carries InitDBScene, and plays frames until the game has moved on to
-// the title scene. The game's log goes to the console.
+// first scene (Scenes.INITDB), whose one object carries InitDBScene and NetworkConnection, and plays frames until
+// the game has moved on to the title scene. The game's log goes to the console.
 using System;
 using System.IO;
 using UnityEngine;
@@ -12,7 +12,7 @@ public static class Program
 	{
 		GameServer server = StartServer(Path.Combine(Directory.GetCurrentDirectory(), "ServerData"));
 		Setup();
-		new GameObject("InitDBScene").AddComponent<InitDBScene>();
+		OpenFirstScene();
 		bool started = EngineLoop.RunUntil(() => Application.loadedLevel == (int)Scenes.TITLE, 300);
 		// A few seconds more for what the start sends to the server.
 		EngineLoop.Run(90);
@@ -32,6 +32,15 @@ public static class Program
 			+ ";plus.google.com" + local + ";graph.facebook.com" + local);
 		Environment.SetEnvironmentVariable("HTTP_PROXY", "http://" + server.Address);
 		return server;
+	}
+
+	// The first scene's one object, with its scripts: the scene's own and the network check that logs the state of
+	// the connection; the tests use it too.
+	public static void OpenFirstScene()
+	{
+		GameObject scene = new GameObject("InitDBScene");
+		scene.AddComponent<InitDBScene>();
+		scene.AddComponent<NetworkConnection>();
 	}
 
 	// What the engine and the device hold before the first scene opens; the tests use it too.

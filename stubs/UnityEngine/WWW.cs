@@ -80,14 +80,18 @@ namespace UnityEngine
 			}
 		}
 
-		// The bundle's main asset is what the host registered with Resources under the URL's file name without extension.
+		// The bundle's main asset is a blank placeholder part named after the file, out of the scene, as the host's rig
+		// parts are: a skinned mesh renderer with an empty mesh and one material. Nothing of the file is read.
 		public AssetBundle assetBundle
 		{
 			get {
 				if (bundle == null && error == null) {
-					Object asset = Resources.Registered(Path.GetFileNameWithoutExtension(new Uri(url).AbsolutePath));
-					if (asset != null)
-						bundle = new AssetBundle(asset);
+					GameObject part = new GameObject(Path.GetFileNameWithoutExtension(new Uri(url).AbsolutePath));
+					part.isAsset = true;
+					SkinnedMeshRenderer renderer = part.AddComponent<SkinnedMeshRenderer>();
+					renderer.sharedMesh = new Mesh();
+					renderer.sharedMaterials = new Material[] { new Material { name = part.name, shader = Shader.Find("Unlit/Texture") } };
+					bundle = new AssetBundle(part);
 				}
 				return bundle;
 			}

@@ -12,7 +12,7 @@ public class AvatarTests
 	}
 
 	// The cloth shop scene's objects: the scene script, where the girl stands, and the girl it makes.
-	static CharacterManager NewGirl()
+	internal static CharacterManager NewGirl()
 	{
 		GameObject reference = new GameObject("CharacterReference");
 		reference.transform.localPosition = new Vector3(1f, 2f, 3f);

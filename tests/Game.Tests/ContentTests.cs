@@ -29,16 +29,30 @@ public class ContentTests : IDisposable
 		return GameObject.Find("DLCBetweenPopup").GetComponent<DLCBetweenPopup>();
 	}
 
+	// Offers what the content folder holds and waits until the download popup has gone.
+	void Offer()
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER_CONTENT", contentFolder);
+		DownloadManager.SharedManager.AskForDLCUpgrade(false, -1, 0);
+		GameStart.Until(() => GameObject.Find("DLCBetweenPopup") == null);
+	}
+
+	// Offers the sample with one change.
+	void OfferEditedSample(Action<JsonNode> edit)
+	{
+		JsonNode content = JsonNode.Parse(File.ReadAllText(Path.Combine(Sample, "dlc_1.json")));
+		edit(content);
+		File.WriteAllText(Path.Combine(contentFolder, "dlc_1.json"), content.ToJsonString());
+		Offer();
+	}
+
 	[Fact]
 	public void GoOnTheContentQuestDownloadsAndAppliesTheSampleForGood()
 	{
 		Quest quest = Quests.GetQuest(133);
 		Quests.currentQuests = new System.Collections.Generic.List<Quest> { quest };
-		QuestScrollListManager list = new GameObject("QuestList").AddComponent<QuestScrollListManager>();
-		list.leftArrow = new GameObject("Left");
-		list.rightArrow = new GameObject("Right");
-		list.LoadQuests();
-		list.GetComponentsInChildren<QuestItem>()[0].SendMessage("GreenPressed", null);
+		PopupManager.ShowQuestPopup();
+		GameObject.Find("QuestPopup").GetComponentInChildren<QuestItem>().SendMessage("GreenPressed", null);
 		DLCBetweenPopup popup = DownloadPopup();
 		GameStart.Until(() => GameObject.Find("DLCCompletePopup") != null);
 		Assert.Equal(1f, popup.filledSpriteProgress.fillAmount);
@@ -48,7 +62,7 @@ public class ContentTests : IDisposable
 		Assert.Equal(1, Globals.currentDLCVersion);
 		Assert.True(quest.action.FinishRequirement());
 		Assert.Equal(300, Rewards.getReward(1001).coins);
-		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "sample-top.unity3d")));
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "item1001.dlc")));
 		GameObject.Find("DLCCompletePopup").GetComponent<DLCCompletePopup>().TickPressed();
 		EngineLoop.Step();
 		Assert.Equal((int)Scenes.LOADING, Application.loadedLevel);
@@ -57,6 +71,9 @@ public class ContentTests : IDisposable
 		Assert.Equal(1, Globals.currentDLCVersion);
 		Assert.Equal("Sample Top", Items.getItem(1001).itemName);
 		Assert.Contains(Items.getItem(1001), Shops.GetShopById(1).items);
+		// The girl wears the downloaded top from its package.
+		Globals.mainPlayer.wearItem(Items.getItem(1001));
+		Assert.NotNull(AvatarTests.NewGirl().transform.Find("TOP").GetComponent<SkinnedMeshRenderer>().sharedMesh);
 	}
 
 	[Fact]
@@ -74,12 +91,7 @@ public class ContentTests : IDisposable
 	[Fact]
 	public void AContentWhoseShopNamesAnUnknownItemIsNotApplied()
 	{
-		JsonNode content = JsonNode.Parse(File.ReadAllText(Path.Combine(Sample, "dlc_1.json")));
-		content["dlcItems"]["Shops"]["0"]["items"] = "303,99999";
-		File.WriteAllText(Path.Combine(contentFolder, "dlc_1.json"), content.ToJsonString());
-		Environment.SetEnvironmentVariable("GAME_SERVER_CONTENT", contentFolder);
-		DownloadManager.SharedManager.AskForDLCUpgrade(false, -1, 0);
-		GameStart.Until(() => GameObject.Find("DLCBetweenPopup") == null);
+		OfferEditedSample(content => content["dlcItems"]["Shops"]["0"]["items"] = "303,99999");
 		Assert.Null(GameObject.Find("DLCCompletePopup"));
 		Assert.Equal(0, Globals.currentDLCVersion);
 		Assert.Null(Items.getItem(1001));
@@ -87,14 +99,27 @@ public class ContentTests : IDisposable
 	}
 
 	[Fact]
-	public void AnAppUpdateRunsItsBundledScript()
+	public void AContentWhosePackageFailsItsHashIsNotAppliedNowOrAtTheNextStart()
+	{
+		OfferEditedSample(content => content["dlcItems"]["Packages"]["0"]["hashValue"] = "00000000000000000000000000000000");
+		Assert.Null(GameObject.Find("DLCCompletePopup"));
+		GameStart.Run();
+		Assert.Equal(0, Globals.currentDLCVersion);
+		Assert.Null(Items.getItem(1001));
+	}
+
+	[Fact]
+	public void AnAppUpdateIsAppliedOnlyWhenTheAppHoldsItsScript()
 	{
 		File.WriteAllText(Path.Combine(contentFolder, "dlc_2.json"), "{\"dlcId\": 2, \"dlcVersion\": \"2.0\", \"dlcLevel\": 1, \"isAppUpdate\": 1, \"dlcItems\": {}}");
+		Offer();
+		Assert.Null(GameObject.Find("DLCCompletePopup"));
+		Assert.Equal(0, Globals.currentDLCVersion);
+
 		string scripts = Path.Combine(AppContext.BaseDirectory, "Resources", "DLC Query");
 		Directory.CreateDirectory(scripts);
 		File.WriteAllText(Path.Combine(scripts, "dlc_queryfile_2.txt"), "UPDATE Rewards SET coins = 4242 WHERE rewardId = 1;");
 		try {
-			Environment.SetEnvironmentVariable("GAME_SERVER_CONTENT", contentFolder);
 			DownloadManager.SharedManager.AskForDLCUpgrade(false, -1, 0);
 			GameStart.Until(() => GameObject.Find("DLCCompletePopup") != null);
 		} finally {

@@ -54,7 +54,7 @@ public static class GameStart
 	{
 		EngineLoop.Reset();
 		Program.Setup();
-		new GameObject("InitDBScene").AddComponent<InitDBScene>();
+		Program.OpenFirstScene();
 		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevel == (int)Scenes.TITLE, 100));
 	}
 }

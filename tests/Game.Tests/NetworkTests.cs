@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -28,12 +29,15 @@ public class NetworkTests
 		done();
 	}
 
-	static string Logged(Func<bool> until)
+	// The log of start(), when given, and of the frames until until() holds.
+	static string Logged(Func<bool> until, Action start = null)
 	{
 		StringWriter log = new StringWriter();
 		TextWriter console = Console.Out;
 		Console.SetOut(log);
 		try {
+			if (start != null)
+				start();
 			EngineLoop.RunUntil(until, 300);
 		} finally {
 			Console.SetOut(console);
@@ -42,17 +46,21 @@ public class NetworkTests
 	}
 
 	[Fact]
-	public void ThePushTokenIsUploadedForTheMainPlayer()
+	public void TheStartLogsTheNetworkAndUploadsThePushTokenInTheDevicesLanguage()
 	{
 		Environment.SetEnvironmentVariable("MUNERIS_PUSH_REGISTRATION_ID", "push-1");
+		Environment.SetEnvironmentVariable("UNITY_SYSTEM_LANGUAGE", "French");
 		try {
-			GameStart.Run();
-			string log = Logged(() => File.Exists(GameStart.ServerRecord(Globals.mainPlayer.GameId)));
+			string log = Logged(() => File.Exists(GameStart.ServerRecord(Globals.mainPlayer.GameId)), GameStart.Run);
 			log += Logged(() => false);
+			Assert.Matches("(?m)^(Fast|Normal|Slow)\\r?$", log);
 			Assert.Contains("Uploaded the Push Token to the Server", log);
-			Assert.Contains("push-1", File.ReadAllText(GameStart.ServerRecord(Globals.mainPlayer.GameId)));
+			JsonNode device = JsonNode.Parse(File.ReadAllText(GameStart.ServerRecord(Globals.mainPlayer.GameId)))["device"];
+			Assert.Equal("push-1", (string)device["pushId"]);
+			Assert.Equal("FR", (string)device["lang"]);
 		} finally {
 			Environment.SetEnvironmentVariable("MUNERIS_PUSH_REGISTRATION_ID", null);
+			Environment.SetEnvironmentVariable("UNITY_SYSTEM_LANGUAGE", null);
 		}
 	}
 
