@@ -73,6 +73,7 @@ public class DownloadManager : MonoBehaviour
 	/// </summary>
 	public IEnumerator CheckDLC(bool isBoundedByLevel, int toDlcId, int maxSize, Action<bool> result)
 	{
+		ResetProgress();
 		string dlcVersion = "" + Globals.currentDLCVersion;
 		Hashtable answer = null;
 		yield return StartCoroutine(Post("GetDLCList", "dlcVersion", dlcVersion, (Hashtable a) => answer = a));
@@ -203,23 +204,44 @@ public class DownloadManager : MonoBehaviour
 			applied(false);
 			yield break;
 		}
+		// Each package, item texture and boyfriend icon is saved under the name its reader uses: an item's
+		// package as the asset bundle CharacterManager reads as "<meta>.dlc", or "<name>.dlc" when its file
+		// name starts with the meta (the "_b" mesh), a texture as "<texMeta>.png" without spaces and an
+		// icon as "bf_<boyfriendId>_icon.png"; only packages have a hash.
+		List<string[]> files = new List<string[]>();
 		foreach(DLCPackage package in config.packages)
 		{
-			WWW www = new WWW(package.url);
-			yield return www;
-			if(www.error != null || !Convert.ToHexString(MD5.HashData(www.bytes)).Equals(package.hashValue, StringComparison.OrdinalIgnoreCase))
+			Item owner = config.items.Find(item => item.bundleUrls.Contains(package.url));
+			string fileName = Path.GetFileName(new Uri(package.url).AbsolutePath);
+			if(owner != null)
 			{
-				Log.Debug("DLC package " + package.url + " failed: " + (www.error ?? "hash mismatch"));
+				string meta = owner.meta.Split('|')[0];
+				fileName = (fileName.StartsWith(meta) ? Path.GetFileNameWithoutExtension(fileName) : meta) + ".dlc";
+			}
+			files.Add(new string[] { package.url, package.hashValue, fileName });
+		}
+		foreach(Item item in config.items.FindAll(item => !item.textureUrl.Equals(string.Empty)))
+		{
+			files.Add(new string[] { item.textureUrl, null, item.texMeta.Replace(" ", string.Empty) + ".png" });
+		}
+		foreach(Boyfriend boyfriend in config.boyfriends.FindAll(boyfriend => !boyfriend.iconURL.Equals(string.Empty)))
+		{
+			files.Add(new string[] { boyfriend.iconURL, null, "bf_" + boyfriend.boyfriendId + "_icon.png" });
+		}
+		foreach(string[] file in files)
+		{
+			WWW www = new WWW(file[0]);
+			yield return www;
+			if(www.error != null || (file[1] != null && !Convert.ToHexString(MD5.HashData(www.bytes)).Equals(file[1], StringComparison.OrdinalIgnoreCase)))
+			{
+				Log.Debug("DLC file " + file[0] + " failed: " + (www.error ?? "hash mismatch"));
 				applied(false);
 				yield break;
 			}
-			// An item's package is the asset bundle CharacterManager reads as "<meta>.dlc".
-			Item owner = config.items.Find(item => item.bundleUrls.Contains(package.url));
-			string fileName = owner != null ? owner.meta.Split('|')[0] + ".dlc" : Path.GetFileName(new Uri(package.url).AbsolutePath);
-			File.WriteAllBytes(Path.Combine(Application.persistentDataPath, fileName), www.bytes);
+			File.WriteAllBytes(Path.Combine(Application.persistentDataPath, file[2]), www.bytes);
 		}
 
-		// Only content whose packages all passed is stored, so the start never applies a refused one.
+		// Only content whose files all arrived and passed is stored, so the start never applies a refused one.
 		DLCConfigs.allDlcConfigs.Add(config);
 		DLCConfigs.Save();
 		config.Commit();

@@ -25,10 +25,10 @@ public class Globals {
 	public static string iapRecord = string.Empty;
 	public static bool isIAP = false;
 
-	// Starting wardrobe: the face parts, the None item of every subcategory but the two hair ones
-	// (the girl needs her hair) and the starting clothes CharacterManager puts on, each subcategory a
-	// character needs worn.
-	public static string DEFAULT_purchasedItems = "801,802,803,804,805,806,807,808,818,819,820,903,904,905,906,907,908,909,910,911,912,913,914,915,916,917,918,919,920,921,922,923,924,925,926,927,201,215,186,188,339,374,381,414,665,192,190,105,180,278,319";
+	// Starting wardrobe: the face parts, the None item of every subcategory but the two hair ones, the
+	// skin colour, the eyeballs and the hair colour (the girl needs her hair, skin, eyes and hair
+	// colour) and the starting clothes CharacterManager puts on, each subcategory a character needs worn.
+	public static string DEFAULT_purchasedItems = "801,802,803,804,805,806,807,808,818,819,820,904,905,907,908,909,910,911,912,913,914,915,916,917,919,920,921,922,923,924,925,926,927,201,215,186,188,339,374,381,414,665,192,190,105,180,278,319";
 	public static string DEFAULT_wearingItems = "801,802,803,804,805,806,807,808,818,819,820,201,215,186,188,339,374,381,414,665,192,190,105";
 	public static int DEFAULT_rougeAlpha = 255;
 	public static int DEFAULT_eyeShadowAlpha = 255;

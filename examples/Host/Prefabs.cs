@@ -36,12 +36,15 @@ public static class Prefabs
 		for (int i = 0; i < bonus.boxes.Length; i++)
 			bonus.boxes[i] = WithWidgets(Child(bonus.gameObject, "Day" + (i + 1)).AddComponent<DailyBonusBox>());
 
-		// The quest list popup: the list centres on a card and shows an arrow on each side that has more.
+		// The quest list popup: the list centres on a card and shows an arrow on each side that has more; the
+		// arrows sit beside the list, as the list destroys its children when it loads.
 		GameObject questPopup = new GameObject("QuestPopup");
 		questPopup.AddComponent<Popup>();
 		GameObject questList = Child(questPopup, "QuestList");
 		questList.AddComponent<UICenterOnChild>();
-		WithWidgets(questList.AddComponent<QuestScrollListManager>());
+		QuestScrollListManager quests = questList.AddComponent<QuestScrollListManager>();
+		quests.leftArrow = Child(questPopup, "leftArrow");
+		quests.rightArrow = Child(questPopup, "rightArrow");
 		Resources.Register("QuestPopup", questPopup);
 
 		// The store: one price label per package.

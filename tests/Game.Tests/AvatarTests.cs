@@ -108,6 +108,7 @@ public class AvatarTests
 				GameStart.Run();
 			}
 			Assert.DoesNotContain(Globals.mainPlayer.wearingItems, item => item.itemId == 901 || item.itemId == 902);
+			Assert.DoesNotContain(Globals.mainPlayer.owningItems, item => item.itemId == 903 || item.itemId == 906 || item.itemId == 918);
 			outfits.Add(Items.itemListToString(Globals.mainPlayer.wearingItems));
 		}
 		Assert.Equal(2, outfits.Count);

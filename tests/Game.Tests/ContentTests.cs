@@ -109,6 +109,28 @@ public class ContentTests : IDisposable
 	}
 
 	[Fact]
+	public void BothPackagesOfAnItemItsTextureAndABoyfriendsIconAreSavedUnderTheirReadersNames()
+	{
+		Directory.CreateDirectory(Path.Combine(contentFolder, "packages"));
+		File.WriteAllBytes(Path.Combine(contentFolder, "packages", "sample-top.unity3d"), new byte[0]);
+		File.WriteAllBytes(Path.Combine(contentFolder, "packages", "item1001_b.unity3d"), new byte[0]);
+		OfferEditedSample(content => {
+			JsonNode item = content["dlcItems"]["Items"]["0"];
+			item["texMeta"] = "sample top";
+			item["textureURL"] = "http://api.game-server.local/dlc/textures/sample-top.png";
+			string alternative = "{\"itemPackageId\": 2, \"platform\": \"android\", \"dlcId\": 1, \"hashValue\": \"d41d8cd98f00b204e9800998ecf8427e\", \"url\": \"http://api.game-server.local/dlc/packages/item1001_b.unity3d\"}";
+			item["itemPackages"]["1"] = JsonNode.Parse(alternative);
+			content["dlcItems"]["Packages"]["1"] = JsonNode.Parse(alternative);
+			content["dlcItems"]["Boyfriends"] = JsonNode.Parse("{\"0\": {\"boyfriendId\": 99, \"boyfriendName\": \"Sam\", \"flirtExp\": 0, \"flirtExpMax\": 10, "
+				+ "\"charismaRequired\": 1, \"rewardTimer\": 60, \"meshName\": \"bf99\", \"dlcId\": 1, \"iconURL\": \"http://api.game-server.local/dlc/icons/sam.png\", "
+				+ "\"flirtCost\": \"1,2,3\", \"flirtRepeat\": \"1,1,1\", \"instantGiftCost\": \"1,2,3\", \"location\": \"1\", \"rewardIds\": \"1001,1001,1001\", \"rewardClaimed\": \"0,0,0\"}}");
+		});
+		Assert.Equal(1, Globals.currentDLCVersion);
+		foreach (string file in new[] { "item1001.dlc", "item1001_b.dlc", "sampletop.png", "bf_99_icon.png" })
+			Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, file)), file);
+	}
+
+	[Fact]
 	public void AnAppUpdateIsAppliedOnlyWhenTheAppHoldsItsScript()
 	{
 		File.WriteAllText(Path.Combine(contentFolder, "dlc_2.json"), "{\"dlcId\": 2, \"dlcVersion\": \"2.0\", \"dlcLevel\": 1, \"isAppUpdate\": 1, \"dlcItems\": {}}");

@@ -53,6 +53,7 @@ public class QuestTests
 		list.SendMessage("LeftPressed", null);
 		EngineLoop.Run(60);
 		Assert.Equal(0f, list.transform.localPosition.x, 0.5f);
+		Assert.True(list.leftArrow != null && list.rightArrow != null);
 	}
 
 	[Fact]

@@ -65,10 +65,15 @@ public class StoreTests : IDisposable
 	[Fact]
 	public void TheStoreShowsThePricesAndAPurchaseIsNeverPaid()
 	{
+		// A package with no local price shows the game's fallback.
+		string settings = Path.Combine(Path.GetTempPath(), "muneris-settings-" + Guid.NewGuid().ToString("N") + ".json");
+		File.WriteAllText(settings, File.ReadAllText(Environment.GetEnvironmentVariable("MUNERIS_SETTINGS")).Replace("\"coins_60000\", \"price\": 4.99, \"localPrice\": \"US$4.99\"", "\"coins_60000\", \"price\": 4.99"));
+		Environment.SetEnvironmentVariable("MUNERIS_SETTINGS", settings);
 		PopupManager.ShowIAPPopup();
 		IAPPopup popup = GameObject.Find("IAPPopup").GetComponent<IAPPopup>();
 		Assert.Equal("US$4.99", popup.priceLabels[2].text);
 		Assert.Equal("US$9.99", popup.priceLabels[3].text);
+		Assert.Equal("US 4.99", popup.priceLabels[5].text);
 
 		popup.BuyPressed(IAPPopup.IAPPackageIds.gems_100);
 		MunerisManager.SharedManager.MakePurchase("no_such_package");

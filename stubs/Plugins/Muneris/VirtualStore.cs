@@ -44,7 +44,7 @@ namespace Muneris.VirtualStore
 			JsonNode listed = Settings.Section("packages");
 			if (listed != null)
 				foreach (JsonNode p in listed.AsArray())
-					packages.Add(new ProductPackage((string)p["packageId"], (double)p["price"], new AppStoreInfo((string)p["localPrice"])));
+					packages.Add(new ProductPackage((string)p["packageId"], (double)p["price"], p["localPrice"] == null ? null : new AppStoreInfo((string)p["localPrice"])));
 			return packages;
 		}
 	}
