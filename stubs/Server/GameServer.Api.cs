@@ -151,7 +151,10 @@ public sealed partial class GameServer
 
 	void SaveRecord(string gameId, JsonObject record)
 	{
-		File.WriteAllText(RecordPath(gameId), record.ToJsonString(fileJson));
+		// Written beside and moved in, so a reader never sees a half-written record.
+		string path = RecordPath(gameId);
+		File.WriteAllText(path + ".part", record.ToJsonString(fileJson));
+		File.Move(path + ".part", path, true);
 	}
 
 	// The game id whose record binds this social id of this type, or null.
