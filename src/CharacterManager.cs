@@ -285,7 +285,7 @@ public class CharacterManager : MonoBehaviour
 	}
 
 	public string CurrAnimationName(){
-		return this.transform.GetComponent<Animation>().name;
+		return animationQueue.Count > 0 ? animationQueue[0].name : string.Empty;
 	}
 	#endregion
 	
@@ -302,9 +302,10 @@ public class CharacterManager : MonoBehaviour
 		{
 			if(hip.GetComponent<Animation>()!=null)
 			{
+				string hipName	= hip.gameObject.name.Equals("head") ? "AnimationHead/" : string.Empty;
 				if(hip.GetComponent<Animation>().GetClip(a)==null)
 				{		
-					AnimationClip	clipRc	= Resources.Load("CharacterAssets/Animation/"+a) as AnimationClip;	
+					AnimationClip	clipRc	= Resources.Load("CharacterAssets/Animation/"+hipName+a) as AnimationClip;	
 					hip.GetComponent<Animation>().AddClip(clipRc, a);
 				}
 				hip.GetComponent<Animation>().Play(a);
@@ -570,7 +571,7 @@ public class CharacterManager : MonoBehaviour
 
 
 		// back hair and fringe needs to color by player selection
-		if (part.Equals("FRONTHAIR") || part.Equals("BACKHAIR"))
+		if ((part.Equals("FRONTHAIR") || part.Equals("BACKHAIR")) && targetSmr[part].materials.Length > 0)
 		{
 			// HAIRCOLOR meta is "R_G_B_A" in 0-255, e.g. "255_128_0_255" gives (1, 0.5, 0, 1); the
 			// starting value is overwritten.
@@ -598,8 +599,9 @@ public class CharacterManager : MonoBehaviour
 
 		Color haircolor = new Color(float.Parse(p[0])/255f, float.Parse(p[1])/255f, float.Parse(p[2])/255f, float.Parse(p[3])/255f);
 
-		targetSmr["FRONTHAIR"].materials[0].color = haircolor;
-		targetSmr["BACKHAIR"].materials[0].color = haircolor;
+		// A hair part that is none or has no mesh has no material to colour.
+		if (targetSmr["FRONTHAIR"].materials.Length > 0) targetSmr["FRONTHAIR"].materials[0].color = haircolor;
+		if (targetSmr["BACKHAIR"].materials.Length > 0) targetSmr["BACKHAIR"].materials[0].color = haircolor;
 
 		// set eyeball texture
 		Texture2D eyeballTex = (Texture2D) Resources.Load("CharacterAssets/Parts/EYEBALL/" + profile.wearingItemOfSubcategory(ItemSubcategories.getSubcategory("EYEBALL")).meta);

@@ -181,14 +181,14 @@ public class ClosetScrollListManager : MonoBehaviour
 				if (owningItem == null)
 				{
 					Log.Error("!?!?!?!?");
+					continue;
 				}
 				if (owningItem.itemName == null)
 				{
 					Log.Error("item id !?!?!?!? " + owningItem.itemId);
 					Log.Error("!?!?!?!? X2");
+					continue;
 				}
-				// A null item or null itemName is logged above but still reaches this line and is
-				// dereferenced here.
 				if (!owningItem.itemName.Equals("None") && allCategory.listOfSubcategories.Contains(ItemSubcategories.getSubcategory(owningItem.subCategoryId)) && !categoryList.Contains(allCategory))
 				{
 					categoryList.Add(allCategory);

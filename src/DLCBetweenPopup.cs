@@ -92,8 +92,11 @@ public class DLCBetweenPopup : Popup, DownloadManagerCallbackInterface {
 
 	public override void OnDestroy ()
 	{
-		// Unregisters so the manager stops calling a destroyed popup.
-		this.dlm.RemoveCallback (this);
+		// Unregisters so the manager stops calling a destroyed popup; one never shown never registered.
+		if(this.dlm != null)
+		{
+			this.dlm.RemoveCallback (this);
+		}
 		base.OnDestroy ();
 	}
 

@@ -825,10 +825,8 @@ public class DLCConfig
                     
                     foreach (string query in queries) {
                         Log.Debug("DLC queries: " + query);
-                        // Newlines are removed rather than replaced with spaces, so a script whose
-                        // tokens are separated only by a line break will have those tokens fused
-                        // together.
-                        updateQuery = new SQLiteQuery (DatabaseManager.SharedManager.db, query.Replace("\n", string.Empty));
+                        // Newlines become spaces, so tokens separated only by a line break stay apart.
+                        updateQuery = new SQLiteQuery (DatabaseManager.SharedManager.db, query.Replace("\n", " "));
                         updateQuery.Step ();
                         updateQuery.Release ();		
                     }	

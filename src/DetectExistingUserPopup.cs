@@ -114,9 +114,7 @@ public class DetectExistingUserPopup : Popup, FacebookManagerCallbackInterface, 
 		{
 			// The size is a placeholder; LoadImage resizes the texture to the downloaded image.
 			Texture2D texture = new Texture2D(100, 100);
-			texture.LoadImage(www.bytes);
-
-			if (texture != null)
+			if (texture.LoadImage(www.bytes))
 			{
 				if(this.profilePicSpriteObj != null)
 				{

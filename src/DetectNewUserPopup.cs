@@ -73,9 +73,7 @@ public class DetectNewUserPopup : Popup, FacebookManagerCallbackInterface, Googl
 		if (www.error == null)
 		{
 			Texture2D texture = new Texture2D(100, 100);
-			texture.LoadImage(www.bytes);
-
-			if (texture != null)
+			if (texture.LoadImage(www.bytes))
 			{
 				// Unlike the existing-user popup there is no null check, so the sprite object must
 				// be assigned.

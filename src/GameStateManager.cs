@@ -32,10 +32,10 @@ public class GameStateManager : MonoBehaviour
 			instance = this;
 			DontDestroyOnLoad(gameObject);
 			Debug.Log("Starting heyzap");
-			// When cargo is present, a missing key comes back as an empty string rather than null.
-			// Only a missing cargo table skips the start call.
+			// When cargo is present, a missing key comes back as an empty string rather than null;
+			// either way the start call is skipped.
 			string publishId = GetCargoStringForKey("heyzap_publishId");
-			if(publishId != null){
+			if(publishId != null && !publishId.Equals(string.Empty)){
 				HeyzapAds.start(publishId, 0);
 			}else{
 				Debug.LogError("Heyzap publishId is not setup in Cargo !!!!");

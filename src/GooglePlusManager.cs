@@ -160,6 +160,7 @@ public class GooglePlusManager : MonoBehaviour
 		}
 		AndroidJavaClass pluginCls = new AndroidJavaClass(GooglePlusBridgeClass);
 		pluginCls.CallStatic("getFriends");
+		currentAction = Action.NONE;
 	}
 	
 	public void SharePhoto(string fileURL)
@@ -174,6 +175,7 @@ public class GooglePlusManager : MonoBehaviour
 		}
 		AndroidJavaClass pluginCls = new AndroidJavaClass(GooglePlusBridgeClass);
 		pluginCls.CallStatic("sharePhotos",fileURL);
+		currentAction = Action.NONE;
 	}
 	
 	private void onGooglePlusSignIn(string userIdJson)
@@ -262,7 +264,7 @@ public class GooglePlusManager : MonoBehaviour
 			case Action.SharePhoto:
 				string data = (string)stack["fileURL"];
 				SharePhoto(data);
-				stack.Remove(data);
+				stack.Remove("fileURL");
 				break;
 			default : break;
 			}
@@ -404,7 +406,7 @@ public class GooglePlusManager : MonoBehaviour
 							case Action.SharePhoto:
 								string data = (string)stack["fileURL"];
 								SharePhoto(data);
-								stack.Remove(data);
+								stack.Remove("fileURL");
 								break;
 							}
 						}

@@ -78,14 +78,13 @@ public class MiniGameDropCoinBlingStarGroupController : MonoBehaviour {
 	/// <summary>
 	/// to destroy the BlingStar and create a new one.
 	/// </summary>
-	private void OnBlingStarScaleFinished() {
-		// Removes the oldest star, not the one whose tween ended, so the count stays at NumOfStars
-		// only if stars finish in the order they were made.
+	private void OnBlingStarScaleFinished(UITweener tween) {
+		// Removes the star whose tween ended, whatever order the stars finish in.
 		lock (blingStarTicket) {
-			if (blingStarQueue.Count > 0) {
-				GameObject toBeDestroyedBlingStar = (GameObject)blingStarQueue[0];
+			if (blingStarQueue.Contains(tween.gameObject)) {
+				GameObject toBeDestroyedBlingStar = tween.gameObject;
 				Destroy(toBeDestroyedBlingStar);
-				blingStarQueue.RemoveAt(0);
+				blingStarQueue.Remove(toBeDestroyedBlingStar);
 			}
 			
 			GameObject newBlingStar = CreateBlingStar();

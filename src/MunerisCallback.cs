@@ -54,12 +54,17 @@ public class MunerisCallback :
 	public BannerAdResponse BannerAdResponse
 	{
 		get;
-		private set;
+		set;
 	}
 
 	public void OnTakeoverRequestStart( Muneris.Takeover.TakeoverEvent takeoverEvent )
 	{
 		Debug.Log("The TakeOver started " + takeoverEvent.Event);
+		
+		if(onTakeoverRequestStartCallback != null)
+		{
+			onTakeoverRequestStartCallback(takeoverEvent.Event);
+		}
 	}
 	
 	public void OnTakeoverLoaded( Muneris.Takeover.TakeoverEvent takeoverEvent )
@@ -87,11 +92,21 @@ public class MunerisCallback :
 	public void OnTakeoverFail( Muneris.Takeover.TakeoverEvent takeoverEvent, Muneris.Takeover.TakeoverException  exception )
 	{
 		Debug.Log("The TakeOver load failed " + takeoverEvent.Event);
+		
+		if(onTakeoverFailCallback != null)
+		{
+			onTakeoverFailCallback(takeoverEvent.Event);
+		}
 	}
 	
 	public void OnTakeoveRequestEnd( Muneris.Takeover.TakeoverEvent takeoverEvent )
 	{
 		Debug.Log("The TakeOver is ending");
+		
+		if(onTakeoveRequestEndCallback != null)
+		{
+			onTakeoveRequestEndCallback(takeoverEvent.Event);
+		}
 	}
 	
 	/// <summary>

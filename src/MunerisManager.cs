@@ -345,14 +345,15 @@ public class MunerisManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Unlike the callback's dismiss handler, this keeps BannerAdResponse, so ShowBannerAds later
-	/// reuses the removed view.
+	/// Like the callback's dismiss handler, this clears BannerAdResponse, so ShowBannerAds later
+	/// requests a new banner.
 	/// </summary>
 	public void RemoveBannerAds()
 	{
 		if (callback.BannerAdResponse!=null)
 		{
 			callback.BannerAdResponse.BannerAdView.Remove();
+			callback.BannerAdResponse = null;
 		}
 	}
 	

@@ -47,6 +47,7 @@ public class NetworkConnection : MonoBehaviour {
 		
 		try{
 			webResponse = webRequest.GetResponse();
+			webResponse.Close();
 		}catch{
 			webResponse = null;
 		}

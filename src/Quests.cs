@@ -615,7 +615,7 @@ public class Quests {
 				bool.Parse (query.GetString("canRepeat")),
 				bool.Parse (query.GetString("canSkip")),
 				query.GetString("actionClass"),
-				string.Empty,
+				query.GetString("goToSceneName"),
 			    query.GetInteger("timeRequired"),
 			    query.GetInteger("timeLeft"),
 			    query.GetInteger("gemsToFinish"),

@@ -160,7 +160,12 @@ public class AvatarTests
 		worn.RemoveAll(i => i.subCategoryId == (int)ItemSubcategories.Id.HAIRCOLOR);
 		Assert.Equal("HAIRCOLOR", Assert.Single(CharacterManager.CheckForMissingStandardSubcategory(worn)).subcategoryName);
 
-		CharacterManager girl = NewGirl();
+		// With no front hair and a back hair whose file is missing, the girl builds and takes her pose.
+		Globals.mainPlayer.wearItem(Items.getItem(901));
+		Items.getItem(802).meta = "gone";
+		CharacterManager girl = null;
+		Assert.DoesNotContain("Error", NetworkTests.Logged(() => true, () => girl = NewGirl()));
+		Assert.Equal("pose01", girl.CurrAnimationName());
 		Assert.Equal("closet_upper", girl.GetClosetAnimationString(ItemSubcategories.getSubcategory(9)));
 		Assert.Equal("closet_lower", girl.GetClosetAnimationString(ItemSubcategories.getSubcategory(13)));
 		Assert.Equal("pose01", girl.GetClosetAnimationString(ItemSubcategories.getSubcategory(1)));
@@ -176,5 +181,13 @@ public class AvatarTests
 		Assert.Equal("closet_upper", ended[0]);
 		Assert.True(ended.FindAll(n => n == "pose01").Count >= 2);
 		Assert.Equal("pose01", Assert.Single(girl.animationQueue).name);
+
+		// The head plays its own clip of the same name.
+		AnimationClip headClip = new AnimationClip { length = 0.1f };
+		Resources.Register("CharacterAssets/Animation/AnimationHead/wave", headClip);
+		Resources.Register("CharacterAssets/Animation/wave", new AnimationClip { length = 0.1f });
+		girl.PlayAnimation("wave");
+		Assert.Same(headClip, System.Array.Find(girl.GetComponentsInChildren<Animation>(), a => a.gameObject.name == "head").GetClip("wave"));
+		Assert.Equal("wave", girl.CurrAnimationName());
 	}
 }

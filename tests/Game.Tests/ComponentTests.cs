@@ -114,8 +114,12 @@ public class ComponentTests
 		stars.FlashArea.transform.localScale = new Vector3(100f, 50f, 1f);
 		stars.NumOfStars = 3;
 		stars.startDuration = stars.endDuration = 0.1f;
+		EngineLoop.Step();
+		// The oldest star ends after the others; each star that ends is the one replaced.
+		stars.BlingStarGroup.GetComponentInChildren<TweenScale>().duration = 1f;
 		EngineLoop.Run(60);
 		Assert.Equal(3, stars.BlingStarGroup.transform.childCount);
+		Assert.All(stars.BlingStarGroup.GetComponentsInChildren<TweenScale>(), tween => Assert.True(tween.enabled));
 		foreach (Transform star in stars.BlingStarGroup.GetComponentsInChildren<Transform>())
 			if (star != stars.BlingStarGroup.transform)
 				Assert.InRange(star.localPosition.x, -50f, 50f);

@@ -58,6 +58,9 @@ public class ContentTests : IDisposable
 		Assert.Equal(1f, popup.filledSpriteProgress.fillAmount);
 		Assert.Equal("100%", popup.labelProgress.text);
 		Assert.Null(GameObject.Find("DLCBetweenPopup"));
+		// A download popup that goes before it was shown goes without an error.
+		GameObject unshown = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("DLCBetweenPopup"));
+		Assert.DoesNotContain("Error", NetworkTests.Logged(() => unshown == null, () => UnityEngine.Object.Destroy(unshown)));
 
 		Assert.Equal(1, Globals.currentDLCVersion);
 		Assert.True(quest.action.FinishRequirement());
@@ -140,7 +143,7 @@ public class ContentTests : IDisposable
 
 		string scripts = Path.Combine(AppContext.BaseDirectory, "Resources", "DLC Query");
 		Directory.CreateDirectory(scripts);
-		File.WriteAllText(Path.Combine(scripts, "dlc_queryfile_2.txt"), "UPDATE Rewards SET coins = 4242 WHERE rewardId = 1;");
+		File.WriteAllText(Path.Combine(scripts, "dlc_queryfile_2.txt"), "UPDATE Rewards\nSET coins = 4242\nWHERE rewardId = 1;");
 		try {
 			DownloadManager.SharedManager.AskForDLCUpgrade(false, -1, 0);
 			GameStart.Until(() => GameObject.Find("DLCCompletePopup") != null);

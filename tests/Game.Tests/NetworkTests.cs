@@ -30,7 +30,7 @@ public class NetworkTests
 	}
 
 	// The log of start(), when given, and of the frames until until() holds.
-	static string Logged(Func<bool> until, Action start = null)
+	internal static string Logged(Func<bool> until, Action start = null)
 	{
 		StringWriter log = new StringWriter();
 		TextWriter console = Console.Out;

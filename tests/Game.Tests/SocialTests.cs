@@ -84,6 +84,9 @@ public class SocialTests : IDisposable
 
 		GooglePlusManager.SharedManager.GetFriendsList();
 		Assert.Equal("GetFriends 1", heard.calls[heard.calls.Count - 1]);
+		// Signing in again does not fetch the friends again.
+		GooglePlusManager.SharedManager.SignIn();
+		Assert.Equal("SignIn g-fresh", heard.calls[heard.calls.Count - 1]);
 
 		// An account bound to another player's save: the existing-save error carries that save.
 		SaveOfAnotherPlayer("g-bea", 1, 0, 0);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using Muneris.AppEvent;
 using Muneris.VirtualStore;
 using UnityEngine;
@@ -115,17 +116,25 @@ public class StoreTests : IDisposable
 		StringWriter log = new StringWriter();
 		TextWriter console = Console.Out;
 		Console.SetOut(log);
+		List<string> failed = new List<string>();
+		MunerisCallback.onTakeoverFailCallback = name => failed.Add(name);
 		try {
 			manager.ShowBannerAds();
 			manager.ShowBannerAds();
 			manager.ShowFeatured();
+			manager.ShowOffers();
+			// A removed banner is not shown again; a new one is asked for.
+			manager.RemoveBannerAds();
+			manager.ShowBannerAds();
 		} finally {
 			Console.SetOut(console);
+			MunerisCallback.onTakeoverFailCallback = null;
 		}
-		Assert.Contains("banner response is null...", log.ToString());
-		Assert.Contains("Loaded Banner Ad", log.ToString());
+		Assert.Equal(2, Regex.Matches(log.ToString(), "banner response is null...").Count);
+		Assert.Equal(2, Regex.Matches(log.ToString(), "Loaded Banner Ad").Count);
 		Assert.Contains("banner response is HERE!", log.ToString());
 		Assert.Contains("The TakeOver closed featured", log.ToString());
+		Assert.Equal(new[] { "offers" }, failed);
 	}
 
 	[Fact]
