@@ -455,6 +455,7 @@ public class CharacterManager : MonoBehaviour
 					}
 					else
 						Log.Debug("CM The " + meta[0] + " asset bundle is null");
+					www.Dispose();
 				}
 				else
 				{
@@ -551,6 +552,7 @@ public class CharacterManager : MonoBehaviour
 					}
 					else
 						Log.Debug("CM The " + part + " asset bundle texture is null " + pTex);
+					loader.Dispose();
 				}
 				
 				mList[0].SetTexture("_MainTex", tex);

@@ -822,6 +822,7 @@ public class DLCConfig
                     updateQuery = new SQLiteQuery (DatabaseManager.SharedManager.db, "BEGIN TRANSACTION");
                     updateQuery.Step ();
                     updateQuery.Release ();
+                    updateQuery = null;
                     
                     foreach (string query in queries) {
                         Log.Debug("DLC queries: " + query);
@@ -829,16 +830,19 @@ public class DLCConfig
                         updateQuery = new SQLiteQuery (DatabaseManager.SharedManager.db, query.Replace("\n", " "));
                         updateQuery.Step ();
                         updateQuery.Release ();		
+                        updateQuery = null;
                     }	
                     
                     updateQuery = new SQLiteQuery (DatabaseManager.SharedManager.db, "COMMIT");
                     updateQuery.Step ();
                     updateQuery.Release ();				
                     commitSuccess = true;
-                } catch {
-                    //	Rollback yah'
+                } catch (Exception e) {
+                    //	Rollback yah'; the failing statement is released first.
                     commitSuccess = false;
-                    Log.Debug ("ROLLLLLBACK");
+                    Log.Debug ("ROLLLLLBACK: " + e.Message);
+                    if (updateQuery != null)
+                        updateQuery.Release ();
                     updateQuery = new SQLiteQuery (DatabaseManager.SharedManager.db, "ROLLBACK");
                     updateQuery.Step ();
                     updateQuery.Release ();

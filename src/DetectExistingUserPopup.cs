@@ -130,6 +130,7 @@ public class DetectExistingUserPopup : Popup, FacebookManagerCallbackInterface, 
 		{
 			Log.Debug ("Cannot fetch the image from the url");
 		}
+		www.Dispose();
 	}
 	
 	private bool IsLocalDLCValid()

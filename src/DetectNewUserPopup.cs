@@ -87,6 +87,7 @@ public class DetectNewUserPopup : Popup, FacebookManagerCallbackInterface, Googl
 		{
 			Log.Debug ("Cannot fetch the image from the facebook url");
 		}
+		www.Dispose();
 	}
 	
 	public override void Show()

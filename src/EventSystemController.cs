@@ -587,6 +587,7 @@ public class EventSystemController : MonoBehaviour
                 OnEventBannerLoadCompleted (loader.texture, bannerLinkTo);
 
         }
+        loader.Dispose();
     }
 
     private void dispatchFailMsg(string error)

@@ -164,6 +164,7 @@ public class MunerisManager : MonoBehaviour
 		// Calls an Android Java class directly; this needs an Android runtime.
 		AndroidJavaClass pushManger = new AndroidJavaClass("muneris.android.pushnotification.PushNotification");
 		string registrationId = pushManger.CallStatic<string>("getRegistrationId");
+		pushManger.Dispose();
 		if(registrationId != null)
 		{	
 			Log.Debug("Get Registration ID!!!!!");

@@ -60,9 +60,9 @@ public class RadarChartDrawer : MonoBehaviour {
 		
 		//Create polygons. In clock-wise.
 		gameObject.GetComponent<MeshFilter>().mesh.Clear();
+		Destroy(gameObject.GetComponent<MeshFilter>().mesh);
 		
-		Mesh mesh = new Mesh();
-		mesh = CreateMesh(0);
+		Mesh mesh = CreateMesh(0);
 		gameObject.GetComponent<MeshFilter>().mesh = mesh;	
 		
 		Material[] materialArr = new Material[1];

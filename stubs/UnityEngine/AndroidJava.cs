@@ -6,9 +6,15 @@ using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
-	public class AndroidJavaObject
+	public class AndroidJavaObject : IDisposable
 	{
 		internal Type type;
+
+		// Lets go of the class; it can't be called after it.
+		public void Dispose()
+		{
+			type = null;
+		}
 
 		public void CallStatic(string methodName, params object[] args)
 		{

@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW
+	public class WWW : IDisposable
 	{
 		static HttpClient client = new HttpClient();
 
@@ -95,6 +95,13 @@ namespace UnityEngine
 				}
 				return bundle;
 			}
+		}
+
+		// Lets go of the download and its bundle; the members can't be read after it.
+		public void Dispose()
+		{
+			task = null;
+			bundle = null;
 		}
 	}
 
