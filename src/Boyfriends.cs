@@ -140,16 +140,15 @@ public class Boyfriends {
 	/// </summary>
 	public static void Load() {
 		boyfriendsList.Clear();
-		string query = "SELECT * FROM Boyfriends";
-		SQLiteQuery sqliteQuery = new SQLiteQuery(DatabaseManager.SharedManager.db, query);
-		while (sqliteQuery.Step())
+		SQLiteQuery query = new SQLiteQuery(DatabaseManager.SharedManager.db, "SELECT * FROM Boyfriends");
+		while (query.Step())
 		{
 			// List columns are stored as comma-separated text and parsed back with
 			// stringToIntList.
-			boyfriendsList.Add(new Boyfriend(sqliteQuery.GetInteger("boyfriendId"), sqliteQuery.GetString("boyfriendName"), sqliteQuery.GetString("title"), sqliteQuery.GetString("meta"), sqliteQuery.GetString("meshName"), sqliteQuery.GetInteger("flirtExp"), sqliteQuery.GetInteger("flirtExpMax"), sqliteQuery.GetInteger("charismaRequired"), stringToIntList(sqliteQuery.GetString("location")), stringToIntList(sqliteQuery.GetString("rewardIds")), stringToIntList(sqliteQuery.GetString("flirtCost")), stringToIntList(sqliteQuery.GetString("flirtRepeat")), stringToIntList(sqliteQuery.GetString("instantGiftCost")), stringToIntList(sqliteQuery.GetString("rewardClaimed")), sqliteQuery.GetInteger("rewardTimer"), sqliteQuery.GetInteger("dlcId")));
+			boyfriendsList.Add(new Boyfriend(query.GetInteger("boyfriendId"), query.GetString("boyfriendName"), query.GetString("title"), query.GetString("meta"), query.GetString("meshName"), query.GetInteger("flirtExp"), query.GetInteger("flirtExpMax"), query.GetInteger("charismaRequired"), stringToIntList(query.GetString("location")), stringToIntList(query.GetString("rewardIds")), stringToIntList(query.GetString("flirtCost")), stringToIntList(query.GetString("flirtRepeat")), stringToIntList(query.GetString("instantGiftCost")), stringToIntList(query.GetString("rewardClaimed")), query.GetInteger("rewardTimer"), query.GetInteger("dlcId")));
 		}
 		// Frees the prepared statement. If Step or a getter throws, this line is skipped.
-		sqliteQuery.Release();
+		query.Release();
 	}
 
 	/// <summary>
@@ -183,10 +182,10 @@ public class Boyfriends {
 			return intList;
 		}
 		if (!st.Equals(string.Empty)) {
-			string[] array = st.Split(new char[] {
+			string[] parts = st.Split(new char[] {
 				','
 			});
-			foreach (string value in array) {
+			foreach (string value in parts) {
 				// A piece that does not parse, such as the empty piece in "1,,2", is logged and
 				// skipped. The resulting list is shorter, and later items move to earlier indexes.
 				try {
@@ -218,7 +217,7 @@ public class Boyfriends {
 	/// whose charisma requirement is met and whose rewardTimer is -1.
 	/// </summary>
 	public static Boyfriend GetBoyfriendByCriteria(int loc, int charisma, List<Boyfriend> exclude){
-		List<Boyfriend> list = new List<Boyfriend>();
+		List<Boyfriend> candidates = new List<Boyfriend>();
 
 		using (List<Boyfriend>.Enumerator enumerator = boyfriendsList.GetEnumerator())
 		{
@@ -226,12 +225,12 @@ public class Boyfriends {
 			{
 				Boyfriend current = enumerator.Current;
 				if (current.location.Contains(loc) && charisma >= current.charismaRequired && current.rewardTimer == -1 && !exclude.Contains(current)) {
-					list.Add(current);
+					candidates.Add(current);
 				}
 			}
 		}
-		if (list.Count > 0) {
-			return list[UnityEngine.Random.Range(0, list.Count)];
+		if (candidates.Count > 0) {
+			return candidates[UnityEngine.Random.Range(0, candidates.Count)];
 		}
 		// Fallback when nobody qualifies: up to 20 random draws that ignore charisma and the
 		// timer. It can still return null even if a match exists. With an empty boyfriendsList,
@@ -250,7 +249,7 @@ public class Boyfriends {
 	/// maxFlirtExp. Returns null if there is none.
 	/// </summary>
 	public static Boyfriend GetBoyfriendByCriteria(int charisma){
-		List<Boyfriend> list = new List<Boyfriend>();
+		List<Boyfriend> candidates = new List<Boyfriend>();
 		using (List<Boyfriend>.Enumerator enumerator = boyfriendsList.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
@@ -258,12 +257,12 @@ public class Boyfriends {
 				Boyfriend current = enumerator.Current;
 				if (charisma >= current.charismaRequired && current.flirtExp < current.maxFlirtExp)
 				{
-					list.Add(current);
+					candidates.Add(current);
 				}
 			}
 		}
-		if (list.Count > 0) {
-			return list[UnityEngine.Random.Range(0, list.Count)];
+		if (candidates.Count > 0) {
+			return candidates[UnityEngine.Random.Range(0, candidates.Count)];
 		}
 		return null;
 	}
@@ -272,9 +271,9 @@ public class Boyfriends {
     /// Loads the icon from Resources/Boyfriends/itemIcon/bf_&lt;id&gt;_icon, for example bf_7_icon.
     /// Returns null if the asset is missing.
     /// </summary>
-    public static UnityEngine.Texture2D GetIconOfBoyfriend(Boyfriend i) {
+    public static UnityEngine.Texture2D GetIconOfBoyfriend(Boyfriend bf) {
         UnityEngine.Texture2D tex = null;
-        tex = (UnityEngine.Texture2D) UnityEngine.Resources.Load("Boyfriends/itemIcon/bf_" + i.boyfriendId + "_icon");
+        tex = (UnityEngine.Texture2D) UnityEngine.Resources.Load("Boyfriends/itemIcon/bf_" + bf.boyfriendId + "_icon");
         return tex;
     }
 }

@@ -50,16 +50,14 @@ public class DLCConfigs
 		// Load replaces the list, so packs added in memory but not saved are dropped.
 		allDlcConfigs.Clear();
 		
-		string query = "SELECT * FROM Dlcs";
+		SQLiteQuery query = new SQLiteQuery(DatabaseManager.SharedManager.db, "SELECT * FROM Dlcs");
 		
-		SQLiteQuery qr = new SQLiteQuery(DatabaseManager.SharedManager.db, query);
-		
-		while (qr.Step()) {
-			int dlcId = int.Parse((qr.GetString ("dlcId")));
-			string dlcVersion = qr.GetString ("dlcVersion");
+		while (query.Step()) {
+			int dlcId = int.Parse((query.GetString ("dlcId")));
+			string dlcVersion = query.GetString ("dlcVersion");
 			// Restores the single quotes that Save swapped out for the marker token.
-			string dlcContent = (qr.GetString ("dlcContent")).Replace ("DaSh0123456789", "'");
-			int dlcLevel = qr.GetInteger("dlcLevel");
+			string dlcContent = (query.GetString ("dlcContent")).Replace ("DaSh0123456789", "'");
+			int dlcLevel = query.GetInteger("dlcLevel");
 		   
 			if(dlcContent != null && !dlcContent.Equals(string.Empty)){
 				Hashtable dlcHashTable = (Hashtable)SuperstarFashionMiniJSON.JsonDecode(dlcContent);
@@ -77,7 +75,7 @@ public class DLCConfigs
 				}
 			}             
 		}
-		qr.Release();
+		query.Release();
 	}
 
 	/// <summary>

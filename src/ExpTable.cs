@@ -11,7 +11,7 @@ public class ExpTable
 		ExpTable.expTable = new List<int>();
 		// These are cumulative totals. Each entry is the previous one plus the matching step in
 		// CalculateExpTable, for example 20 + 100 = 120 and 120 + 390 = 510.
-		int[] array = new int[] {
+		int[] totals = new int[] {
 			0,
 			20,
 			120,
@@ -213,7 +213,7 @@ public class ExpTable
 			7259755,
 			7348555
 		};
-		ExpTable.initialExpTable = array;
+		ExpTable.initialExpTable = totals;
 	}
 
 	public ExpTable()
@@ -224,9 +224,9 @@ public class ExpTable
 	{
 		// Every step prepends ",", so the logged text starts "0,,20,120". There is a doubled comma
 		// after the leading 0.
-		string text = "0,";
-		int num = 0;
-		int[] array = new int[] {
+		string output = "0,";
+		int total = 0;
+		int[] steps = new int[] {
 			20,
 			100,
 			390,
@@ -428,16 +428,16 @@ public class ExpTable
 			88800,
 			88800
 		};
-		int num2 = 0;
-		while (num2 < array.Length)
+		int i = 0;
+		while (i < steps.Length)
 		{
 			// This is the running sum of the per-level steps: 20, then 120, then 510, and so on.
-			num += array[num2];
-			text = string.Concat(new object[] { text, ",", num });
-			num2++;
+			total += steps[i];
+			output = string.Concat(new object[] { output, ",", total });
+			i++;
 		}
 		// This only logs the sums. It does not touch expTable or initialExpTable.
-		Log.Warning("Exptable output:" + text);
+		Log.Warning("Exptable output:" + output);
 	}
 
 	public static void Load()
@@ -447,15 +447,14 @@ public class ExpTable
 		// level 1 with no gaps.
 		ExpTable.expTable.Clear();
 		ExpTable.expTable.Insert(0, 0);
-		object[] objArray = new object[] { "SELECT * FROM ", "ExpTable", " ORDER BY ", "level", " ASC" };
-		SQLiteQuery sQLiteQuery = new SQLiteQuery(DatabaseManager.SharedManager.db, string.Concat(objArray));
-		while (sQLiteQuery.Step())
+		SQLiteQuery query = new SQLiteQuery(DatabaseManager.SharedManager.db, string.Concat(new object[] { "SELECT * FROM ", "ExpTable", " ORDER BY ", "level", " ASC" }));
+		while (query.Step())
 		{
-			int integer = sQLiteQuery.GetInteger("level");
-			int num = sQLiteQuery.GetInteger("totalExp");
-			ExpTable.expTable.Insert(integer, num);
+			int level = query.GetInteger("level");
+			int totalExp = query.GetInteger("totalExp");
+			ExpTable.expTable.Insert(level, totalExp);
 		}
-		sQLiteQuery.Release();
+		query.Release();
 	}
 
 	public static float InverseLerp()
@@ -468,7 +467,7 @@ public class ExpTable
 		}
 		// This is the fraction of the way from the current level's total to the next one's. With
 		// totals 120 and 510 and Exp 315: (315 - 120) / 390 = 0.5.
-		return 1f * (float)(Globals.mainPlayer.Exp - ExpTable.expTable[Globals.mainPlayer.Level]) / (float)(ExpTable.expTable[Globals.mainPlayer.Level + 1] - ExpTable.expTable[Globals.mainPlayer.Level]);
+		return 1f * (Globals.mainPlayer.Exp - ExpTable.expTable[Globals.mainPlayer.Level]) / (ExpTable.expTable[Globals.mainPlayer.Level + 1] - ExpTable.expTable[Globals.mainPlayer.Level]);
 	}
 
 	public static float InverseLerp(int apparentExp)
@@ -481,6 +480,6 @@ public class ExpTable
 		int levelByExp = Globals.mainPlayer.getLevelByExp(apparentExp);
 		// The same fraction, but measured inside the level derived from apparentExp rather than
 		// the stored Level.
-		return 1f * (float)(apparentExp - ExpTable.expTable[levelByExp]) / (float)(ExpTable.expTable[levelByExp + 1] - ExpTable.expTable[levelByExp]);
+		return 1f * (apparentExp - ExpTable.expTable[levelByExp]) / (ExpTable.expTable[levelByExp + 1] - ExpTable.expTable[levelByExp]);
 	}
 }

@@ -158,36 +158,35 @@ public class Features
 	/// </summary>
 	public static string intListToString(List<int> list)
 	{
-		string empty = string.Empty;
+		string result = string.Empty;
 		using (List<int>.Enumerator enumerator = list.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
 				int current = enumerator.Current;
-				if (!empty.Equals(string.Empty))
+				if (!result.Equals(string.Empty))
 				{
-					empty = string.Concat(empty, ",");
+					result = string.Concat(result, ",");
 				}
-				empty = string.Concat(new object[] { empty, string.Empty, current });
+				result = string.Concat(new object[] { result, string.Empty, current });
 			}
 		}
-		return empty;
+		return result;
 	}
 
 	public static void Load()
 	{
 		// Clearing first means a reload replaces the list instead of appending duplicates.
 		Features.featuresList.Clear();
-		object[] objArray = new object[] { "SELECT * FROM ", "Features" };
-		SQLiteQuery sQLiteQuery = new SQLiteQuery(DatabaseManager.SharedManager.db, string.Concat(objArray));
-		while (sQLiteQuery.Step())
+		SQLiteQuery query = new SQLiteQuery(DatabaseManager.SharedManager.db, string.Concat(new object[] { "SELECT * FROM ", "Features" }));
+		while (query.Step())
 		{
 			// The id-list columns are parsed as comma lists. A null or empty column becomes an
 			// empty list.
-			Features.featuresList.Add(new Feature(sQLiteQuery.GetInteger("featureId"), sQLiteQuery.GetString("featureName"), sQLiteQuery.GetString("featureType"), sQLiteQuery.GetInteger("coins"), sQLiteQuery.GetInteger("gems"), sQLiteQuery.GetInteger("discount"), sQLiteQuery.GetString("period"), Features.stringToIntList(sQLiteQuery.GetString("itemIds")), Features.stringToIntList(sQLiteQuery.GetString("shopIds")), Features.stringToIntList(sQLiteQuery.GetString("subcategoryIds")), Features.stringToStringList(sQLiteQuery.GetString("iapPackageIds"))));
+			Features.featuresList.Add(new Feature(query.GetInteger("featureId"), query.GetString("featureName"), query.GetString("featureType"), query.GetInteger("coins"), query.GetInteger("gems"), query.GetInteger("discount"), query.GetString("period"), Features.stringToIntList(query.GetString("itemIds")), Features.stringToIntList(query.GetString("shopIds")), Features.stringToIntList(query.GetString("subcategoryIds")), Features.stringToStringList(query.GetString("iapPackageIds"))));
 		}
 		Log.Warning(string.Concat("Feature List Count: ", Features.featuresList.Count));
-		sQLiteQuery.Release();
+		query.Release();
 	}
 
 	public static void Save()
@@ -235,14 +234,14 @@ public class Features
 		}
 		if (!st.Equals(string.Empty))
 		{
-			string[] strArrays = st.Split(new char[] { ',' });
-			for (int i = 0; i < (int)strArrays.Length; i++)
+			string[] parts = st.Split(new char[] { ',' });
+			for (int i = 0; i < parts.Length; i++)
 			{
-				string str = strArrays[i];
+				string part = parts[i];
 				// An entry that is not an integer is logged and dropped. "1,x,3" gives [1, 3].
 				try
 				{
-					nums.Add(int.Parse(str));
+					nums.Add(int.Parse(part));
 				}
 				catch (Exception exception)
 				{
@@ -262,14 +261,14 @@ public class Features
 		}
 		if (!st.Equals(string.Empty))
 		{
-			string[] strArrays = st.Split(new char[] { ',' });
-			for (int i = 0; i < (int)strArrays.Length; i++)
+			string[] parts = st.Split(new char[] { ',' });
+			for (int i = 0; i < parts.Length; i++)
 			{
-				string str = strArrays[i];
+				string part = parts[i];
 				try
 				{
 					// Empty pieces are kept: "a,,b" gives three entries, the middle one "".
-					strs.Add(str);
+					strs.Add(part);
 				}
 				catch (Exception exception)
 				{
@@ -282,20 +281,20 @@ public class Features
 
 	public static string stringListToString(List<string> list)
 	{
-		string empty = string.Empty;
+		string result = string.Empty;
 		using (List<string>.Enumerator enumerator = list.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
 				string current = enumerator.Current;
-				if (!empty.Equals(string.Empty))
+				if (!result.Equals(string.Empty))
 				{
-					empty = string.Concat(empty, ",");
+					result = string.Concat(result, ",");
 				}
-				empty = string.Concat(empty, current);
+				result = string.Concat(result, current);
 			}
 		}
-		return empty;
+		return result;
 	}
 }
 
@@ -374,35 +373,34 @@ public class Feature
 	public TimeSpan CalculateRemainSeconds()
 	{
 		// The end date is the part after '|'. The result turns negative once that date has passed.
-		string[] strArrays = this.period.Split(new char[] { '|' });
-		DateTime dateTime = Convert.ToDateTime(strArrays[1]);
+		string[] parts = this.period.Split(new char[] { '|' });
+		DateTime endDate = Convert.ToDateTime(parts[1]);
 		DateTime utcNow = DateTime.UtcNow;
-		TimeSpan timeSpan = dateTime - utcNow;
-		return timeSpan;
+		return endDate - utcNow;
 	}
 
 	public bool isRunning()
 	{
-		string[] strArrays = this.period.Split(new char[] { '|' });
-		string[] strArrays1 = strArrays[0].Split(new char[] { '-' });
-		string[] strArrays2 = strArrays[1].Split(new char[] { '-' });
+		string[] parts = this.period.Split(new char[] { '|' });
+		string[] startParts = parts[0].Split(new char[] { '-' });
+		string[] endParts = parts[1].Split(new char[] { '-' });
 		// Dates are parsed as year-month-day split on '-', at midnight.
-		DateTime dateTime = new DateTime(int.Parse(strArrays1[0]), int.Parse(strArrays1[1]), int.Parse(strArrays1[2]), 0, 0, 0);
-		DateTime dateTime1 = new DateTime(int.Parse(strArrays2[0]), int.Parse(strArrays2[1]), int.Parse(strArrays2[2]), 0, 0, 0);
+		DateTime start = new DateTime(int.Parse(startParts[0]), int.Parse(startParts[1]), int.Parse(startParts[2]), 0, 0, 0);
+		DateTime end = new DateTime(int.Parse(endParts[0]), int.Parse(endParts[1]), int.Parse(endParts[2]), 0, 0, 0);
 		DateTime utcNow = DateTime.UtcNow;
-		TimeSpan timeSpan = utcNow - dateTime;
-		TimeSpan timeSpan1 = dateTime1 - utcNow;
+		TimeSpan sinceStart = utcNow - start;
+		TimeSpan untilEnd = end - utcNow;
 		// Both bounds are exclusive and compared against UTC now. The exact start midnight counts
 		// as not running.
-		return ((int)timeSpan.TotalSeconds <= 0 ? false : (int)timeSpan1.TotalSeconds > 0);
+		return ((int)sinceStart.TotalSeconds <= 0 ? false : (int)untilEnd.TotalSeconds > 0);
 	}
 
 	public DateTime StartDate
 	{
 		get
 		{
-			string[] strArrays = this.period.Split(new char[] { '|' });
-			return Convert.ToDateTime(strArrays[0]);
+			string[] parts = this.period.Split(new char[] { '|' });
+			return Convert.ToDateTime(parts[0]);
 		}
 	}
 
@@ -410,8 +408,8 @@ public class Feature
 	{
 		get
 		{
-			string[] strArrays = this.period.Split(new char[] { '|' });
-			return Convert.ToDateTime(strArrays[1]);
+			string[] parts = this.period.Split(new char[] { '|' });
+			return Convert.ToDateTime(parts[1]);
 		}
 	}
 

@@ -30,87 +30,86 @@ public class Friends
 
 	public static void AddFriend(Hashtable fh)
 	{
-		int num;
-		int num1;
-		int num2;
-		int num3 = int.Parse(fh["playerId"].ToString());
-		string str = fh["gameId"].ToString();
+		int boyfriendId;
+		int skillTitle;
+		int intValue;
+		int playerId = int.Parse(fh["playerId"].ToString());
+		string gameId = fh["gameId"].ToString();
 		// A missing playerName falls back to "N" followed by the gameId.
-		string str1 = (fh["playerName"] == null ? string.Concat("N", fh["gameId"].ToString()) : fh["playerName"].ToString());
+		string playerName = (fh["playerName"] == null ? string.Concat("N", fh["gameId"].ToString()) : fh["playerName"].ToString());
 		if (fh["boyfriendId"] == null)
 		{
-			num = -1;
+			boyfriendId = -1;
 		}
 		else
 		{
-			num = int.Parse(fh["boyfriendId"].ToString());
+			boyfriendId = int.Parse(fh["boyfriendId"].ToString());
 		}
-		int num4 = num;
-		string strA = (fh["purchasedItems"] == null ? Globals.DEFAULT_purchasedItems : fh["purchasedItems"].ToString());
-		string strB = (fh["wearingItems"] == null ? Globals.DEFAULT_wearingItems : fh["wearingItems"].ToString());
+		string purchasedItems = (fh["purchasedItems"] == null ? Globals.DEFAULT_purchasedItems : fh["purchasedItems"].ToString());
+		string wearingItems = (fh["wearingItems"] == null ? Globals.DEFAULT_wearingItems : fh["wearingItems"].ToString());
 		// When skills are absent, this default array is used.
 		Skill skill = (fh["skills"] == null ? new Skill(new int[] { 1, 0, 0, 0, 0 }) : new Skill(fh["skills"].ToString()));
 		if (fh["skillTitle"] == null)
 		{
-			num1 = 0;
+			skillTitle = 0;
 		}
 		else
 		{
-			num1 = int.Parse(fh["skillTitle"].ToString());
+			skillTitle = int.Parse(fh["skillTitle"].ToString());
 		}
 		// " " fills the profile picture URL, which server data does not supply here.
-		Player player = new Player(num3, str, str1, num4, strA, strB, " ", skill, num1);
+		Player player = new Player(playerId, gameId, playerName, boyfriendId, purchasedItems, wearingItems, " ", skill, skillTitle);
 		if (fh.ContainsKey("playerMeta"))
 		{
-			Hashtable item = (Hashtable)fh["playerMeta"];
-			if (item != null)
+			Hashtable playerMeta = (Hashtable)fh["playerMeta"];
+			if (playerMeta != null)
 			{
 				int count = 0;
-				while (count < item.Count)
+				while (count < playerMeta.Count)
 				{
 					// Server collections arrive as hashtables keyed "0", "1", and so on. Count
 					// bounds the loop, so keys are expected to be contiguous from "0".
-					Hashtable item1 = (Hashtable)item[string.Concat(string.Empty, count)];
-					string str2 = (string)item1["metaKey"];
-					if (str2 != null && !str2.Equals(string.Empty))
+					Hashtable meta = (Hashtable)playerMeta[string.Concat(string.Empty, count)];
+					string metaKey = (string)meta["metaKey"];
+					if (metaKey != null && !metaKey.Equals(string.Empty))
 					{
-						if (str2.Equals("rougeAlpha"))
+						if (metaKey.Equals("rougeAlpha"))
 						{
-							if (item1["intValue"] == null)
+							if (meta["intValue"] == null)
 							{
-								num2 = Globals.DEFAULT_rougeAlpha;
+								intValue = Globals.DEFAULT_rougeAlpha;
 							}
 							else
 							{
 								// intValue must be a string here. The cast and int.Parse throw for
 								// other values.
-								num2 = int.Parse((string)item1["intValue"]);
+								intValue = int.Parse((string)meta["intValue"]);
 							}
-							player.RougeAlpha = num2;
+							player.RougeAlpha = intValue;
 						}
-						else if (str2.Equals("eyeShadowAlpha"))
+						else if (metaKey.Equals("eyeShadowAlpha"))
 						{
-							if (item1["intValue"] == null)
+							if (meta["intValue"] == null)
 							{
-								num2 = Globals.DEFAULT_eyeShadowAlpha;
+								intValue = Globals.DEFAULT_eyeShadowAlpha;
 							}
 							else
 							{
-								num2 = int.Parse((string)item1["intValue"]);
+								intValue = int.Parse((string)meta["intValue"]);
 							}
-							player.EyeShadowAlpha = num2;
+							player.EyeShadowAlpha = intValue;
 						}
-						else if (str2.Equals("dlcVersion"))
+						else if (metaKey.Equals("dlcVersion"))
 						{
-							if (item1["intValue"] == null)
+							if (meta["intValue"] == null)
 							{
-								num2 = Globals.DEFAULT_dlcVersion;
+								intValue = Globals.DEFAULT_dlcVersion;
 							}
 							else
 							{
-								num2 = int.Parse((string)item1["intValue"]);
+								intValue = int.Parse((string)meta["intValue"]);
 							}
-							player.PlayerDLCVersion = num2;
+							player.PlayerDLCVersion = intValue;
 						}
 					}
 					count++;
@@ -119,28 +118,28 @@ public class Friends
 		}
 		if (fh.ContainsKey("playerSocial"))
 		{
-			Hashtable item2 = (Hashtable)fh["playerSocial"];
-			if (item2 != null)
+			Hashtable playerSocial = (Hashtable)fh["playerSocial"];
+			if (playerSocial != null)
 			{
 				int count1 = 0;
-				while (count1 < item2.Count)
+				while (count1 < playerSocial.Count)
 				{
-					Hashtable item3 = (Hashtable)item2[string.Concat(string.Empty, count1)];
-					string item4 = (string)item3["socialNetworkId"];
-					string str3 = (string)item3["socialNetworkType"];
+					Hashtable social = (Hashtable)playerSocial[string.Concat(string.Empty, count1)];
+					string socialId = (string)social["socialNetworkId"];
+					string socialType = (string)social["socialNetworkType"];
 					// Social types from the server are matched in lower case. Unknown types are
 					// ignored.
-					if (str3.Equals("facebook"))
+					if (socialType.Equals("facebook"))
 					{
-						player.facebookElement.socialId = item4;
+						player.facebookElement.socialId = socialId;
 					}
-					else if (str3.Equals("google"))
+					else if (socialType.Equals("google"))
 					{
-						player.googlePlusElement.socialId = item4;
+						player.googlePlusElement.socialId = socialId;
 					}
-					else if (str3.Equals("twitter"))
+					else if (socialType.Equals("twitter"))
 					{
-						player.twitterElement.socialId = item4;
+						player.twitterElement.socialId = socialId;
 					}
 					count1++;
 				}
@@ -174,15 +173,14 @@ public class Friends
 		Friends.friends.Clear();
 		// The main player shares the Players table, so rows with the main player's gameId are left
 		// out.
-		object[] gameId = new object[] { "SELECT * FROM ", "Players", " WHERE ", "gameId", " != '", Friends.SqlText(Globals.mainPlayer.GameId), "'" };
-		SQLiteQuery sQLiteQuery = new SQLiteQuery(DatabaseManager.SharedManager.db, string.Concat(gameId));
-		while (sQLiteQuery.Step())
+		SQLiteQuery query = new SQLiteQuery(DatabaseManager.SharedManager.db, string.Concat(new object[] { "SELECT * FROM ", "Players", " WHERE ", "gameId", " != '", Friends.SqlText(Globals.mainPlayer.GameId), "'" }));
+		while (query.Step())
 		{
 			Log.Debug("loading a fd");
 			// Item strings are passed empty here and filled from PlayersToItems in the loop below.
-			Friends.friends.Add(new Player(sQLiteQuery.GetInteger("playerId"), sQLiteQuery.GetString("gameId"), sQLiteQuery.GetString("playerName"), sQLiteQuery.GetInteger("boyfriendId"), string.Empty, string.Empty, sQLiteQuery.GetString("profilePicURL"), new Skill(sQLiteQuery.GetString("skills")), sQLiteQuery.GetInteger("titleSkill")));
+			Friends.friends.Add(new Player(query.GetInteger("playerId"), query.GetString("gameId"), query.GetString("playerName"), query.GetInteger("boyfriendId"), string.Empty, string.Empty, query.GetString("profilePicURL"), new Skill(query.GetString("skills")), query.GetInteger("titleSkill")));
 		}
-		sQLiteQuery.Release();
+		query.Release();
 		using (List<Player>.Enumerator enumerator = Friends.friends.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
@@ -190,60 +188,55 @@ public class Friends
 				Player current = enumerator.Current;
 				current.owningItems.Clear();
 				current.wearingItems.Clear();
-				object[] playerId = new object[] { "SELECT * FROM ", "PlayersToItems", " WHERE ", "playerId", " = ", current.playerId };
-				sQLiteQuery = new SQLiteQuery(DatabaseManager.SharedManager.db, string.Concat(playerId));
-				while (sQLiteQuery.Step())
+				query = new SQLiteQuery(DatabaseManager.SharedManager.db, string.Concat(new object[] { "SELECT * FROM ", "PlayersToItems", " WHERE ", "playerId", " = ", current.playerId }));
+				while (query.Step())
 				{
 					// If several rows exist for one player, the last row read wins.
-					current.owningItems = Items.stringToItemList(sQLiteQuery.GetString("purchasedItems"));
-					current.wearingItems = Items.stringToItemList(sQLiteQuery.GetString("wearingItems"));
+					current.owningItems = Items.stringToItemList(query.GetString("purchasedItems"));
+					current.wearingItems = Items.stringToItemList(query.GetString("wearingItems"));
 				}
-				sQLiteQuery.Release();
-				object[] objArray1 = new object[] { "SELECT * FROM ", "PlayerMeta", " WHERE ", "playerId", " = ", current.playerId };
-				sQLiteQuery = new SQLiteQuery(DatabaseManager.SharedManager.db, string.Concat(objArray1));
-				while (sQLiteQuery.Step())
+				query.Release();
+				query = new SQLiteQuery(DatabaseManager.SharedManager.db, string.Concat(new object[] { "SELECT * FROM ", "PlayerMeta", " WHERE ", "playerId", " = ", current.playerId }));
+				while (query.Step())
 				{
-					if (sQLiteQuery.GetString("metaKey").Equals("rougeAlpha"))
+					if (query.GetString("metaKey").Equals("rougeAlpha"))
 					{
-						current.RougeAlpha = sQLiteQuery.GetInteger("intValue");
+						current.RougeAlpha = query.GetInteger("intValue");
 					}
-					if (sQLiteQuery.GetString("metaKey").Equals("eyeShadowAlpha"))
+					if (query.GetString("metaKey").Equals("eyeShadowAlpha"))
 					{
-						current.EyeShadowAlpha = sQLiteQuery.GetInteger("intValue");
+						current.EyeShadowAlpha = query.GetInteger("intValue");
 					}
-					else if (sQLiteQuery.GetString("metaKey").Equals("playerDLCVersion"))
+					else if (query.GetString("metaKey").Equals("playerDLCVersion"))
 					{
-						current.PlayerDLCVersion = sQLiteQuery.GetInteger("intValue");
+						current.PlayerDLCVersion = query.GetInteger("intValue");
 					}
 				}
-				sQLiteQuery.Release();
-				string[] strArrays = new string[] { "SELECT * FROM ", "PlayersToSocials", " WHERE ", "playerId", " = ", null };
-				int num = current.playerId;
-				strArrays[5] = num.ToString();
-				sQLiteQuery = new SQLiteQuery(DatabaseManager.SharedManager.db, string.Concat(strArrays));
-				while (sQLiteQuery.Step())
+				query.Release();
+				query = new SQLiteQuery(DatabaseManager.SharedManager.db, string.Concat(new string[] { "SELECT * FROM ", "PlayersToSocials", " WHERE ", "playerId", " = ", current.playerId.ToString() }));
+				while (query.Step())
 				{
 					// Stored social types are upper case, unlike the lower-case names in server
 					// data.
-					if (sQLiteQuery.GetString("socialType").Equals("FACEBOOK"))
+					if (query.GetString("socialType").Equals("FACEBOOK"))
 					{
-						current.facebookElement.socialId = sQLiteQuery.GetString("socialId");
-						current.facebookElement.appearName = sQLiteQuery.GetString("appearName");
+						current.facebookElement.socialId = query.GetString("socialId");
+						current.facebookElement.appearName = query.GetString("appearName");
 					}
-					if (sQLiteQuery.GetString("socialType").Equals("GOOGLEPLUS"))
+					if (query.GetString("socialType").Equals("GOOGLEPLUS"))
 					{
-						current.googlePlusElement.socialId = sQLiteQuery.GetString("socialId");
-						current.googlePlusElement.appearName = sQLiteQuery.GetString("appearName");
+						current.googlePlusElement.socialId = query.GetString("socialId");
+						current.googlePlusElement.appearName = query.GetString("appearName");
 					}
-					if (sQLiteQuery.GetString("socialType").Equals("TWITTER"))
+					if (query.GetString("socialType").Equals("TWITTER"))
 					{
-						current.twitterElement.socialId = sQLiteQuery.GetString("socialId");
-						current.twitterElement.appearName = sQLiteQuery.GetString("appearName");
-						current.twitterElement.loginName = sQLiteQuery.GetString("loginName");
-						current.twitterElement.loginPassword = sQLiteQuery.GetString("loginPassword");
+						current.twitterElement.socialId = query.GetString("socialId");
+						current.twitterElement.appearName = query.GetString("appearName");
+						current.twitterElement.loginName = query.GetString("loginName");
+						current.twitterElement.loginPassword = query.GetString("loginPassword");
 					}
 				}
-				sQLiteQuery.Release();
+				query.Release();
 			}
 		}
 	}
@@ -260,46 +253,29 @@ public class Friends
 			while (enumerator.MoveNext())
 			{
 				Player current = enumerator.Current;
-				List<string> strs = new List<string>();
+				List<string> updates = new List<string>();
 				// Each friend takes nine statements: the player row, the item lists, three meta
 				// keys and three social rows. Updates and inserts cover the same set.
-				object[] gameId = new object[] { "UPDATE ", "Players", " SET  ", "gameId", " = '", Friends.SqlText(current.GameId), "', ", "playerName", " = '", Friends.SqlText(current.Name), "', ", "boyfriendId", " = '", current.CurrentBoyfriendId, "', ", "profilePicURL", " = '", Friends.SqlText(current.ProfilePicURL), "', skills = '", Skill.GetSkillAsString(current.getSkill()), "', titleSkill = '", current.TitleSkill, "' WHERE ", "playerId", " = ", current.playerId };
-				strs.Add(string.Concat(gameId));
-				object[] playerId = new object[] { "UPDATE ", "PlayersToItems", " SET  ", "purchasedItems", " = '", Items.itemListToString(current.owningItems), "', ", "wearingItems", " = '", Items.itemListToString(current.wearingItems), "' WHERE ", "playerId", " = ", current.playerId };
-				strs.Add(string.Concat(playerId));
-				object[] objArray = new object[] { "UPDATE ", "PlayerMeta", " SET   ", "intValue", " = ", current.RougeAlpha, " WHERE ", "playerId", " = ", current.playerId, " AND ", "metaKey", " = 'rougeAlpha'" };
-				strs.Add(string.Concat(objArray));
-				object[] eyeShadowAlpha = new object[] { "UPDATE ", "PlayerMeta", " SET   ", "intValue", " = ", current.EyeShadowAlpha, " WHERE ", "playerId", " = ", current.playerId, " AND ", "metaKey", " = 'eyeShadowAlpha'" };
-				strs.Add(string.Concat(eyeShadowAlpha));
-				eyeShadowAlpha = new object[] { "UPDATE ", "PlayerMeta", " SET   ", "intValue", " = ", current.PlayerDLCVersion, " WHERE ", "playerId", " = ", current.playerId, " AND ", "metaKey", " = 'playerDLCVersion'" };
-				strs.Add(string.Concat(eyeShadowAlpha));
-				eyeShadowAlpha = new object[] { "UPDATE ", "PlayersToSocials", " SET   ", "socialId", " = '", Friends.SqlText(current.facebookElement.socialId), "' ,", "appearName", " = '", Friends.SqlText(current.facebookElement.appearName), "' WHERE ", "playerId", " = ", current.playerId, " AND ", "socialType", " = 'FACEBOOK' " };
-				strs.Add(string.Concat(eyeShadowAlpha));
-				eyeShadowAlpha = new object[] { "UPDATE ", "PlayersToSocials", " SET   ", "socialId", " = '", Friends.SqlText(current.googlePlusElement.socialId), "' ,", "appearName", " = '", Friends.SqlText(current.googlePlusElement.appearName), "' WHERE ", "playerId", " = ", current.playerId, " AND ", "socialType", " = 'GOOGLEPLUS' " };
-				strs.Add(string.Concat(eyeShadowAlpha));
-				eyeShadowAlpha = new object[] { "UPDATE ", "PlayersToSocials", " SET   ", "socialId", " = '", Friends.SqlText(current.twitterElement.socialId), "' ,", "appearName", " = '", Friends.SqlText(current.twitterElement.appearName), "' ,", "loginName", " = '", Friends.SqlText(current.twitterElement.loginName), "' ,", "loginPassword", " = '", Friends.SqlText(current.twitterElement.loginPassword), "' WHERE ", "playerId", " = ", current.playerId, " AND ", "socialType", " = 'TWITTER' " };
-				strs.Add(string.Concat(eyeShadowAlpha));
-				List<string> strs1 = strs;
-				List<string> strs2 = new List<string>();
-				object[] objArray1 = new object[] { "INSERT INTO ", "Players", " ", "(", "playerId", ", ", "gameId", ", ", "playerName", ", ", "boyfriendId", ", ", "profilePicURL", ", ", "skills", ", ", "titleSkill", ") VALUES ( ", current.playerId, ",'", Friends.SqlText(current.GameId), "','", Friends.SqlText(current.Name), "',", current.CurrentBoyfriendId, ",'", Friends.SqlText(current.ProfilePicURL), "','", Skill.GetSkillAsString(current.getSkill()), "',", current.TitleSkill, ")" };
-				strs2.Add(string.Concat(objArray1));
-				object[] playerId1 = new object[] { "INSERT INTO ", "PlayersToItems", " ", "(", "playerId", ", ", "purchasedItems", ", ", "wearingItems", ") VALUES ( ", current.playerId, ",'", Items.itemListToString(current.owningItems), "','", Items.itemListToString(current.wearingItems), "')" };
-				strs2.Add(string.Concat(playerId1));
-				object[] rougeAlpha = new object[] { "INSERT INTO ", "PlayerMeta", " ", "(", "playerId", ", ", "intValue", ", ", "strValue", ", ", "metaKey", ") VALUES ( ", current.playerId, ",'", current.RougeAlpha, "','','rougeAlpha')" };
-				strs2.Add(string.Concat(rougeAlpha));
-				rougeAlpha = new object[] { "INSERT INTO ", "PlayerMeta", " ", "(", "playerId", ", ", "intValue", ", ", "strValue", ", ", "metaKey", ") VALUES ( ", current.playerId, ",'", current.EyeShadowAlpha, "','','eyeShadowAlpha')" };
-				strs2.Add(string.Concat(rougeAlpha));
-				rougeAlpha = new object[] { "INSERT INTO ", "PlayerMeta", " ", "(", "playerId", ", ", "intValue", ", ", "strValue", ", ", "metaKey", ") VALUES ( ", current.playerId, ",'", current.PlayerDLCVersion, "','','playerDLCVersion')" };
-				strs2.Add(string.Concat(rougeAlpha));
-				rougeAlpha = new object[] { "INSERT INTO ", "PlayersToSocials", " ", "(", "playerId", ", ", "socialType", ", ", "socialId", ", ", "appearName", ") VALUES ( ", current.playerId, ",'FACEBOOK','", Friends.SqlText(current.facebookElement.socialId), "','", Friends.SqlText(current.facebookElement.appearName), "')" };
-				strs2.Add(string.Concat(rougeAlpha));
-				rougeAlpha = new object[] { "INSERT INTO ", "PlayersToSocials", " ", "(", "playerId", ", ", "socialType", ", ", "socialId", ", ", "appearName", ") VALUES ( ", current.playerId, ",'GOOGLEPLUS','", Friends.SqlText(current.googlePlusElement.socialId), "','", Friends.SqlText(current.googlePlusElement.appearName), "')" };
-				strs2.Add(string.Concat(rougeAlpha));
-				object[] twitterElement = new object[] { "INSERT INTO ", "PlayersToSocials", " ", "(", "playerId", ", ", "socialType", ", ", "socialId", ", ", "appearName", ", ", "loginName", ", ", "loginPassword", ") VALUES ( ", current.playerId, ",'TWITTER','", Friends.SqlText(current.twitterElement.socialId), "','", Friends.SqlText(current.twitterElement.appearName), "','", Friends.SqlText(current.twitterElement.loginName), "','", Friends.SqlText(current.twitterElement.loginPassword), "')" };
-				strs2.Add(string.Concat(twitterElement));
+				updates.Add(string.Concat(new object[] { "UPDATE ", "Players", " SET  ", "gameId", " = '", Friends.SqlText(current.GameId), "', ", "playerName", " = '", Friends.SqlText(current.Name), "', ", "boyfriendId", " = '", current.CurrentBoyfriendId, "', ", "profilePicURL", " = '", Friends.SqlText(current.ProfilePicURL), "', skills = '", Skill.GetSkillAsString(current.getSkill()), "', titleSkill = '", current.TitleSkill, "' WHERE ", "playerId", " = ", current.playerId }));
+				updates.Add(string.Concat(new object[] { "UPDATE ", "PlayersToItems", " SET  ", "purchasedItems", " = '", Items.itemListToString(current.owningItems), "', ", "wearingItems", " = '", Items.itemListToString(current.wearingItems), "' WHERE ", "playerId", " = ", current.playerId }));
+				updates.Add(string.Concat(new object[] { "UPDATE ", "PlayerMeta", " SET   ", "intValue", " = ", current.RougeAlpha, " WHERE ", "playerId", " = ", current.playerId, " AND ", "metaKey", " = 'rougeAlpha'" }));
+				updates.Add(string.Concat(new object[] { "UPDATE ", "PlayerMeta", " SET   ", "intValue", " = ", current.EyeShadowAlpha, " WHERE ", "playerId", " = ", current.playerId, " AND ", "metaKey", " = 'eyeShadowAlpha'" }));
+				updates.Add(string.Concat(new object[] { "UPDATE ", "PlayerMeta", " SET   ", "intValue", " = ", current.PlayerDLCVersion, " WHERE ", "playerId", " = ", current.playerId, " AND ", "metaKey", " = 'playerDLCVersion'" }));
+				updates.Add(string.Concat(new object[] { "UPDATE ", "PlayersToSocials", " SET   ", "socialId", " = '", Friends.SqlText(current.facebookElement.socialId), "' ,", "appearName", " = '", Friends.SqlText(current.facebookElement.appearName), "' WHERE ", "playerId", " = ", current.playerId, " AND ", "socialType", " = 'FACEBOOK' " }));
+				updates.Add(string.Concat(new object[] { "UPDATE ", "PlayersToSocials", " SET   ", "socialId", " = '", Friends.SqlText(current.googlePlusElement.socialId), "' ,", "appearName", " = '", Friends.SqlText(current.googlePlusElement.appearName), "' WHERE ", "playerId", " = ", current.playerId, " AND ", "socialType", " = 'GOOGLEPLUS' " }));
+				updates.Add(string.Concat(new object[] { "UPDATE ", "PlayersToSocials", " SET   ", "socialId", " = '", Friends.SqlText(current.twitterElement.socialId), "' ,", "appearName", " = '", Friends.SqlText(current.twitterElement.appearName), "' ,", "loginName", " = '", Friends.SqlText(current.twitterElement.loginName), "' ,", "loginPassword", " = '", Friends.SqlText(current.twitterElement.loginPassword), "' WHERE ", "playerId", " = ", current.playerId, " AND ", "socialType", " = 'TWITTER' " }));
+				List<string> inserts = new List<string>();
+				inserts.Add(string.Concat(new object[] { "INSERT INTO ", "Players", " ", "(", "playerId", ", ", "gameId", ", ", "playerName", ", ", "boyfriendId", ", ", "profilePicURL", ", ", "skills", ", ", "titleSkill", ") VALUES ( ", current.playerId, ",'", Friends.SqlText(current.GameId), "','", Friends.SqlText(current.Name), "',", current.CurrentBoyfriendId, ",'", Friends.SqlText(current.ProfilePicURL), "','", Skill.GetSkillAsString(current.getSkill()), "',", current.TitleSkill, ")" }));
+				inserts.Add(string.Concat(new object[] { "INSERT INTO ", "PlayersToItems", " ", "(", "playerId", ", ", "purchasedItems", ", ", "wearingItems", ") VALUES ( ", current.playerId, ",'", Items.itemListToString(current.owningItems), "','", Items.itemListToString(current.wearingItems), "')" }));
+				inserts.Add(string.Concat(new object[] { "INSERT INTO ", "PlayerMeta", " ", "(", "playerId", ", ", "intValue", ", ", "strValue", ", ", "metaKey", ") VALUES ( ", current.playerId, ",'", current.RougeAlpha, "','','rougeAlpha')" }));
+				inserts.Add(string.Concat(new object[] { "INSERT INTO ", "PlayerMeta", " ", "(", "playerId", ", ", "intValue", ", ", "strValue", ", ", "metaKey", ") VALUES ( ", current.playerId, ",'", current.EyeShadowAlpha, "','','eyeShadowAlpha')" }));
+				inserts.Add(string.Concat(new object[] { "INSERT INTO ", "PlayerMeta", " ", "(", "playerId", ", ", "intValue", ", ", "strValue", ", ", "metaKey", ") VALUES ( ", current.playerId, ",'", current.PlayerDLCVersion, "','','playerDLCVersion')" }));
+				inserts.Add(string.Concat(new object[] { "INSERT INTO ", "PlayersToSocials", " ", "(", "playerId", ", ", "socialType", ", ", "socialId", ", ", "appearName", ") VALUES ( ", current.playerId, ",'FACEBOOK','", Friends.SqlText(current.facebookElement.socialId), "','", Friends.SqlText(current.facebookElement.appearName), "')" }));
+				inserts.Add(string.Concat(new object[] { "INSERT INTO ", "PlayersToSocials", " ", "(", "playerId", ", ", "socialType", ", ", "socialId", ", ", "appearName", ") VALUES ( ", current.playerId, ",'GOOGLEPLUS','", Friends.SqlText(current.googlePlusElement.socialId), "','", Friends.SqlText(current.googlePlusElement.appearName), "')" }));
+				inserts.Add(string.Concat(new object[] { "INSERT INTO ", "PlayersToSocials", " ", "(", "playerId", ", ", "socialType", ", ", "socialId", ", ", "appearName", ", ", "loginName", ", ", "loginPassword", ") VALUES ( ", current.playerId, ",'TWITTER','", Friends.SqlText(current.twitterElement.socialId), "','", Friends.SqlText(current.twitterElement.appearName), "','", Friends.SqlText(current.twitterElement.loginName), "','", Friends.SqlText(current.twitterElement.loginPassword), "')" }));
 				// Existence is checked by gameId, while the statements target rows by playerId.
 				// The two must stay consistent for updates to hit.
-				DatabaseManager.SharedManager.UpdateOrInsert(string.Concat("SELECT * FROM ", "Players", " WHERE ", "gameId", " = '", Friends.SqlText(current.GameId), "'"), strs1, strs2);
+				DatabaseManager.SharedManager.UpdateOrInsert(string.Concat("SELECT * FROM ", "Players", " WHERE ", "gameId", " = '", Friends.SqlText(current.GameId), "'"), updates, inserts);
 			}
 		}
 	}

@@ -86,13 +86,13 @@ public class ItemConflicts
 
 		foreach(ItemConflictDB conflict in allConflictDBs)
 		{
-			List<string> createNewSQLData = new List<string>
+			List<string> updates = new List<string>
 			{
 				"UPDATE ItemConflicts SET  conflictType = '" + conflict.conflictType.ToString() + "',conflictAction = '" +
 
 					conflict.action.ToString() + "' WHERE item1Id = " + conflict.attacker + " AND item2Id = " + conflict.defenser
 			};
-			List<string> updateSQLData = new List<string>
+			List<string> inserts = new List<string>
 			{
 				"INSERT INTO ItemConflicts " +
 					" (item1Id, item2Id, conflictType, conflictAction) " +
@@ -103,7 +103,7 @@ public class ItemConflicts
 			// The first argument is the existence check that decides which of the two statement
 			// lists applies.
 			DatabaseManager.SharedManager.
-				UpdateOrInsert("SELECT * FROM ItemConflicts WHERE item1Id = "+conflict.attacker+" AND item2Id = "+ conflict.defenser, createNewSQLData, updateSQLData);
+				UpdateOrInsert("SELECT * FROM ItemConflicts WHERE item1Id = "+conflict.attacker+" AND item2Id = "+ conflict.defenser, updates, inserts);
 		}
 	}
 
@@ -116,13 +116,12 @@ public class ItemConflicts
 	{	
 		allConflictDBs.Clear();
 		
-		string handleQuery = "SELECT * FROM ItemConflicts";
-		SQLiteQuery q = new SQLiteQuery(DatabaseManager.SharedManager.db, handleQuery);
+		SQLiteQuery query = new SQLiteQuery(DatabaseManager.SharedManager.db, "SELECT * FROM ItemConflicts");
 		while (true)
 		{
 			try
 			{
-				bool stepResult = q.Step();
+				bool stepResult = query.Step();
 				if (!stepResult) break;
 			}
 			catch(Exception e)
@@ -132,14 +131,14 @@ public class ItemConflicts
 			}
 			
 			allConflictDBs.Add(new ItemConflictDB( 
-			    						q.GetInteger("item1Id"),
-					                    q.GetInteger("item2Id"), 
-					                    (ConflictType) Enum.Parse(typeof(ConflictType), q.GetString("conflictType")),
-					                    (ConflictAction) Enum.Parse(typeof(ConflictAction), q.GetString("conflictAction"))
+			    						query.GetInteger("item1Id"),
+					                    query.GetInteger("item2Id"), 
+					                    (ConflictType) Enum.Parse(typeof(ConflictType), query.GetString("conflictType")),
+					                    (ConflictAction) Enum.Parse(typeof(ConflictAction), query.GetString("conflictAction"))
 					));
 		}
 	    
-		q.Release();
+		query.Release();
 		GenerateConflictsByDB();
 	}
 	#endregion

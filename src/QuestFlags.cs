@@ -101,17 +101,16 @@ public class QuestFlags
 		listOfFlags.Clear();
 		
 		
-		string sqlcmd = "SELECT * FROM QuestFlags" ;
-		SQLiteQuery qr = new SQLiteQuery(DatabaseManager.SharedManager.db, sqlcmd);
-		while(qr.Step()) 
+		SQLiteQuery query = new SQLiteQuery(DatabaseManager.SharedManager.db, "SELECT * FROM QuestFlags");
+		while(query.Step()) 
 		{
 			
 			
-			listOfFlags.Add(new QuestFlag(qr.GetInteger("flagId"), qr.GetString("description"), qr.GetInteger("intValue"), qr.GetString("strValue")
+			listOfFlags.Add(new QuestFlag(query.GetInteger("flagId"), query.GetString("description"), query.GetInteger("intValue"), query.GetString("strValue")
 				));
 		}
 		// Releases the query handle once all rows have been read.
-		qr.Release();
+		query.Release();
 	}
 	
 	
