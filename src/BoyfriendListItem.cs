@@ -107,11 +107,11 @@ public class BoyfriendListItem : MonoBehaviour
         // The choice is set before the home scene regenerates its characters, so they reflect it.
         Globals.mainPlayer.CurrentBoyfriendId = boyfriend.boyfriendId;
 
-        GameObject LoadingObj = GameObject.Find ("Init");
+        GameObject initObj = GameObject.Find ("Init");
 
-        if (LoadingObj != null)
+        if (initObj != null)
         {
-            HomeScene scene = LoadingObj.GetComponent<HomeScene> ();
+            HomeScene scene = initObj.GetComponent<HomeScene> ();
 
             if (scene != null)
             {
@@ -131,15 +131,15 @@ public class BoyfriendListItem : MonoBehaviour
         PopupManager.HideLatestPopup ();
     }
 
-    public IEnumerator LoadIconFromPersistent (Boyfriend i, System.Action<Texture2D> returnMe)
+    public IEnumerator LoadIconFromPersistent (Boyfriend bf, System.Action<Texture2D> returnMe)
     {
         // Icons are read as bf_<id>_icon.png from persistent data; a missing file only logs.
-        WWW loader = new WWW ("file://" + Application.persistentDataPath + Path.DirectorySeparatorChar + "bf_" + i.boyfriendId + "_icon.png");
+        WWW loader = new WWW ("file://" + Application.persistentDataPath + Path.DirectorySeparatorChar + "bf_" + bf.boyfriendId + "_icon.png");
         yield return loader;
 
         if (loader.error != null)
         {
-            Log.Debug ("BF List Item Cannot open the icon file " + i.boyfriendId + " icon");
+            Log.Debug ("BF List Item Cannot open the icon file " + bf.boyfriendId + " icon");
         }
         else if (loader.texture != null)
         {
@@ -147,7 +147,7 @@ public class BoyfriendListItem : MonoBehaviour
         }
         else
         {
-            Log.Debug ("BF List Item Cannot load the texture from assetbundle " + i.boyfriendId + " icon");
+            Log.Debug ("BF List Item Cannot load the texture from assetbundle " + bf.boyfriendId + " icon");
         }
     }
 }

@@ -721,25 +721,25 @@ public class CharacterManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The ids are raw subcategory numbers: upper ones give "closet_upper" and lower ones
-	/// "closet_lower"; any other id falls back to "pose01".
+	/// Upper subcategories give "closet_upper" and lower ones "closet_lower"; any other id falls
+	/// back to "pose01".
 	/// </summary>
 	public string GetClosetAnimationString(ItemSubcategory subcat)
 	{
 		int id	= subcat.subcategoryid;
 		switch(id)
 		{
-		case 9:
-		case 10:
-		case 11:
-		case 15:
+		case (int)ItemSubcategories.Id.TOP:
+		case (int)ItemSubcategories.Id.DRESS:
+		case (int)ItemSubcategories.Id.COAT:
+		case (int)ItemSubcategories.Id.BRA:
 			return "closet_upper";
-		case 13:
-		case 14:
-		case 16:
-		case 22:
-		case 26:
-		case 27:
+		case (int)ItemSubcategories.Id.SKIRT:
+		case (int)ItemSubcategories.Id.SHOES:
+		case (int)ItemSubcategories.Id.SOCKS:
+		case (int)ItemSubcategories.Id.PANTIES:
+		case (int)ItemSubcategories.Id.TROUSERS:
+		case (int)ItemSubcategories.Id.LEGGINGS:
 			return "closet_lower";
 		default:
 			return "pose01";

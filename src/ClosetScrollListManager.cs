@@ -78,10 +78,10 @@ public class ClosetScrollListManager : MonoBehaviour
 		girl = GameObject.Find("FEMALE");
 		categoryCenter = scrollPanelC.GetComponent<UICenterOnChild>();
 		itemCenter = scrollPanelT.GetComponent<UICenterOnChild>();
-		UIScrollView component = scrollPanelC.GetComponent<UIScrollView>();
-		component.onDragFinished = (UIScrollView.OnDragNotification)Delegate.Combine(component.onDragFinished, new UIScrollView.OnDragNotification(DragCategoryFinished));
-		UIScrollView component2 = scrollPanelT.GetComponent<UIScrollView>();
-		component2.onDragFinished = (UIScrollView.OnDragNotification)Delegate.Combine(component2.onDragFinished, new UIScrollView.OnDragNotification(DragItemFinished));
+		UIScrollView categoryScrollView = scrollPanelC.GetComponent<UIScrollView>();
+		categoryScrollView.onDragFinished = (UIScrollView.OnDragNotification)Delegate.Combine(categoryScrollView.onDragFinished, new UIScrollView.OnDragNotification(DragCategoryFinished));
+		UIScrollView itemScrollView = scrollPanelT.GetComponent<UIScrollView>();
+		itemScrollView.onDragFinished = (UIScrollView.OnDragNotification)Delegate.Combine(itemScrollView.onDragFinished, new UIScrollView.OnDragNotification(DragItemFinished));
 		prevCategoryCenterObject = categoryCenter.centeredObject;
 		AdjustForHigherScreens();
 		LoadCategories();
@@ -105,7 +105,7 @@ public class ClosetScrollListManager : MonoBehaviour
 				categoryCenter.Recenter();
 			}
 			GameObject centeredObject = categoryCenter.centeredObject;
-			if ((UnityEngine.Object)centeredObject != (UnityEngine.Object)prevCategoryCenterObject)
+			if (centeredObject != prevCategoryCenterObject)
 			{
 				DragCategoryFinished();
 				isTouchingCategoryIcon = false;
@@ -126,17 +126,17 @@ public class ClosetScrollListManager : MonoBehaviour
 			Item item = Items.initialItemsList[i];
 			if (item != null)
 			{
-				bool flag = false;
+				bool alreadyOwned = false;
 				for (int j = 0; j < Globals.mainPlayer.owningItems.Count; j++)
 				{
-					Item item2 = Globals.mainPlayer.owningItems[j];
-					if (item2.itemId == item.itemId)
+					Item ownedItem = Globals.mainPlayer.owningItems[j];
+					if (ownedItem.itemId == item.itemId)
 					{
-						flag = true;
+						alreadyOwned = true;
 						break;
 					}
 				}
-				if (!flag)
+				if (!alreadyOwned)
 				{
 					Globals.mainPlayer.owningItems.Add(item);
 					UnityEngine.Debug.Log("Added :" + item.itemName);
@@ -174,7 +174,7 @@ public class ClosetScrollListManager : MonoBehaviour
 	/// </summary>
 	public void LoadCategories()
 	{
-		foreach (ItemCategory allCategory in ItemCategories.allCategories)
+		foreach (ItemCategory category in ItemCategories.allCategories)
 		{
 			foreach (Item owningItem in Globals.mainPlayer.owningItems)
 			{
@@ -189,23 +189,23 @@ public class ClosetScrollListManager : MonoBehaviour
 					Log.Error("!?!?!?!? X2");
 					continue;
 				}
-				if (!owningItem.itemName.Equals("None") && allCategory.listOfSubcategories.Contains(ItemSubcategories.getSubcategory(owningItem.subCategoryId)) && !categoryList.Contains(allCategory))
+				if (!owningItem.itemName.Equals("None") && category.listOfSubcategories.Contains(ItemSubcategories.getSubcategory(owningItem.subCategoryId)) && !categoryList.Contains(category))
 				{
-					categoryList.Add(allCategory);
+					categoryList.Add(category);
 					break;
 				}
 			}
 		}
 		for (int i = 0; i < categoryList.Count; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("CategoryScrollListItem") as GameObject);
-			gameObject.name = i + " - " + categoryList[i].categoryName;
-			gameObject.transform.parent = scrollPanelC.transform;
-			gameObject.GetComponent<CategoryScrollListItem>().category = categoryList[i];
+			GameObject row = UnityEngine.Object.Instantiate(Resources.Load("CategoryScrollListItem") as GameObject);
+			row.name = i + " - " + categoryList[i].categoryName;
+			row.transform.parent = scrollPanelC.transform;
+			row.GetComponent<CategoryScrollListItem>().category = categoryList[i];
 			// Category rows are 99 units apart, e.g. the third row (i = 2) sits at y = -198.
-			gameObject.transform.localPosition = new Vector3(0f, (float)i * -99f, 0f);
-			gameObject.transform.localRotation = Quaternion.identity;
-			gameObject.transform.localScale = Vector3.one;
+			row.transform.localPosition = new Vector3(0f, i * -99f, 0f);
+			row.transform.localRotation = Quaternion.identity;
+			row.transform.localScale = Vector3.one;
 			Log.Debug("category[" + i + "] : " + categoryList[i].categoryName);
 		}
 	}
@@ -231,28 +231,28 @@ public class ClosetScrollListManager : MonoBehaviour
 		}
 		LoadZoom();
 		LoadRotate();
-		Transform transform = scrollPanelT.transform;
-		int childCount = transform.childCount;
+		Transform listTransform = scrollPanelT.transform;
+		int childCount = listTransform.childCount;
 		// Children are destroyed from last to first; Destroy is deferred to the end of the frame,
 		// so old rows still exist until then.
-		for (int num = childCount - 1; num >= 0; num--)
+		for (int i = childCount - 1; i >= 0; i--)
 		{
-			UnityEngine.Object.Destroy(transform.GetChild(num).gameObject);
+			UnityEngine.Object.Destroy(listTransform.GetChild(i).gameObject);
 		}
 		List<ItemSubcategory> listOfSubcategoriesByCategory = ItemCategories.getListOfSubcategoriesByCategory(itemCategory.categoryId);
 		yPos = 0f;
-		List<Item> list = new List<Item>();
+		List<Item> ownedItems = new List<Item>();
 		for (int i = 0; i < Globals.mainPlayer.owningItems.Count; i++)
 		{
 			Item item = Globals.mainPlayer.owningItems[i];
 			if (listOfSubcategoriesByCategory.Contains(ItemSubcategories.getSubcategory(item.subCategoryId)))
 			{
-				list.Add(item);
+				ownedItems.Add(item);
 			}
 		}
-		for (int j = 0; j < list.Count; j++)
+		for (int j = 0; j < ownedItems.Count; j++)
 		{
-			AddItemRow(list[j], j + 1, scrollPanelT, yPos);
+			AddItemRow(ownedItems[j], j + 1, scrollPanelT, yPos);
 			// Each item row is 159 units tall; after n rows yPos is -159n, which also bounds
 			// scrolling in relativeItem.
 			yPos -= 159f;
@@ -260,17 +260,17 @@ public class ClosetScrollListManager : MonoBehaviour
 		List<Shop> shopsWithSubcategories = Shops.GetShopsWithSubcategories(listOfSubcategoriesByCategory);
 		if (shopsWithSubcategories.Count > 0)
 		{
-			GameObject gameObject2 = UnityEngine.Object.Instantiate(Resources.Load("ClosetCart") as GameObject);
-			gameObject2.name = "ClosetZCart";
-			gameObject2.transform.parent = transform;
-			gameObject2.GetComponent<ClosetCartItem>().SetShops(shopsWithSubcategories);
+			GameObject cart = UnityEngine.Object.Instantiate(Resources.Load("ClosetCart") as GameObject);
+			cart.name = "ClosetZCart";
+			cart.transform.parent = listTransform;
+			cart.GetComponent<ClosetCartItem>().SetShops(shopsWithSubcategories);
 			// The cart prefab's own UIPanel is removed so it is clipped by the scroll panel like
 			// the item rows.
-			UnityEngine.Object.Destroy(gameObject2.GetComponent<UIPanel>());
+			UnityEngine.Object.Destroy(cart.GetComponent<UIPanel>());
 			// The cart sits one row below the last item, at the final yPos.
-			gameObject2.transform.localPosition = new Vector3(0f, yPos, 0f);
-			gameObject2.transform.localRotation = Quaternion.identity;
-			gameObject2.transform.localScale = new Vector3(1f, 1f, 1f);
+			cart.transform.localPosition = new Vector3(0f, yPos, 0f);
+			cart.transform.localRotation = Quaternion.identity;
+			cart.transform.localScale = new Vector3(1f, 1f, 1f);
 		}
 		refreshTicks();
 		LoadPanels();
@@ -282,15 +282,15 @@ public class ClosetScrollListManager : MonoBehaviour
 	/// </summary>
 	public void AddItemRow(Item item, int sortOrder, GameObject list, float y)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("ClosetItem") as GameObject);
-		gameObject.name = item.itemName;
-		gameObject.transform.parent = list.transform;
-		gameObject.GetComponent<ClosetItem>().item = item;
-		gameObject.GetComponent<ClosetItem>().sortOrder = sortOrder;
-		gameObject.GetComponent<ClosetItem>().AssignFindings(this, list, girl);
-		gameObject.transform.localPosition = new Vector3(0f, y, 0f);
-		gameObject.transform.localRotation = Quaternion.identity;
-		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+		GameObject row = UnityEngine.Object.Instantiate(Resources.Load("ClosetItem") as GameObject);
+		row.name = item.itemName;
+		row.transform.parent = list.transform;
+		row.GetComponent<ClosetItem>().item = item;
+		row.GetComponent<ClosetItem>().sortOrder = sortOrder;
+		row.GetComponent<ClosetItem>().AssignFindings(this, list, girl);
+		row.transform.localPosition = new Vector3(0f, y, 0f);
+		row.transform.localRotation = Quaternion.identity;
+		row.transform.localScale = new Vector3(1f, 1f, 1f);
 	}
 
 	/// <summary>
@@ -450,11 +450,11 @@ public class ClosetScrollListManager : MonoBehaviour
 	public void relativeItem(int position)
 	{
 		itemCenter.Recenter();
-		float num = 0f - itemCenter.centeredObject.transform.localPosition.y + 159f * (float)position;
-		Log.Debug("spring? = " + num);
-		num = Mathf.Min(Mathf.Max(0f, num), 0f - yPos);
-		Log.Debug("spring after? = " + num);
-		SpringPanel.Begin(scrollPanelT, new Vector3(0f, num, 0f), 5f);
+		float springY = 0f - itemCenter.centeredObject.transform.localPosition.y + 159f * position;
+		Log.Debug("spring? = " + springY);
+		springY = Mathf.Min(Mathf.Max(0f, springY), 0f - yPos);
+		Log.Debug("spring after? = " + springY);
+		SpringPanel.Begin(scrollPanelT, new Vector3(0f, springY, 0f), 5f);
 	}
 
 	public void focusToWearingItem()
@@ -476,11 +476,9 @@ public class ClosetScrollListManager : MonoBehaviour
 		{
 			if (Globals.mainPlayer.isWearingItem(ci.item))
 			{
-				Vector3 localPosition = ci.transform.localPosition;
-				if (localPosition.y > topMostY)
+				if (ci.transform.localPosition.y > topMostY)
 				{
-					Vector3 localPosition2 = ci.transform.localPosition;
-					topMostY = localPosition2.y;
+					topMostY = ci.transform.localPosition.y;
 					springAmount = 0f - ci.transform.localPosition.y;
 				}
 			}
@@ -539,26 +537,26 @@ public class ClosetScrollListManager : MonoBehaviour
 	/// </summary>
 	private void AdjustForHigherScreens()
 	{
-		if (1f * (float)Screen.height / (float)Screen.width > 1.5f)
+		if (1f * Screen.height / Screen.width > 1.5f)
 		{
-			int num = (int)(640f * (1f * (float)Screen.height / (float)Screen.width)) - 960;
+			int extraHeight = (int)(640f * (1f * Screen.height / Screen.width)) - 960;
 			Vector3 localPosition = Vector3.zero;
 			Vector4 clipRange = Vector4.zero;
 			clipRange = scrollPanelC.GetComponent<UIPanel>().clipRange;
-			clipRange.w += num - 20;
+			clipRange.w += extraHeight - 20;
 			scrollPanelC.GetComponent<UIPanel>().clipRange = clipRange;
 			clipRange = scrollPanelT.GetComponent<UIPanel>().clipRange;
-			clipRange.w += num - 20;
+			clipRange.w += extraHeight - 20;
 			scrollPanelT.GetComponent<UIPanel>().clipRange = clipRange;
 			Transform parent = scrollPanelT.transform.parent;
 			localPosition = tDown.localPosition;
-			localPosition.y -= num / 2 - 5;
+			localPosition.y -= extraHeight / 2 - 5;
 			tDown.localPosition = localPosition;
 			localPosition = tUp.localPosition;
-			localPosition.y += num / 2 - 5;
+			localPosition.y += extraHeight / 2 - 5;
 			tUp.localPosition = localPosition;
 			localPosition = tBG.localScale;
-			localPosition.y += num;
+			localPosition.y += extraHeight;
 			tBG.localScale = localPosition;
 		}
 	}

@@ -27,24 +27,24 @@ public class ClothCatagoryHighlighter : MonoBehaviour
 			{
 				// Only when the centred icon has changed does the old one get "a" and the new one
 				// "b".
-				if (prevCenterdObject != null && currCenteredObject != null && (UnityEngine.Object)prevCenterdObject != (UnityEngine.Object)currCenteredObject)
+				if (prevCenterdObject != null && currCenteredObject != null && prevCenterdObject != currCenteredObject)
 				{
 					string spriteName = prevCenterdObject.GetComponent<UISprite>().spriteName;
 					// Unlike the other Substring calls, this one tolerates an empty sprite name.
-					string text = spriteName.Substring(0, (spriteName.Length <= 0) ? 0 : (spriteName.Length - 1));
-					prevCenterdObject.transform.GetComponent<UISprite>().spriteName = text + "a";
+					string baseName = spriteName.Substring(0, (spriteName.Length <= 0) ? 0 : (spriteName.Length - 1));
+					prevCenterdObject.transform.GetComponent<UISprite>().spriteName = baseName + "a";
 					prevCenterdObject.transform.GetComponent<UISprite>().MakePixelPerfect();
 					spriteName = currCenteredObject.GetComponent<UISprite>().spriteName;
-					text = spriteName.Substring(0, spriteName.Length - 1);
-					currCenteredObject.transform.GetComponent<UISprite>().spriteName = text + "b";
+					baseName = spriteName.Substring(0, spriteName.Length - 1);
+					currCenteredObject.transform.GetComponent<UISprite>().spriteName = baseName + "b";
 					currCenteredObject.transform.GetComponent<UISprite>().MakePixelPerfect();
 				}
 				// The very first centred icon has no predecessor, so it is only set to "b".
 				if (currCenteredObject == null)
 				{
-					string spriteName2 = centeredObject.GetComponent<UISprite>().spriteName;
-					string text2 = spriteName2.Substring(0, spriteName2.Length - 1);
-					centeredObject.transform.GetComponent<UISprite>().spriteName = text2 + "b";
+					string spriteName = centeredObject.GetComponent<UISprite>().spriteName;
+					string baseName = spriteName.Substring(0, spriteName.Length - 1);
+					centeredObject.transform.GetComponent<UISprite>().spriteName = baseName + "b";
 					centeredObject.transform.GetComponent<UISprite>().MakePixelPerfect();
 				}
 				else

@@ -15,8 +15,8 @@ public class ClothShopScene : MonoBehaviour
 		newCharacter.name = "FEMALE";
 		newCharacter.AddComponent<CharacterManager>();
 		yield return StartCoroutine(newCharacter.GetComponent<CharacterManager>().EnumGenerateCharacter(Globals.mainPlayer));
-		GameObject gameObject = GameObject.Find("CharacterReference");
-		newCharacter.GetComponent<CharacterManager>().SetPRSbyReference(gameObject);
+		GameObject reference = GameObject.Find("CharacterReference");
+		newCharacter.GetComponent<CharacterManager>().SetPRSbyReference(reference);
 	}
 
 	private IEnumerator testChange()

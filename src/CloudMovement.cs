@@ -23,7 +23,7 @@ public class CloudMovement : MonoBehaviour
 
 	private void Move()
 	{
-		pos.x += (float)dir * 0.2f;
+		pos.x += dir * 0.2f;
 		// Clouds wrap between -500 and 7000 in their direction of travel, so a cloud drifting left
 		// reappears at the right edge.
 		if (pos.x < -500f && dir < 0)

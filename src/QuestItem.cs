@@ -49,8 +49,8 @@ public class QuestItem : MonoBehaviour {
 		rrp.Position();
 		
 		// Reward rows also carry panels that are removed for the same reason.
-		foreach ( RewardRow rr in rrp.GetComponentsInChildren<RewardRow>()) {
-			Destroy(rr.transform.GetComponent<UIPanel>());
+		foreach ( RewardRow row in rrp.GetComponentsInChildren<RewardRow>()) {
+			Destroy(row.transform.GetComponent<UIPanel>());
 		}
 		
 		if(!quest.canSkip){

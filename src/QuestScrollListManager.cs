@@ -33,7 +33,7 @@ public class QuestScrollListManager : MonoBehaviour {
 		xPos = 430;
 		for(int i = 0; i < Quests.currentQuests.Count; i++)
 		{
-			GameObject go = Instantiate(Resources.Load("QuestItem") as GameObject) as GameObject;
+			GameObject go = Instantiate(Resources.Load("QuestItem") as GameObject);
 			go.name = "QuestItem"+(i + 1);
 			go.transform.parent = this.transform;
 			
@@ -111,10 +111,10 @@ public class QuestScrollListManager : MonoBehaviour {
 	{
 		itemCenter = GetComponent<UICenterOnChild>();
 		itemCenter.Recenter();
-		float items = - itemCenter.centeredObject.transform.localPosition.x - 430 * position ;
+		float targetX = - itemCenter.centeredObject.transform.localPosition.x - 430 * position ;
 		// Clamps the target between the first card (0) and the last card (xPos).
-		items = Mathf.Max( Mathf.Min(0, items) , xPos);
-		SpringPanel.Begin(gameObject, new Vector3(items, 0, 0), 5);
+		targetX = Mathf.Max( Mathf.Min(0, targetX) , xPos);
+		SpringPanel.Begin(gameObject, new Vector3(targetX, 0, 0), 5);
 	}
 	#endregion
 }

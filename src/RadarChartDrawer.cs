@@ -67,7 +67,7 @@ public class RadarChartDrawer : MonoBehaviour {
 		
 		Material[] materialArr = new Material[1];
 		
-		Material eachMat = ((MeshRenderer)gameObject.GetComponent<MeshRenderer>()).materials[0];
+		Material eachMat = gameObject.GetComponent<MeshRenderer>().materials[0];
 		
 		// The fill colour comes from the strongest skill, using the same index order as the icons.
 		eachMat.color = occupationColor[findMax()];
@@ -76,16 +76,16 @@ public class RadarChartDrawer : MonoBehaviour {
 		materialArr[0] = eachMat;
 		
 		
-		((MeshRenderer)gameObject.GetComponent<MeshRenderer>()).materials = materialArr;
+		gameObject.GetComponent<MeshRenderer>().materials = materialArr;
 		
 
 	}
 	
 	/// <summary>
-	/// Triangle fan from vertex 0; five vertices give three triangles. num 0 winds one way, any
+	/// Triangle fan from vertex 0; five vertices give three triangles. direction 0 winds one way, any
 	/// other value the reverse.
 	/// </summary>
-	Mesh CreateMesh(int num)
+	Mesh CreateMesh(int direction)
 	{	
 		int i;
 		Mesh m3 = new Mesh();
@@ -110,7 +110,7 @@ public class RadarChartDrawer : MonoBehaviour {
 		int[] t30 = new int[3 * (v30.Length - 2)];
 		int i0,i1,i2;
 		
-		if(num == 0){
+		if(direction == 0){
 			i0=0; i1=1; i2=2;
 			
 			for(i=0; i<t30.Length; i=i+3){

@@ -4,7 +4,7 @@ public class RainbowText : MonoBehaviour {
 	
 	UILabel lb;
 	UISysFontLabel slb;
-	float mV = 0;
+	float hue = 0;
 	
 	
 	
@@ -18,15 +18,15 @@ public class RainbowText : MonoBehaviour {
 	void Update () {
 
 		// Hue advances 0.2 degrees per frame, so a full cycle takes 1800 frames.
-		mV += 0.2f;
-		if(mV > 360) mV = 0;
+		hue += 0.2f;
+		if(hue > 360) hue = 0;
 		
 		if(lb!=null){
-			lb.color = ColorFromHSV(mV, 1, 1, 1);
+			lb.color = ColorFromHSV(hue, 1, 1, 1);
 		}
 		
 		if(slb!=null){
-			slb.color = ColorFromHSV(mV, 1, 1, 1);
+			slb.color = ColorFromHSV(hue, 1, 1, 1);
 		}
 	}
 

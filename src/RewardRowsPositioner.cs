@@ -26,7 +26,7 @@ public class RewardRowsPositioner : MonoBehaviour
 			{
 				continue;
 			}
-			GameObject go = Instantiate(Resources.Load("RewardRow") as GameObject) as GameObject;
+			GameObject go = Instantiate(Resources.Load("RewardRow") as GameObject);
 			go.transform.parent = transform;
 			go.transform.localPosition = new Vector3(0, -rowSpacing * row, 0);
 			go.GetComponent<RewardRow>().amountLabel.text = "" + amount;

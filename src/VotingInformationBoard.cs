@@ -122,24 +122,24 @@ public class VotingInformationBoard : MonoBehaviour {
 			{
 				// Sprite names ending in "G" are the grey variants; Colorize strips the trailing G
 				// to show the coloured one.
-				string path = "vote_bigGiftG";
+				string spriteName = "vote_bigGiftG";
 				UIImageButton buttonScript = tierSprites[i].GetComponent<UIImageButton>();
-				buttonScript.normalSprite = path;
-				buttonScript.hoverSprite = path;
-				buttonScript.pressedSprite = path;
+				buttonScript.normalSprite = spriteName;
+				buttonScript.hoverSprite = spriteName;
+				buttonScript.pressedSprite = spriteName;
 				Transform background = tierSprites[i].transform.FindChild("Background");
-				background.GetComponent<UISprite>().spriteName = path;
+				background.GetComponent<UISprite>().spriteName = spriteName;
 				background.localScale = new Vector3(81, 89, 1);
 			}
 			else
 			{
-				string path = "vote_smallGiftG";
+				string spriteName = "vote_smallGiftG";
 				UIImageButton buttonScript = tierSprites[i].GetComponent<UIImageButton>();
-				buttonScript.normalSprite = path;
-				buttonScript.hoverSprite = path;
-				buttonScript.pressedSprite = path;
+				buttonScript.normalSprite = spriteName;
+				buttonScript.hoverSprite = spriteName;
+				buttonScript.pressedSprite = spriteName;
 				Transform background = tierSprites[i].transform.FindChild("Background");
-				background.GetComponent<UISprite>().spriteName = path;
+				background.GetComponent<UISprite>().spriteName = spriteName;
 				background.localScale = new Vector3(57, 62, 1);
 			}
 			tierSprites[i].SetActive(true);
@@ -157,11 +157,11 @@ public class VotingInformationBoard : MonoBehaviour {
 		UISprite backgroundScript = tierSprites[tier].transform.FindChild("Background").GetComponent<UISprite>();
 
 		// TrimEnd removes every trailing 'G', so calling this twice leaves the name unchanged.
-		string path = buttonScript.normalSprite.TrimEnd('G');
-		buttonScript.hoverSprite = path;
-		buttonScript.normalSprite = path;
-		buttonScript.pressedSprite = path;
-		backgroundScript.spriteName = path;
+		string spriteName = buttonScript.normalSprite.TrimEnd('G');
+		buttonScript.hoverSprite = spriteName;
+		buttonScript.normalSprite = spriteName;
+		buttonScript.pressedSprite = spriteName;
+		backgroundScript.spriteName = spriteName;
 	}
 	
 	public void reinitialize() 

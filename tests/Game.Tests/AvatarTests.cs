@@ -166,9 +166,9 @@ public class AvatarTests
 		CharacterManager girl = null;
 		Assert.DoesNotContain("Error", NetworkTests.Logged(() => true, () => girl = NewGirl()));
 		Assert.Equal("pose01", girl.CurrAnimationName());
-		Assert.Equal("closet_upper", girl.GetClosetAnimationString(ItemSubcategories.getSubcategory(9)));
-		Assert.Equal("closet_lower", girl.GetClosetAnimationString(ItemSubcategories.getSubcategory(13)));
-		Assert.Equal("pose01", girl.GetClosetAnimationString(ItemSubcategories.getSubcategory(1)));
+		Assert.Equal("closet_upper", girl.GetClosetAnimationString(ItemSubcategories.getSubcategory((int)ItemSubcategories.Id.TOP)));
+		Assert.Equal("closet_lower", girl.GetClosetAnimationString(ItemSubcategories.getSubcategory((int)ItemSubcategories.Id.SKIRT)));
+		Assert.Equal("pose01", girl.GetClosetAnimationString(ItemSubcategories.getSubcategory((int)ItemSubcategories.Id.FRONTHAIR)));
 
 		// A clip that ends is dropped from the queue; the last one, looping, plays on.
 		Resources.Register("CharacterAssets/Animation/closet_upper", new AnimationClip { length = 0.1f });
