@@ -851,7 +851,7 @@ public class DLCConfig
                 if (commitSuccess)
                 {
                     // Supposed to show message, theres no popups here
-                    string tesz = Language.Get ("dlc_committing");
+                    string message = Language.Get ("dlc_committing");
                     // Both version globals are set only after a successful commit; Save persists
                     // them with the player data.
                     Globals.currentDLCVersion = dlcId;
@@ -868,7 +868,7 @@ public class DLCConfig
             else
             {
                 // Supposed to show message, theres no popups here
-                string tesz = Language.Get ("dlc_committing");
+                string message = Language.Get ("dlc_committing");
                 // An empty script still counts as applied and advances the version, the same as a
                 // successful commit.
                 Globals.currentDLCVersion = dlcId;

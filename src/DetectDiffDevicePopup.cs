@@ -76,10 +76,10 @@ public class DetectDiffDevicePopup : Popup
 		bool isValidDateTime = System.DateTime.TryParse (playerDict ["lastSyncDate"] + "", out tempDate);
 		if (isValidDateTime) 
 		{
-			// The variable name aside, this converts to local time before formatting, e.g.
+			// This converts to local time before formatting, e.g.
 			// "2014-03-05 09:07:02".
-			System.DateTime utcDateTime = tempDate.ToLocalTime ();
-			string formattedTime = string.Format ("{0:0000}-{1:00}-{2:00} {3:00}:{4:00}:{5:00}", utcDateTime.Year, utcDateTime.Month, utcDateTime.Day, utcDateTime.Hour, utcDateTime.Minute, utcDateTime.Second); 
+			System.DateTime localDateTime = tempDate.ToLocalTime ();
+			string formattedTime = string.Format ("{0:0000}-{1:00}-{2:00} {3:00}:{4:00}:{5:00}", localDateTime.Year, localDateTime.Month, localDateTime.Day, localDateTime.Hour, localDateTime.Minute, localDateTime.Second); 
 			this.labelLastSyncA.Text =  Language.Get("setting_lastsave") + " " + formattedTime;
 		}
 	}
@@ -167,18 +167,18 @@ public class DetectDiffDevicePopup : Popup
 	{
 		string deviceId = MunerisManager.SharedManager.GetDeviceId ();
 		
-		GameID gi = new GameID(Globals.mainPlayer.GameId);
+		GameID gameId = new GameID(Globals.mainPlayer.GameId);
 		
-		int playerId = gi.toInt ();
+		int playerId = gameId.toInt ();
 		
 		// Checksum input is the game id, its integer form and the device id joined in that order;
 		// the server must build it the same way.
-		string checkSumData = gi.ID + playerId + deviceId;
+		string checkSumData = gameId.ID + playerId + deviceId;
 		
 		string checkSum = MD5Hash.GetServerCheckSumWithString("UpdateGameSaveDeviceId", checkSumData);
 		
 		Dictionary<string, string> kvp = new Dictionary<string, string>();
-		kvp.Add ("gameId", gi.ID);
+		kvp.Add ("gameId", gameId.ID);
 		kvp.Add ("deviceId", deviceId);
 		kvp.Add ("checkSum", checkSum);
 

@@ -490,14 +490,14 @@ public class EventSystemController : MonoBehaviour
                     if(eSave.event_id == eData.event_id)
                     {
                         // check repeatation count
-                        int i = 0;
+                        int repeatLimit = 0;
 
                         // With repeat_count "3", counts 0 to 2 qualify and 3 stops the event.
-                        if(int.TryParse(eData.repeats,out i))
+                        if(int.TryParse(eData.repeats,out repeatLimit))
                         {
-                            Debug.Log("eSave.shownCount :" + eSave.shownCount +" repeat:" + i);
+                            Debug.Log("eSave.shownCount :" + eSave.shownCount +" repeat:" + repeatLimit);
 
-                            if(eSave.shownCount >= i)
+                            if(eSave.shownCount >= repeatLimit)
                             {
                                 // break leaves the save loop; the next event is still checked.
                                 break;
@@ -602,16 +602,12 @@ public class EventSystemController : MonoBehaviour
 
     private String getRequestURL()
     {
-        String  url = "https://eventsys-api.example/v1/events";
-
-        return url;
+        return "https://eventsys-api.example/v1/events";
     }
 
     private String getFullRequestURL()
     {
-        String  url = "https://eventsys-api.example/v1/events/com.callevo.google.superstarFashionGirl/1.1.0";
-
-        return url;
+        return "https://eventsys-api.example/v1/events/com.callevo.google.superstarFashionGirl/1.1.0";
     }
 
     /// <summary>

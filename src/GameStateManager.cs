@@ -180,9 +180,9 @@ public class GameStateManager : MonoBehaviour
 						int dcBannerProportion = int.Parse(pro[1]);
 						Debug.Log("featuredProportion :" + featuredProportion);
 						Debug.Log("dcBannerProportion :" + dcBannerProportion);
-						int mostViewedCount = featuredProportion + dcBannerProportion;
+						int totalProportion = featuredProportion + dcBannerProportion;
 						// The upper bound is exclusive for ints, hence the +1.
-						int randNum = Random.Range(1, mostViewedCount + 1);
+						int randNum = Random.Range(1, totalProportion + 1);
 						Debug.Log("randNum :" + randNum);
 						if(randNum > 0 && randNum <= featuredProportion){
 							ShowInterstitial(s);
@@ -236,18 +236,18 @@ public class GameStateManager : MonoBehaviour
 		int showLimit = GetCargoIntForKey("ads_show_featured_count_per_sesssion", -1);
 		string validScenes = GetCargoStringForKey("ads_show_dcbanner_location");
 		// Unlike the interstitial, LOADING qualifies here only when no scene list is configured.
-		bool showFeatured = false;
+		bool showBanner = false;
 		if(validScenes != null && !validScenes.Equals(string.Empty)){
 			List<string> scenes = new List<string>(validScenes.Split(new char[]{',' }));
 			if(scenes.Contains("" + (int)s)){
-				showFeatured = true;
+				showBanner = true;
 			}
 		}else{
 			if(s.Equals(Scenes.LOADING))
-				showFeatured = true;
+				showBanner = true;
 		}
 
-		if(showFeatured)
+		if(showBanner)
 		{
 			if(showLimit == -1 || Globals.takeoverShownCount < showLimit)
 			{
@@ -345,8 +345,7 @@ public class GameStateManager : MonoBehaviour
 	/// </summary>
 	public bool GetCargoBoolForKey(string key, bool defaultValue)
 	{
-		int temp = System.Convert.ToInt32(defaultValue);
-		return System.Convert.ToBoolean(GetCargoIntForKey(key, temp));
+		return System.Convert.ToBoolean(GetCargoIntForKey(key, System.Convert.ToInt32(defaultValue)));
 	}
 
 	public float GetCargoFloatForKey(string key, float defaultValue)

@@ -262,8 +262,7 @@ public class GooglePlusManager : MonoBehaviour
 				GetFriendsList();
 				break;
 			case Action.SharePhoto:
-				string data = (string)stack["fileURL"];
-				SharePhoto(data);
+				SharePhoto((string)stack["fileURL"]);
 				stack.Remove("fileURL");
 				break;
 			default : break;
@@ -404,8 +403,7 @@ public class GooglePlusManager : MonoBehaviour
 								GetFriendsList();
 								break;
 							case Action.SharePhoto:
-								string data = (string)stack["fileURL"];
-								SharePhoto(data);
+								SharePhoto((string)stack["fileURL"]);
 								stack.Remove("fileURL");
 								break;
 							}

@@ -211,11 +211,11 @@ public class MunerisManager : MonoBehaviour
 		{
 			// Expects a JSON object whose first value is a table holding a "response" flag;
 			// another shape throws an exception.
-			ArrayList al = new ArrayList(((Hashtable)SuperstarFashionMiniJSON.JsonDecode(response)).Values);
+			ArrayList values = new ArrayList(((Hashtable)SuperstarFashionMiniJSON.JsonDecode(response)).Values);
 			
-			if(al != null)
+			if(values != null)
 			{
-				bool responseTag = bool.Parse(((Hashtable)al [0])["response"].ToString());
+				bool responseTag = bool.Parse(((Hashtable)values [0])["response"].ToString());
 				if(responseTag)
 				{
 					Log.Debug("Uploaded the Push Token to the Server");

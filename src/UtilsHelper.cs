@@ -29,48 +29,48 @@ public class UtilsHelper
 
 	public static LanguageCode GetDeviceLanguage()
 	{
-		string str = string.Empty;
+		string language = string.Empty;
 		AndroidJavaClass pluginClass = new AndroidJavaClass(UtilsHelper.UtilsBridgeClass);
-		str = pluginClass.CallStatic<string>("getDeviceLanguage");
-		Log.Debug("Device Language is: " + str);
+		language = pluginClass.CallStatic<string>("getDeviceLanguage");
+		Log.Debug("Device Language is: " + language);
 		
 		// Lowercased first so the tags below match whatever case the bridge returns.
-		str = str.ToLowerInvariant();
+		language = language.ToLowerInvariant();
 		
 		// Both "ch" and "zh-hans" map to simplified Chinese, while plain "zh" maps to traditional.
-		if(str.Equals("ch") || str.Equals("zh-hans"))
+		if(language.Equals("ch") || language.Equals("zh-hans"))
 		{
 			return LanguageCode.ZH_CN;
 		}
-		else if(str.Equals("zh") || str.Equals("zh-hant"))
+		else if(language.Equals("zh") || language.Equals("zh-hant"))
 		{
 			return LanguageCode.ZH_TW;
 		}
-		else if(str.Equals("ja"))
+		else if(language.Equals("ja"))
 		{
 			return LanguageCode.JA;	
 		}
-		else if(str.Equals("ko"))	
+		else if(language.Equals("ko"))	
 		{
 			return LanguageCode.KO;	
 		}
-		else if(str.Equals("it"))
+		else if(language.Equals("it"))
 		{
 			return LanguageCode.IT;	
 		}
-		else if(str.Equals("fr"))
+		else if(language.Equals("fr"))
 		{
 			return LanguageCode.FR;	
 		}
-		else if(str.Equals("pt"))	
+		else if(language.Equals("pt"))	
 		{
 			return LanguageCode.PT;	
 		}
-		else if(str.Equals("de"))	
+		else if(language.Equals("de"))	
 		{
 			return LanguageCode.DE;	
 		}
-		else if(str.Equals("es"))	
+		else if(language.Equals("es"))	
 		{
 			return LanguageCode.ES;	
 		}

@@ -14,7 +14,7 @@ namespace Muneris.Takeover
 		{
 			JsonNode takeovers = Settings.Section("takeovers");
 			JsonNode count = takeovers == null ? null : takeovers[eventName];
-			return new TakeoverEligibilityStatus(count == null ? (int?)null : count.GetValue<int>());
+			return new TakeoverEligibilityStatus(count == null ? null : count.GetValue<int>());
 		}
 	}
 
