@@ -74,9 +74,9 @@ public class Posters {
 				// "Shop" that is not a whole number makes int.Parse throw.
 				int id = int.Parse(p.redirectScene.Trim().Remove(0,4));
 				
-				Shop ss = Shops.GetShopById(id);
+				Shop shop = Shops.GetShopById(id);
 				// Relies on GetShopById returning a shop for every id used in a poster.
-				if(ss.shopId == s.shopId)
+				if(shop.shopId == s.shopId)
 				{
 					ans = p;
 					break;

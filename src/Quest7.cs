@@ -31,8 +31,8 @@ public class Quest7 : QuestAction {
 			{
 				Debug.Log("checking requiremtn of Q7 A");
 
-				List<int> levelItems = new List<int>();
-				Dictionary<int, int> model = new Dictionary<int, int>();
+				List<int> subcategoryIds = new List<int>();
+				Dictionary<int, int> itemCounts = new Dictionary<int, int>();
 				
 				foreach(Item item in levelShop.items)
 				{
@@ -40,29 +40,29 @@ public class Quest7 : QuestAction {
 					// subcategory already in the list is not counted again.
 					if((!Globals.mainPlayer.owningItems.Contains(item)) 
 					   && (!(Globals.mainPlayer.Level < item.requiredLevel))
-					   && (!levelItems.Contains(item.subCategoryId))
+					   && (!subcategoryIds.Contains(item.subCategoryId))
 					   )
 					{
-						if(!model.ContainsKey(item.subCategoryId)){
-							model.Add(item.subCategoryId, 1);
+						if(!itemCounts.ContainsKey(item.subCategoryId)){
+							itemCounts.Add(item.subCategoryId, 1);
 						}
 						else{
-							model[item.subCategoryId] = model[item.subCategoryId] + 1;
+							itemCounts[item.subCategoryId] = itemCounts[item.subCategoryId] + 1;
 						}
 						
 						// With a threshold of 1 every eligible subcategory qualifies on its first
 						// item.
-						if(model[item.subCategoryId] >= 1){
-							levelItems.Add(item.subCategoryId);
+						if(itemCounts[item.subCategoryId] >= 1){
+							subcategoryIds.Add(item.subCategoryId);
 						}
 					}
 				}
 				
-				if(levelItems.Count > 0)
+				if(subcategoryIds.Count > 0)
 				{
 					QuestFlags.SetFlag(13, levelShop.shopId);
 
-					QuestFlags.SetFlag(14, levelItems[Random.Range(0,levelItems.Count)]);
+					QuestFlags.SetFlag(14, subcategoryIds[Random.Range(0,subcategoryIds.Count)]);
 				}
 			}
 		}

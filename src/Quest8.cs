@@ -29,8 +29,8 @@ public class Quest8 : QuestAction {
 
 			if(levelShop != null)
 			{
-				List<int> levelItems = new List<int>();
-				Dictionary<int, int> model = new Dictionary<int, int>();
+				List<int> subcategoryIds = new List<int>();
+				Dictionary<int, int> itemCounts = new Dictionary<int, int>();
 				
 				foreach(Item item in levelShop.items)
 				{
@@ -38,28 +38,28 @@ public class Quest8 : QuestAction {
 					// subcategory already in the list is not counted again.
 					if((!Globals.mainPlayer.owningItems.Contains(item)) 
 					   && (!(Globals.mainPlayer.Level < item.requiredLevel))
-					   && (!levelItems.Contains(item.subCategoryId))
+					   && (!subcategoryIds.Contains(item.subCategoryId))
 					   )
 					{
-						if(!model.ContainsKey(item.subCategoryId)){
-							model.Add(item.subCategoryId, 1);
+						if(!itemCounts.ContainsKey(item.subCategoryId)){
+							itemCounts.Add(item.subCategoryId, 1);
 						}
 						else{
-							model[item.subCategoryId] = model[item.subCategoryId] + 1;
+							itemCounts[item.subCategoryId] = itemCounts[item.subCategoryId] + 1;
 						}
 						
 						// A subcategory qualifies once the shop has two eligible items in it.
-						if(model[item.subCategoryId] >= 2){
-							levelItems.Add(item.subCategoryId);
+						if(itemCounts[item.subCategoryId] >= 2){
+							subcategoryIds.Add(item.subCategoryId);
 						}
 					}
 				}
 				
-				if(levelItems.Count > 0)
+				if(subcategoryIds.Count > 0)
 				{
 					QuestFlags.SetFlag(13, levelShop.shopId);
 
-					QuestFlags.SetFlag(14, levelItems[Random.Range(0,levelItems.Count)]);
+					QuestFlags.SetFlag(14, subcategoryIds[Random.Range(0,subcategoryIds.Count)]);
 				}
 			}
 		}

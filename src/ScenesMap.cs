@@ -83,10 +83,10 @@ public class ScenesMap{
 		while(nodes.Count > 0)
 		{
 			ScenesNode tempNode = nodes[0];
-			if(tempNode.values.Equals(currentScenes))
+			if(tempNode.scene.Equals(currentScenes))
 			{
 				if (tempNode.parent != null) {
-					return tempNode.parent.values;
+					return tempNode.parent.scene;
 					
 				} else {
 					return Scenes.NONE;

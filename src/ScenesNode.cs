@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 public class ScenesNode {
-	public Scenes values;
+	public Scenes scene;
 	public ScenesNode parent;
 	public List<ScenesNode> childNodes;
 
@@ -10,7 +10,7 @@ public class ScenesNode {
 	}
 
 	public ScenesNode(Scenes index){
-		values = index;
+		scene = index;
 		childNodes = new List<ScenesNode>();
 	}
 
@@ -25,7 +25,7 @@ public class ScenesNode {
 	/// </summary>
 	public void removeChild(ScenesNode child){
 		foreach (ScenesNode node in childNodes) {
-			if(node.values.Equals(child.values)){
+			if(node.scene.Equals(child.scene)){
 				childNodes.Remove(node);
 				break;
 			}	

@@ -387,10 +387,10 @@ public class Shops {
 	/// </summary>
 	public static string itemListToString(List<int> list) {
 		string itemStr = string.Empty;
-		foreach (int items in list) {
+		foreach (int id in list) {
 			if (! itemStr.Equals(string.Empty))
 				itemStr = itemStr + ",";
-			itemStr = itemStr +string.Empty +items;
+			itemStr = itemStr +string.Empty +id;
 		}
 		return itemStr;
 	}
