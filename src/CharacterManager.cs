@@ -302,10 +302,10 @@ public class CharacterManager : MonoBehaviour
 		{
 			if(hip.GetComponent<Animation>()!=null)
 			{
-				string hipName	= hip.gameObject.name.Equals("head") ? "AnimationHead/" : string.Empty;
+				string clipFolder	= hip.gameObject.name.Equals("head") ? "AnimationHead/" : string.Empty;
 				if(hip.GetComponent<Animation>().GetClip(a)==null)
 				{		
-					AnimationClip	clipRc	= Resources.Load("CharacterAssets/Animation/"+hipName+a) as AnimationClip;	
+					AnimationClip	clipRc	= Resources.Load("CharacterAssets/Animation/"+clipFolder+a) as AnimationClip;	
 					hip.GetComponent<Animation>().AddClip(clipRc, a);
 				}
 				hip.GetComponent<Animation>().Play(a);
@@ -383,11 +383,11 @@ public class CharacterManager : MonoBehaviour
 			{
 				// The "head" object uses its own clips from the AnimationHead folder under the
 				// same clip name.
-				string hipName	= hip.gameObject.name.Equals("head") ? "AnimationHead/" : string.Empty;
+				string clipFolder	= hip.gameObject.name.Equals("head") ? "AnimationHead/" : string.Empty;
 				string animName	= animationQueue[0].name;
 				if(hip.GetComponent<Animation>().GetClip(animName)==null)
 				{		
-					AnimationClip	clipRc	= Resources.Load("CharacterAssets/Animation/"+hipName+animName) as AnimationClip;	
+					AnimationClip	clipRc	= Resources.Load("CharacterAssets/Animation/"+clipFolder+animName) as AnimationClip;	
 					hip.GetComponent<Animation>().AddClip(clipRc, animName);
 				}
 				hip.GetComponent<Animation>().CrossFade(animName, 0.618f);
