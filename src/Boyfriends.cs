@@ -49,77 +49,73 @@ public class Boyfriends {
 		if (!DatabaseManager.SharedManager.IsInitialized) {
 			return;
 		}
-		using(List<Boyfriend>.Enumerator enumerator = boyfriendsList.GetEnumerator())
+		foreach (Boyfriend boyfriend in boyfriendsList)
 		{
-			while (enumerator.MoveNext())
-			{
-				Boyfriend current = enumerator.Current;
-				// Text fields go through sqlEscape and list fields through intListToString.
-				// Numbers are inserted as they are, so every column is built by string
-				// concatenation.
-				List<string> preOpsInsert = new List<string>{"UPDATE Boyfriends SET "+
-				"  boyfriendName = '"+sqlEscape(current.boyfriendName)+"' "+
-				",meshName = '"+sqlEscape(current.meshName)+"' "+
-				",title = '"+sqlEscape(current.title)+"' "+
-				",meta = '"+sqlEscape(current.meta)+"' "+
-				",flirtExp = "+current.flirtExp+" "+
-				",flirtExpMax = "+current.maxFlirtExp+" "+
-				",charismaRequired = "+current.charismaRequired+" "+
-				",location = '"+intListToString(current.location)+"' "+
-				",rewardIds = '"+intListToString(current.rewardIds)+"' "+
-				",flirtCost = '"+intListToString(current.flirtCost)+"' "+
-				",flirtRepeat = '"+intListToString(current.flirtRepeat)+"' "+
-				",instantGiftCost = '"+intListToString(current.instantGiftCost)+"' "+
-				",rewardClaimed = '"+intListToString(current.rewardClaimed)+"' "+
-				",rewardTimer = "+current.rewardTimer+" "+
-				",dlcId = "+current.dlcId+" "+
-				"WHERE boyfriendId = "+current.boyfriendId
-				};
+			// Text fields go through sqlEscape and list fields through intListToString.
+			// Numbers are inserted as they are, so every column is built by string
+			// concatenation.
+			List<string> preOpsInsert = new List<string>{"UPDATE Boyfriends SET "+
+			"  boyfriendName = '"+sqlEscape(boyfriend.boyfriendName)+"' "+
+			",meshName = '"+sqlEscape(boyfriend.meshName)+"' "+
+			",title = '"+sqlEscape(boyfriend.title)+"' "+
+			",meta = '"+sqlEscape(boyfriend.meta)+"' "+
+			",flirtExp = "+boyfriend.flirtExp+" "+
+			",flirtExpMax = "+boyfriend.maxFlirtExp+" "+
+			",charismaRequired = "+boyfriend.charismaRequired+" "+
+			",location = '"+intListToString(boyfriend.location)+"' "+
+			",rewardIds = '"+intListToString(boyfriend.rewardIds)+"' "+
+			",flirtCost = '"+intListToString(boyfriend.flirtCost)+"' "+
+			",flirtRepeat = '"+intListToString(boyfriend.flirtRepeat)+"' "+
+			",instantGiftCost = '"+intListToString(boyfriend.instantGiftCost)+"' "+
+			",rewardClaimed = '"+intListToString(boyfriend.rewardClaimed)+"' "+
+			",rewardTimer = "+boyfriend.rewardTimer+" "+
+			",dlcId = "+boyfriend.dlcId+" "+
+			"WHERE boyfriendId = "+boyfriend.boyfriendId
+			};
 
-				// INSERT used when no row with this id exists yet. Its column order must match the
-				// VALUES list below, one value per column.
-				List<string> fallbackOps = new List<string>{
-					"INSERT INTO Boyfriends (" +
-					"boyfriendId"+  // 0
-					", boyfriendName"+ // 1
-					", meshName"+ // 2
-					", title"+ // 3
-					", meta"+ // 4
-					", flirtExp"+ // 5
-					", flirtExpMax"+
-					", charismaRequired"+
-					", location"+
-					", rewardIds"+
-					", flirtCost"+
-					", flirtRepeat"+
-					", instantGiftCost"+
-					", rewardClaimed"+
-					", rewardTimer"+ 
-					", dlcId"+
-					") VALUES ("
-					+current.boyfriendId + ""+ // 0
-					" , '"+sqlEscape(current.boyfriendName)+"'"+
-					" , '"+sqlEscape(current.meshName)+"'"+
-					" , '"+sqlEscape(current.title)+"'"+
-					" , '"+sqlEscape(current.meta)+"'"+
-					" , "+current.flirtExp+""+
-					" , "+current.maxFlirtExp+""+
-					" , "+current.charismaRequired+""+
-					" , '"+intListToString(current.location)+"'"+
-					" , '"+intListToString(current.rewardIds)+"'" +
-					" , '"+intListToString(current.flirtCost)+"'" +
-					" , '"+intListToString(current.flirtRepeat)+"'" +
-					" , '"+intListToString(current.instantGiftCost)+"'" +
-					" , '"+intListToString(current.rewardClaimed)+"'" +
-					" , "+current.rewardTimer+""+
-					" , "+current.dlcId+""+
-					")"
-				};
+			// INSERT used when no row with this id exists yet. Its column order must match the
+			// VALUES list below, one value per column.
+			List<string> fallbackOps = new List<string>{
+				"INSERT INTO Boyfriends (" +
+				"boyfriendId"+  // 0
+				", boyfriendName"+ // 1
+				", meshName"+ // 2
+				", title"+ // 3
+				", meta"+ // 4
+				", flirtExp"+ // 5
+				", flirtExpMax"+
+				", charismaRequired"+
+				", location"+
+				", rewardIds"+
+				", flirtCost"+
+				", flirtRepeat"+
+				", instantGiftCost"+
+				", rewardClaimed"+
+				", rewardTimer"+ 
+				", dlcId"+
+				") VALUES ("
+				+boyfriend.boyfriendId + ""+ // 0
+				" , '"+sqlEscape(boyfriend.boyfriendName)+"'"+
+				" , '"+sqlEscape(boyfriend.meshName)+"'"+
+				" , '"+sqlEscape(boyfriend.title)+"'"+
+				" , '"+sqlEscape(boyfriend.meta)+"'"+
+				" , "+boyfriend.flirtExp+""+
+				" , "+boyfriend.maxFlirtExp+""+
+				" , "+boyfriend.charismaRequired+""+
+				" , '"+intListToString(boyfriend.location)+"'"+
+				" , '"+intListToString(boyfriend.rewardIds)+"'" +
+				" , '"+intListToString(boyfriend.flirtCost)+"'" +
+				" , '"+intListToString(boyfriend.flirtRepeat)+"'" +
+				" , '"+intListToString(boyfriend.instantGiftCost)+"'" +
+				" , '"+intListToString(boyfriend.rewardClaimed)+"'" +
+				" , "+boyfriend.rewardTimer+""+
+				" , "+boyfriend.dlcId+""+
+				")"
+			};
 
-				// The id is quoted here but not in the UPDATE. SQLite's type affinity still
-				// matches the quoted value against an integer column.
-				DatabaseManager.SharedManager.UpdateOrInsert("SELECT * FROM Boyfriends WHERE boyfriendId = '" + current.boyfriendId + "'", preOpsInsert, fallbackOps);
-			}
+			// The id is quoted here but not in the UPDATE. SQLite's type affinity still
+			// matches the quoted value against an integer column.
+			DatabaseManager.SharedManager.UpdateOrInsert("SELECT * FROM Boyfriends WHERE boyfriendId = '" + boyfriend.boyfriendId + "'", preOpsInsert, fallbackOps);
 		}
 	}
 
@@ -157,18 +153,14 @@ public class Boyfriends {
 	/// </summary>
 	public static string intListToString (List<int> list){
 		string outString = string.Empty;
-		using (List<int>.Enumerator enumerator = list.GetEnumerator())
+		foreach (int value in list)
 		{
-			while (enumerator.MoveNext())
-			{
-				int current = enumerator.Current;
-				// Only the first item goes in without a leading comma. An item of 0 still makes
-				// the string non-empty, so the next item is separated correctly.
-				if (!outString.Equals(string.Empty)) {
-					outString += ",";
-				}
-				outString = outString + string.Empty + current;
+			// Only the first item goes in without a leading comma. An item of 0 still makes
+			// the string non-empty, so the next item is separated correctly.
+			if (!outString.Equals(string.Empty)) {
+				outString += ",";
 			}
+			outString = outString + value;
 		}
 		return outString;
 	}
@@ -199,14 +191,10 @@ public class Boyfriends {
 	}
 
 	public static Boyfriend GetBoyfriend(int id){
-		using (List<Boyfriend>.Enumerator enumerator = boyfriendsList.GetEnumerator())
+		foreach (Boyfriend boyfriend in boyfriendsList)
 		{
-			while (enumerator.MoveNext())
-			{
-				Boyfriend current = enumerator.Current;
-				if (current.boyfriendId == id) {
-					return current;
-				}
+			if (boyfriend.boyfriendId == id) {
+				return boyfriend;
 			}
 		}
 		return null;
@@ -219,14 +207,10 @@ public class Boyfriends {
 	public static Boyfriend GetBoyfriendByCriteria(int loc, int charisma, List<Boyfriend> exclude){
 		List<Boyfriend> candidates = new List<Boyfriend>();
 
-		using (List<Boyfriend>.Enumerator enumerator = boyfriendsList.GetEnumerator())
+		foreach (Boyfriend boyfriend in boyfriendsList)
 		{
-			while (enumerator.MoveNext())
-			{
-				Boyfriend current = enumerator.Current;
-				if (current.location.Contains(loc) && charisma >= current.charismaRequired && current.rewardTimer == -1 && !exclude.Contains(current)) {
-					candidates.Add(current);
-				}
+			if (boyfriend.location.Contains(loc) && charisma >= boyfriend.charismaRequired && boyfriend.rewardTimer == -1 && !exclude.Contains(boyfriend)) {
+				candidates.Add(boyfriend);
 			}
 		}
 		if (candidates.Count > 0) {
@@ -250,15 +234,11 @@ public class Boyfriends {
 	/// </summary>
 	public static Boyfriend GetBoyfriendByCriteria(int charisma){
 		List<Boyfriend> candidates = new List<Boyfriend>();
-		using (List<Boyfriend>.Enumerator enumerator = boyfriendsList.GetEnumerator())
+		foreach (Boyfriend boyfriend in boyfriendsList)
 		{
-			while (enumerator.MoveNext())
+			if (charisma >= boyfriend.charismaRequired && boyfriend.flirtExp < boyfriend.maxFlirtExp)
 			{
-				Boyfriend current = enumerator.Current;
-				if (charisma >= current.charismaRequired && current.flirtExp < current.maxFlirtExp)
-				{
-					candidates.Add(current);
-				}
+				candidates.Add(boyfriend);
 			}
 		}
 		if (candidates.Count > 0) {

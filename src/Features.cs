@@ -23,21 +23,17 @@ public class Features
 	/// </summary>
 	public static Feature GetFeature(int id)
 	{
-		using (List<Feature>.Enumerator enumerator = Features.featuresList.GetEnumerator())
+		foreach (Feature feature in Features.featuresList)
 		{
-			while (enumerator.MoveNext())
+			// isRunning parses period on every call, so a malformed period throws from any
+			// lookup that reaches it.
+			if (!feature.isRunning())
 			{
-				Feature current = enumerator.Current;
-				// isRunning parses period on every call, so a malformed period throws from any
-				// lookup that reaches it.
-				if (!current.isRunning())
-				{
-					continue;
-				}
-				if (current.featureId == id)
-				{
-					return current;
-				}
+				continue;
+			}
+			if (feature.featureId == id)
+			{
+				return feature;
 			}
 		}
 		return null;
@@ -49,23 +45,19 @@ public class Features
 	/// </summary>
 	public static Feature GetFeatureOfItem(Item item)
 	{
-		using (List<Feature>.Enumerator enumerator = Features.featuresList.GetEnumerator())
+		foreach (Feature feature in Features.featuresList)
 		{
-			while (enumerator.MoveNext())
+			if (!feature.isRunning())
 			{
-				Feature current = enumerator.Current;
-				if (!current.isRunning())
-				{
-					continue;
-				}
-				if (current.itemIds.Contains(item.itemId))
-				{
-					return current;
-				}
-				if (current.subcategoryIds.Contains(item.subCategoryId))
-				{
-					return current;
-				}
+				continue;
+			}
+			if (feature.itemIds.Contains(item.itemId))
+			{
+				return feature;
+			}
+			if (feature.subcategoryIds.Contains(item.subCategoryId))
+			{
+				return feature;
 			}
 		}
 		return null;
@@ -76,23 +68,19 @@ public class Features
 	/// </summary>
 	public static Feature GetFeatureOfIAPPackageId(string packageId)
 	{
-		using (List<Feature>.Enumerator enumerator = Features.featuresList.GetEnumerator())
+		foreach (Feature feature in Features.featuresList)
 		{
-			while (enumerator.MoveNext())
+			if (!feature.isRunning())
 			{
-				Feature current = enumerator.Current;
-				if (!current.isRunning())
-				{
-					continue;
-				}
-				if (!current.featureType.Equals(Feature.FEATURETYPE.IAP))
-				{
-					continue;
-				}
-				if (current.iapPackageIds.Contains(packageId))
-				{
-					return current;
-				}
+				continue;
+			}
+			if (!feature.featureType.Equals(Feature.FEATURETYPE.IAP))
+			{
+				continue;
+			}
+			if (feature.iapPackageIds.Contains(packageId))
+			{
+				return feature;
 			}
 		}
 		return null;
@@ -104,23 +92,19 @@ public class Features
 	/// </summary>
 	public static Feature GetFeatureOfShop(Shop shop)
 	{
-		using (List<Feature>.Enumerator enumerator = Features.featuresList.GetEnumerator())
+		foreach (Feature feature in Features.featuresList)
 		{
-			while (enumerator.MoveNext())
+			if (!feature.isRunning())
 			{
-				Feature current = enumerator.Current;
-				if (!current.isRunning())
-				{
-					continue;
-				}
-				if (!current.featureType.Equals(Feature.FEATURETYPE.SHOP))
-				{
-					continue;
-				}
-				if (current.shopIds != null && !current.shopIds.Equals(string.Empty) && current.shopIds.Contains(shop.shopId))
-				{
-					return current;
-				}
+				continue;
+			}
+			if (!feature.featureType.Equals(Feature.FEATURETYPE.SHOP))
+			{
+				continue;
+			}
+			if (feature.shopIds != null && !feature.shopIds.Equals(string.Empty) && feature.shopIds.Contains(shop.shopId))
+			{
+				return feature;
 			}
 		}
 		return null;
@@ -131,23 +115,19 @@ public class Features
 	/// </summary>
 	public static Feature GetFeatureOfShopCat(Shop shop, ItemSubcategory subcat)
 	{
-		using (List<Feature>.Enumerator enumerator = Features.featuresList.GetEnumerator())
+		foreach (Feature feature in Features.featuresList)
 		{
-			while (enumerator.MoveNext())
+			if (!feature.isRunning())
 			{
-				Feature current = enumerator.Current;
-				if (!current.isRunning())
-				{
-					continue;
-				}
-				if (!current.featureType.Equals(Feature.FEATURETYPE.SHOPSUBCAT))
-				{
-					continue;
-				}
-				if (current.shopIds.Contains(shop.shopId) && current.subcategoryIds.Contains(subcat.subcategoryid))
-				{
-					return current;
-				}
+				continue;
+			}
+			if (!feature.featureType.Equals(Feature.FEATURETYPE.SHOPSUBCAT))
+			{
+				continue;
+			}
+			if (feature.shopIds.Contains(shop.shopId) && feature.subcategoryIds.Contains(subcat.subcategoryid))
+			{
+				return feature;
 			}
 		}
 		return null;
@@ -159,17 +139,13 @@ public class Features
 	public static string intListToString(List<int> list)
 	{
 		string result = string.Empty;
-		using (List<int>.Enumerator enumerator = list.GetEnumerator())
+		foreach (int value in list)
 		{
-			while (enumerator.MoveNext())
+			if (!result.Equals(string.Empty))
 			{
-				int current = enumerator.Current;
-				if (!result.Equals(string.Empty))
-				{
-					result = string.Concat(result, ",");
-				}
-				result = string.Concat(new object[] { result, string.Empty, current });
+				result = string.Concat(result, ",");
 			}
+			result = string.Concat(result, value);
 		}
 		return result;
 	}
@@ -197,22 +173,18 @@ public class Features
 		{
 			return;
 		}
-		using (List<Feature>.Enumerator enumerator = Features.featuresList.GetEnumerator())
+		foreach (Feature feature in Features.featuresList)
 		{
-			while (enumerator.MoveNext())
-			{
-				Feature current = enumerator.Current;
-				List<string> updates = new List<string>();
-				// featureName is written inside double quotes, so only double quotes are doubled
-				// for it. The other text values sit in single quotes and double single quotes
-				// instead.
-				updates.Add(string.Concat(new object[] { "UPDATE Features SET   featureName = \"", Features.SqlText(current.featureName, "\""), "\" ,featureType = '", current.featureType.ToString(), "' ,coins = ", current.coins, " ,gems = ", current.gems, " ,discount = ", current.discount, " ,period = '", Features.SqlText(current.period, "'"), "' ,itemIds = '", Features.intListToString(current.itemIds), "' ,shopIds = '", Features.intListToString(current.shopIds), "' ,subcategoryIds = '", Features.intListToString(current.subcategoryIds), "' ,iapPackageIds = '", Features.SqlText(Features.stringListToString(current.iapPackageIds), "'"), "' WHERE featureId = ", current.featureId }));
-				List<string> inserts = new List<string>();
-				inserts.Add(string.Concat(new object[] { "INSERT INTO Features (featureId, featureName, featureType, coins, gems, discount, period, itemIds, shopIds, subcategoryIds, iapPackageIds) VALUES (", current.featureId, " , \"", Features.SqlText(current.featureName, "\""), "\" , '", current.featureType.ToString(), "' , ", current.coins, " , ", current.gems, " , ", current.discount, " , '", Features.SqlText(current.period, "'"), "' , '", Features.intListToString(current.itemIds), "' , '", Features.intListToString(current.shopIds), "' , '", Features.intListToString(current.subcategoryIds), "' , '", Features.SqlText(Features.stringListToString(current.iapPackageIds), "'"), "')" }));
-				// UpdateOrInsert chooses between the update and insert statements based on whether
-				// this SELECT finds the featureId.
-				DatabaseManager.SharedManager.UpdateOrInsert(string.Concat("SELECT * FROM Features WHERE featureId = '", current.featureId, "'"), updates, inserts);
-			}
+			List<string> updates = new List<string>();
+			// featureName is written inside double quotes, so only double quotes are doubled
+			// for it. The other text values sit in single quotes and double single quotes
+			// instead.
+			updates.Add(string.Concat(new object[] { "UPDATE Features SET   featureName = \"", Features.SqlText(feature.featureName, "\""), "\" ,featureType = '", feature.featureType.ToString(), "' ,coins = ", feature.coins, " ,gems = ", feature.gems, " ,discount = ", feature.discount, " ,period = '", Features.SqlText(feature.period, "'"), "' ,itemIds = '", Features.intListToString(feature.itemIds), "' ,shopIds = '", Features.intListToString(feature.shopIds), "' ,subcategoryIds = '", Features.intListToString(feature.subcategoryIds), "' ,iapPackageIds = '", Features.SqlText(Features.stringListToString(feature.iapPackageIds), "'"), "' WHERE featureId = ", feature.featureId }));
+			List<string> inserts = new List<string>();
+			inserts.Add(string.Concat(new object[] { "INSERT INTO Features (featureId, featureName, featureType, coins, gems, discount, period, itemIds, shopIds, subcategoryIds, iapPackageIds) VALUES (", feature.featureId, " , \"", Features.SqlText(feature.featureName, "\""), "\" , '", feature.featureType.ToString(), "' , ", feature.coins, " , ", feature.gems, " , ", feature.discount, " , '", Features.SqlText(feature.period, "'"), "' , '", Features.intListToString(feature.itemIds), "' , '", Features.intListToString(feature.shopIds), "' , '", Features.intListToString(feature.subcategoryIds), "' , '", Features.SqlText(Features.stringListToString(feature.iapPackageIds), "'"), "')" }));
+			// UpdateOrInsert chooses between the update and insert statements based on whether
+			// this SELECT finds the featureId.
+			DatabaseManager.SharedManager.UpdateOrInsert(string.Concat("SELECT * FROM Features WHERE featureId = '", feature.featureId, "'"), updates, inserts);
 		}
 	}
 
@@ -235,9 +207,8 @@ public class Features
 		if (!st.Equals(string.Empty))
 		{
 			string[] parts = st.Split(new char[] { ',' });
-			for (int i = 0; i < parts.Length; i++)
+			foreach (string part in parts)
 			{
-				string part = parts[i];
 				// An entry that is not an integer is logged and dropped. "1,x,3" gives [1, 3].
 				try
 				{
@@ -262,9 +233,8 @@ public class Features
 		if (!st.Equals(string.Empty))
 		{
 			string[] parts = st.Split(new char[] { ',' });
-			for (int i = 0; i < parts.Length; i++)
+			foreach (string part in parts)
 			{
-				string part = parts[i];
 				try
 				{
 					// Empty pieces are kept: "a,,b" gives three entries, the middle one "".
@@ -282,17 +252,13 @@ public class Features
 	public static string stringListToString(List<string> list)
 	{
 		string result = string.Empty;
-		using (List<string>.Enumerator enumerator = list.GetEnumerator())
+		foreach (string value in list)
 		{
-			while (enumerator.MoveNext())
+			if (!result.Equals(string.Empty))
 			{
-				string current = enumerator.Current;
-				if (!result.Equals(string.Empty))
-				{
-					result = string.Concat(result, ",");
-				}
-				result = string.Concat(result, current);
+				result = string.Concat(result, ",");
 			}
+			result = string.Concat(result, value);
 		}
 		return result;
 	}

@@ -69,7 +69,7 @@ public class Friends
 				{
 					// Server collections arrive as hashtables keyed "0", "1", and so on. Count
 					// bounds the loop, so keys are expected to be contiguous from "0".
-					Hashtable meta = (Hashtable)playerMeta[string.Concat(string.Empty, count)];
+					Hashtable meta = (Hashtable)playerMeta[count.ToString()];
 					string metaKey = (string)meta["metaKey"];
 					if (metaKey != null && !metaKey.Equals(string.Empty))
 					{
@@ -124,7 +124,7 @@ public class Friends
 				int count1 = 0;
 				while (count1 < playerSocial.Count)
 				{
-					Hashtable social = (Hashtable)playerSocial[string.Concat(string.Empty, count1)];
+					Hashtable social = (Hashtable)playerSocial[count1.ToString()];
 					string socialId = (string)social["socialNetworkId"];
 					string socialType = (string)social["socialNetworkType"];
 					// Social types from the server are matched in lower case. Unknown types are
@@ -153,17 +153,13 @@ public class Friends
 	/// </summary>
 	public static Player GetFriend(string gId)
 	{
-		using (List<Player>.Enumerator enumerator = Friends.friends.GetEnumerator())
+		foreach (Player friend in Friends.friends)
 		{
-			while (enumerator.MoveNext())
+			if (!friend.GameId.Equals(gId))
 			{
-				Player current = enumerator.Current;
-				if (!current.GameId.Equals(gId))
-				{
-					continue;
-				}
-				return current;
+				continue;
 			}
+			return friend;
 		}
 		return null;
 	}
@@ -181,63 +177,59 @@ public class Friends
 			Friends.friends.Add(new Player(query.GetInteger("playerId"), query.GetString("gameId"), query.GetString("playerName"), query.GetInteger("boyfriendId"), string.Empty, string.Empty, query.GetString("profilePicURL"), new Skill(query.GetString("skills")), query.GetInteger("titleSkill")));
 		}
 		query.Release();
-		using (List<Player>.Enumerator enumerator = Friends.friends.GetEnumerator())
+		foreach (Player friend in Friends.friends)
 		{
-			while (enumerator.MoveNext())
+			friend.owningItems.Clear();
+			friend.wearingItems.Clear();
+			query = new SQLiteQuery(DatabaseManager.SharedManager.db, string.Concat(new object[] { "SELECT * FROM ", "PlayersToItems", " WHERE ", "playerId", " = ", friend.playerId }));
+			while (query.Step())
 			{
-				Player current = enumerator.Current;
-				current.owningItems.Clear();
-				current.wearingItems.Clear();
-				query = new SQLiteQuery(DatabaseManager.SharedManager.db, string.Concat(new object[] { "SELECT * FROM ", "PlayersToItems", " WHERE ", "playerId", " = ", current.playerId }));
-				while (query.Step())
-				{
-					// If several rows exist for one player, the last row read wins.
-					current.owningItems = Items.stringToItemList(query.GetString("purchasedItems"));
-					current.wearingItems = Items.stringToItemList(query.GetString("wearingItems"));
-				}
-				query.Release();
-				query = new SQLiteQuery(DatabaseManager.SharedManager.db, string.Concat(new object[] { "SELECT * FROM ", "PlayerMeta", " WHERE ", "playerId", " = ", current.playerId }));
-				while (query.Step())
-				{
-					if (query.GetString("metaKey").Equals("rougeAlpha"))
-					{
-						current.RougeAlpha = query.GetInteger("intValue");
-					}
-					if (query.GetString("metaKey").Equals("eyeShadowAlpha"))
-					{
-						current.EyeShadowAlpha = query.GetInteger("intValue");
-					}
-					else if (query.GetString("metaKey").Equals("playerDLCVersion"))
-					{
-						current.PlayerDLCVersion = query.GetInteger("intValue");
-					}
-				}
-				query.Release();
-				query = new SQLiteQuery(DatabaseManager.SharedManager.db, string.Concat(new string[] { "SELECT * FROM ", "PlayersToSocials", " WHERE ", "playerId", " = ", current.playerId.ToString() }));
-				while (query.Step())
-				{
-					// Stored social types are upper case, unlike the lower-case names in server
-					// data.
-					if (query.GetString("socialType").Equals("FACEBOOK"))
-					{
-						current.facebookElement.socialId = query.GetString("socialId");
-						current.facebookElement.appearName = query.GetString("appearName");
-					}
-					if (query.GetString("socialType").Equals("GOOGLEPLUS"))
-					{
-						current.googlePlusElement.socialId = query.GetString("socialId");
-						current.googlePlusElement.appearName = query.GetString("appearName");
-					}
-					if (query.GetString("socialType").Equals("TWITTER"))
-					{
-						current.twitterElement.socialId = query.GetString("socialId");
-						current.twitterElement.appearName = query.GetString("appearName");
-						current.twitterElement.loginName = query.GetString("loginName");
-						current.twitterElement.loginPassword = query.GetString("loginPassword");
-					}
-				}
-				query.Release();
+				// If several rows exist for one player, the last row read wins.
+				friend.owningItems = Items.stringToItemList(query.GetString("purchasedItems"));
+				friend.wearingItems = Items.stringToItemList(query.GetString("wearingItems"));
 			}
+			query.Release();
+			query = new SQLiteQuery(DatabaseManager.SharedManager.db, string.Concat(new object[] { "SELECT * FROM ", "PlayerMeta", " WHERE ", "playerId", " = ", friend.playerId }));
+			while (query.Step())
+			{
+				if (query.GetString("metaKey").Equals("rougeAlpha"))
+				{
+					friend.RougeAlpha = query.GetInteger("intValue");
+				}
+				if (query.GetString("metaKey").Equals("eyeShadowAlpha"))
+				{
+					friend.EyeShadowAlpha = query.GetInteger("intValue");
+				}
+				else if (query.GetString("metaKey").Equals("playerDLCVersion"))
+				{
+					friend.PlayerDLCVersion = query.GetInteger("intValue");
+				}
+			}
+			query.Release();
+			query = new SQLiteQuery(DatabaseManager.SharedManager.db, string.Concat(new string[] { "SELECT * FROM ", "PlayersToSocials", " WHERE ", "playerId", " = ", friend.playerId.ToString() }));
+			while (query.Step())
+			{
+				// Stored social types are upper case, unlike the lower-case names in server
+				// data.
+				if (query.GetString("socialType").Equals("FACEBOOK"))
+				{
+					friend.facebookElement.socialId = query.GetString("socialId");
+					friend.facebookElement.appearName = query.GetString("appearName");
+				}
+				if (query.GetString("socialType").Equals("GOOGLEPLUS"))
+				{
+					friend.googlePlusElement.socialId = query.GetString("socialId");
+					friend.googlePlusElement.appearName = query.GetString("appearName");
+				}
+				if (query.GetString("socialType").Equals("TWITTER"))
+				{
+					friend.twitterElement.socialId = query.GetString("socialId");
+					friend.twitterElement.appearName = query.GetString("appearName");
+					friend.twitterElement.loginName = query.GetString("loginName");
+					friend.twitterElement.loginPassword = query.GetString("loginPassword");
+				}
+			}
+			query.Release();
 		}
 	}
 
@@ -248,35 +240,31 @@ public class Friends
 		{
 			return;
 		}
-		using (List<Player>.Enumerator enumerator = Friends.friends.GetEnumerator())
+		foreach (Player friend in Friends.friends)
 		{
-			while (enumerator.MoveNext())
-			{
-				Player current = enumerator.Current;
-				List<string> updates = new List<string>();
-				// Each friend takes nine statements: the player row, the item lists, three meta
-				// keys and three social rows. Updates and inserts cover the same set.
-				updates.Add(string.Concat(new object[] { "UPDATE ", "Players", " SET  ", "gameId", " = '", Friends.SqlText(current.GameId), "', ", "playerName", " = '", Friends.SqlText(current.Name), "', ", "boyfriendId", " = '", current.CurrentBoyfriendId, "', ", "profilePicURL", " = '", Friends.SqlText(current.ProfilePicURL), "', skills = '", Skill.GetSkillAsString(current.getSkill()), "', titleSkill = '", current.TitleSkill, "' WHERE ", "playerId", " = ", current.playerId }));
-				updates.Add(string.Concat(new object[] { "UPDATE ", "PlayersToItems", " SET  ", "purchasedItems", " = '", Items.itemListToString(current.owningItems), "', ", "wearingItems", " = '", Items.itemListToString(current.wearingItems), "' WHERE ", "playerId", " = ", current.playerId }));
-				updates.Add(string.Concat(new object[] { "UPDATE ", "PlayerMeta", " SET   ", "intValue", " = ", current.RougeAlpha, " WHERE ", "playerId", " = ", current.playerId, " AND ", "metaKey", " = 'rougeAlpha'" }));
-				updates.Add(string.Concat(new object[] { "UPDATE ", "PlayerMeta", " SET   ", "intValue", " = ", current.EyeShadowAlpha, " WHERE ", "playerId", " = ", current.playerId, " AND ", "metaKey", " = 'eyeShadowAlpha'" }));
-				updates.Add(string.Concat(new object[] { "UPDATE ", "PlayerMeta", " SET   ", "intValue", " = ", current.PlayerDLCVersion, " WHERE ", "playerId", " = ", current.playerId, " AND ", "metaKey", " = 'playerDLCVersion'" }));
-				updates.Add(string.Concat(new object[] { "UPDATE ", "PlayersToSocials", " SET   ", "socialId", " = '", Friends.SqlText(current.facebookElement.socialId), "' ,", "appearName", " = '", Friends.SqlText(current.facebookElement.appearName), "' WHERE ", "playerId", " = ", current.playerId, " AND ", "socialType", " = 'FACEBOOK' " }));
-				updates.Add(string.Concat(new object[] { "UPDATE ", "PlayersToSocials", " SET   ", "socialId", " = '", Friends.SqlText(current.googlePlusElement.socialId), "' ,", "appearName", " = '", Friends.SqlText(current.googlePlusElement.appearName), "' WHERE ", "playerId", " = ", current.playerId, " AND ", "socialType", " = 'GOOGLEPLUS' " }));
-				updates.Add(string.Concat(new object[] { "UPDATE ", "PlayersToSocials", " SET   ", "socialId", " = '", Friends.SqlText(current.twitterElement.socialId), "' ,", "appearName", " = '", Friends.SqlText(current.twitterElement.appearName), "' ,", "loginName", " = '", Friends.SqlText(current.twitterElement.loginName), "' ,", "loginPassword", " = '", Friends.SqlText(current.twitterElement.loginPassword), "' WHERE ", "playerId", " = ", current.playerId, " AND ", "socialType", " = 'TWITTER' " }));
-				List<string> inserts = new List<string>();
-				inserts.Add(string.Concat(new object[] { "INSERT INTO ", "Players", " ", "(", "playerId", ", ", "gameId", ", ", "playerName", ", ", "boyfriendId", ", ", "profilePicURL", ", ", "skills", ", ", "titleSkill", ") VALUES ( ", current.playerId, ",'", Friends.SqlText(current.GameId), "','", Friends.SqlText(current.Name), "',", current.CurrentBoyfriendId, ",'", Friends.SqlText(current.ProfilePicURL), "','", Skill.GetSkillAsString(current.getSkill()), "',", current.TitleSkill, ")" }));
-				inserts.Add(string.Concat(new object[] { "INSERT INTO ", "PlayersToItems", " ", "(", "playerId", ", ", "purchasedItems", ", ", "wearingItems", ") VALUES ( ", current.playerId, ",'", Items.itemListToString(current.owningItems), "','", Items.itemListToString(current.wearingItems), "')" }));
-				inserts.Add(string.Concat(new object[] { "INSERT INTO ", "PlayerMeta", " ", "(", "playerId", ", ", "intValue", ", ", "strValue", ", ", "metaKey", ") VALUES ( ", current.playerId, ",'", current.RougeAlpha, "','','rougeAlpha')" }));
-				inserts.Add(string.Concat(new object[] { "INSERT INTO ", "PlayerMeta", " ", "(", "playerId", ", ", "intValue", ", ", "strValue", ", ", "metaKey", ") VALUES ( ", current.playerId, ",'", current.EyeShadowAlpha, "','','eyeShadowAlpha')" }));
-				inserts.Add(string.Concat(new object[] { "INSERT INTO ", "PlayerMeta", " ", "(", "playerId", ", ", "intValue", ", ", "strValue", ", ", "metaKey", ") VALUES ( ", current.playerId, ",'", current.PlayerDLCVersion, "','','playerDLCVersion')" }));
-				inserts.Add(string.Concat(new object[] { "INSERT INTO ", "PlayersToSocials", " ", "(", "playerId", ", ", "socialType", ", ", "socialId", ", ", "appearName", ") VALUES ( ", current.playerId, ",'FACEBOOK','", Friends.SqlText(current.facebookElement.socialId), "','", Friends.SqlText(current.facebookElement.appearName), "')" }));
-				inserts.Add(string.Concat(new object[] { "INSERT INTO ", "PlayersToSocials", " ", "(", "playerId", ", ", "socialType", ", ", "socialId", ", ", "appearName", ") VALUES ( ", current.playerId, ",'GOOGLEPLUS','", Friends.SqlText(current.googlePlusElement.socialId), "','", Friends.SqlText(current.googlePlusElement.appearName), "')" }));
-				inserts.Add(string.Concat(new object[] { "INSERT INTO ", "PlayersToSocials", " ", "(", "playerId", ", ", "socialType", ", ", "socialId", ", ", "appearName", ", ", "loginName", ", ", "loginPassword", ") VALUES ( ", current.playerId, ",'TWITTER','", Friends.SqlText(current.twitterElement.socialId), "','", Friends.SqlText(current.twitterElement.appearName), "','", Friends.SqlText(current.twitterElement.loginName), "','", Friends.SqlText(current.twitterElement.loginPassword), "')" }));
-				// Existence is checked by gameId, while the statements target rows by playerId.
-				// The two must stay consistent for updates to hit.
-				DatabaseManager.SharedManager.UpdateOrInsert(string.Concat("SELECT * FROM ", "Players", " WHERE ", "gameId", " = '", Friends.SqlText(current.GameId), "'"), updates, inserts);
-			}
+			List<string> updates = new List<string>();
+			// Each friend takes nine statements: the player row, the item lists, three meta
+			// keys and three social rows. Updates and inserts cover the same set.
+			updates.Add(string.Concat(new object[] { "UPDATE ", "Players", " SET  ", "gameId", " = '", Friends.SqlText(friend.GameId), "', ", "playerName", " = '", Friends.SqlText(friend.Name), "', ", "boyfriendId", " = '", friend.CurrentBoyfriendId, "', ", "profilePicURL", " = '", Friends.SqlText(friend.ProfilePicURL), "', skills = '", Skill.GetSkillAsString(friend.getSkill()), "', titleSkill = '", friend.TitleSkill, "' WHERE ", "playerId", " = ", friend.playerId }));
+			updates.Add(string.Concat(new object[] { "UPDATE ", "PlayersToItems", " SET  ", "purchasedItems", " = '", Items.itemListToString(friend.owningItems), "', ", "wearingItems", " = '", Items.itemListToString(friend.wearingItems), "' WHERE ", "playerId", " = ", friend.playerId }));
+			updates.Add(string.Concat(new object[] { "UPDATE ", "PlayerMeta", " SET   ", "intValue", " = ", friend.RougeAlpha, " WHERE ", "playerId", " = ", friend.playerId, " AND ", "metaKey", " = 'rougeAlpha'" }));
+			updates.Add(string.Concat(new object[] { "UPDATE ", "PlayerMeta", " SET   ", "intValue", " = ", friend.EyeShadowAlpha, " WHERE ", "playerId", " = ", friend.playerId, " AND ", "metaKey", " = 'eyeShadowAlpha'" }));
+			updates.Add(string.Concat(new object[] { "UPDATE ", "PlayerMeta", " SET   ", "intValue", " = ", friend.PlayerDLCVersion, " WHERE ", "playerId", " = ", friend.playerId, " AND ", "metaKey", " = 'playerDLCVersion'" }));
+			updates.Add(string.Concat(new object[] { "UPDATE ", "PlayersToSocials", " SET   ", "socialId", " = '", Friends.SqlText(friend.facebookElement.socialId), "' ,", "appearName", " = '", Friends.SqlText(friend.facebookElement.appearName), "' WHERE ", "playerId", " = ", friend.playerId, " AND ", "socialType", " = 'FACEBOOK' " }));
+			updates.Add(string.Concat(new object[] { "UPDATE ", "PlayersToSocials", " SET   ", "socialId", " = '", Friends.SqlText(friend.googlePlusElement.socialId), "' ,", "appearName", " = '", Friends.SqlText(friend.googlePlusElement.appearName), "' WHERE ", "playerId", " = ", friend.playerId, " AND ", "socialType", " = 'GOOGLEPLUS' " }));
+			updates.Add(string.Concat(new object[] { "UPDATE ", "PlayersToSocials", " SET   ", "socialId", " = '", Friends.SqlText(friend.twitterElement.socialId), "' ,", "appearName", " = '", Friends.SqlText(friend.twitterElement.appearName), "' ,", "loginName", " = '", Friends.SqlText(friend.twitterElement.loginName), "' ,", "loginPassword", " = '", Friends.SqlText(friend.twitterElement.loginPassword), "' WHERE ", "playerId", " = ", friend.playerId, " AND ", "socialType", " = 'TWITTER' " }));
+			List<string> inserts = new List<string>();
+			inserts.Add(string.Concat(new object[] { "INSERT INTO ", "Players", " ", "(", "playerId", ", ", "gameId", ", ", "playerName", ", ", "boyfriendId", ", ", "profilePicURL", ", ", "skills", ", ", "titleSkill", ") VALUES ( ", friend.playerId, ",'", Friends.SqlText(friend.GameId), "','", Friends.SqlText(friend.Name), "',", friend.CurrentBoyfriendId, ",'", Friends.SqlText(friend.ProfilePicURL), "','", Skill.GetSkillAsString(friend.getSkill()), "',", friend.TitleSkill, ")" }));
+			inserts.Add(string.Concat(new object[] { "INSERT INTO ", "PlayersToItems", " ", "(", "playerId", ", ", "purchasedItems", ", ", "wearingItems", ") VALUES ( ", friend.playerId, ",'", Items.itemListToString(friend.owningItems), "','", Items.itemListToString(friend.wearingItems), "')" }));
+			inserts.Add(string.Concat(new object[] { "INSERT INTO ", "PlayerMeta", " ", "(", "playerId", ", ", "intValue", ", ", "strValue", ", ", "metaKey", ") VALUES ( ", friend.playerId, ",'", friend.RougeAlpha, "','','rougeAlpha')" }));
+			inserts.Add(string.Concat(new object[] { "INSERT INTO ", "PlayerMeta", " ", "(", "playerId", ", ", "intValue", ", ", "strValue", ", ", "metaKey", ") VALUES ( ", friend.playerId, ",'", friend.EyeShadowAlpha, "','','eyeShadowAlpha')" }));
+			inserts.Add(string.Concat(new object[] { "INSERT INTO ", "PlayerMeta", " ", "(", "playerId", ", ", "intValue", ", ", "strValue", ", ", "metaKey", ") VALUES ( ", friend.playerId, ",'", friend.PlayerDLCVersion, "','','playerDLCVersion')" }));
+			inserts.Add(string.Concat(new object[] { "INSERT INTO ", "PlayersToSocials", " ", "(", "playerId", ", ", "socialType", ", ", "socialId", ", ", "appearName", ") VALUES ( ", friend.playerId, ",'FACEBOOK','", Friends.SqlText(friend.facebookElement.socialId), "','", Friends.SqlText(friend.facebookElement.appearName), "')" }));
+			inserts.Add(string.Concat(new object[] { "INSERT INTO ", "PlayersToSocials", " ", "(", "playerId", ", ", "socialType", ", ", "socialId", ", ", "appearName", ") VALUES ( ", friend.playerId, ",'GOOGLEPLUS','", Friends.SqlText(friend.googlePlusElement.socialId), "','", Friends.SqlText(friend.googlePlusElement.appearName), "')" }));
+			inserts.Add(string.Concat(new object[] { "INSERT INTO ", "PlayersToSocials", " ", "(", "playerId", ", ", "socialType", ", ", "socialId", ", ", "appearName", ", ", "loginName", ", ", "loginPassword", ") VALUES ( ", friend.playerId, ",'TWITTER','", Friends.SqlText(friend.twitterElement.socialId), "','", Friends.SqlText(friend.twitterElement.appearName), "','", Friends.SqlText(friend.twitterElement.loginName), "','", Friends.SqlText(friend.twitterElement.loginPassword), "')" }));
+			// Existence is checked by gameId, while the statements target rows by playerId.
+			// The two must stay consistent for updates to hit.
+			DatabaseManager.SharedManager.UpdateOrInsert(string.Concat("SELECT * FROM ", "Players", " WHERE ", "gameId", " = '", Friends.SqlText(friend.GameId), "'"), updates, inserts);
 		}
 	}
 
