@@ -174,9 +174,7 @@ public class Boyfriends {
 			return intList;
 		}
 		if (!st.Equals(string.Empty)) {
-			string[] parts = st.Split(new char[] {
-				','
-			});
+			string[] parts = st.Split(',');
 			foreach (string value in parts) {
 				// A piece that does not parse, such as the empty piece in "1,,2", is logged and
 				// skipped. The resulting list is shorter, and later items move to earlier indexes.

@@ -98,7 +98,7 @@ public class ClosetScrollListManager : MonoBehaviour
 	/// </summary>
 	public void Update()
 	{
-		if (!(categoryCenter == null))
+		if (categoryCenter != null)
 		{
 			if (!isTouchingCategoryIcon)
 			{

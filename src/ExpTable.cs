@@ -428,13 +428,11 @@ public class ExpTable
 			88800,
 			88800
 		};
-		int i = 0;
-		while (i < steps.Length)
+		for (int i = 0; i < steps.Length; i++)
 		{
 			// This is the running sum of the per-level steps: 20, then 120, then 510, and so on.
 			total += steps[i];
-			output = string.Concat(new object[] { output, ",", total });
-			i++;
+			output = output + "," + total;
 		}
 		// This only logs the sums. It does not touch expTable or initialExpTable.
 		Log.Warning("Exptable output:" + output);

@@ -30,7 +30,7 @@ public class FacebookManager : MonoBehaviour
 	/// </summary>
 	public static string GetProfilePicURL(string id, int width, int height)
 	{
-		return string.Concat("https://graph.facebook.com/", id, "/picture?width=", width, "&height=", height);
+		return "https://graph.facebook.com/" + id + "/picture?width=" + width + "&height=" + height;
 	}
 
 	public bool IsLoggedIn()

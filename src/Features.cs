@@ -143,9 +143,9 @@ public class Features
 		{
 			if (!result.Equals(string.Empty))
 			{
-				result = string.Concat(result, ",");
+				result = result + ",";
 			}
-			result = string.Concat(result, value);
+			result = result + value;
 		}
 		return result;
 	}
@@ -161,7 +161,7 @@ public class Features
 			// empty list.
 			Features.featuresList.Add(new Feature(query.GetInteger("featureId"), query.GetString("featureName"), query.GetString("featureType"), query.GetInteger("coins"), query.GetInteger("gems"), query.GetInteger("discount"), query.GetString("period"), Features.stringToIntList(query.GetString("itemIds")), Features.stringToIntList(query.GetString("shopIds")), Features.stringToIntList(query.GetString("subcategoryIds")), Features.stringToStringList(query.GetString("iapPackageIds"))));
 		}
-		Log.Warning(string.Concat("Feature List Count: ", Features.featuresList.Count));
+		Log.Warning("Feature List Count: " + Features.featuresList.Count);
 		query.Release();
 	}
 
@@ -206,7 +206,7 @@ public class Features
 		}
 		if (!st.Equals(string.Empty))
 		{
-			string[] parts = st.Split(new char[] { ',' });
+			string[] parts = st.Split(',');
 			foreach (string part in parts)
 			{
 				// An entry that is not an integer is logged and dropped. "1,x,3" gives [1, 3].
@@ -232,7 +232,7 @@ public class Features
 		}
 		if (!st.Equals(string.Empty))
 		{
-			string[] parts = st.Split(new char[] { ',' });
+			string[] parts = st.Split(',');
 			foreach (string part in parts)
 			{
 				try
@@ -256,9 +256,9 @@ public class Features
 		{
 			if (!result.Equals(string.Empty))
 			{
-				result = string.Concat(result, ",");
+				result = result + ",";
 			}
-			result = string.Concat(result, value);
+			result = result + value;
 		}
 		return result;
 	}
@@ -339,7 +339,7 @@ public class Feature
 	public TimeSpan CalculateRemainSeconds()
 	{
 		// The end date is the part after '|'. The result turns negative once that date has passed.
-		string[] parts = this.period.Split(new char[] { '|' });
+		string[] parts = this.period.Split('|');
 		DateTime endDate = Convert.ToDateTime(parts[1]);
 		DateTime utcNow = DateTime.UtcNow;
 		return endDate - utcNow;
@@ -347,9 +347,9 @@ public class Feature
 
 	public bool isRunning()
 	{
-		string[] parts = this.period.Split(new char[] { '|' });
-		string[] startParts = parts[0].Split(new char[] { '-' });
-		string[] endParts = parts[1].Split(new char[] { '-' });
+		string[] parts = this.period.Split('|');
+		string[] startParts = parts[0].Split('-');
+		string[] endParts = parts[1].Split('-');
 		// Dates are parsed as year-month-day split on '-', at midnight.
 		DateTime start = new DateTime(int.Parse(startParts[0]), int.Parse(startParts[1]), int.Parse(startParts[2]), 0, 0, 0);
 		DateTime end = new DateTime(int.Parse(endParts[0]), int.Parse(endParts[1]), int.Parse(endParts[2]), 0, 0, 0);
@@ -358,14 +358,14 @@ public class Feature
 		TimeSpan untilEnd = end - utcNow;
 		// Both bounds are exclusive and compared against UTC now. The exact start midnight counts
 		// as not running.
-		return ((int)sinceStart.TotalSeconds <= 0 ? false : (int)untilEnd.TotalSeconds > 0);
+		return (int)sinceStart.TotalSeconds > 0 && (int)untilEnd.TotalSeconds > 0;
 	}
 
 	public DateTime StartDate
 	{
 		get
 		{
-			string[] parts = this.period.Split(new char[] { '|' });
+			string[] parts = this.period.Split('|');
 			return Convert.ToDateTime(parts[0]);
 		}
 	}
@@ -374,7 +374,7 @@ public class Feature
 	{
 		get
 		{
-			string[] parts = this.period.Split(new char[] { '|' });
+			string[] parts = this.period.Split('|');
 			return Convert.ToDateTime(parts[1]);
 		}
 	}

@@ -36,7 +36,7 @@ public class Friends
 		int playerId = int.Parse(fh["playerId"].ToString());
 		string gameId = fh["gameId"].ToString();
 		// A missing playerName falls back to "N" followed by the gameId.
-		string playerName = (fh["playerName"] == null ? string.Concat("N", fh["gameId"].ToString()) : fh["playerName"].ToString());
+		string playerName = (fh["playerName"] == null ? "N" + fh["gameId"].ToString() : fh["playerName"].ToString());
 		if (fh["boyfriendId"] == null)
 		{
 			boyfriendId = -1;
@@ -64,12 +64,11 @@ public class Friends
 			Hashtable playerMeta = (Hashtable)fh["playerMeta"];
 			if (playerMeta != null)
 			{
-				int count = 0;
-				while (count < playerMeta.Count)
+				for (int index = 0; index < playerMeta.Count; index++)
 				{
 					// Server collections arrive as hashtables keyed "0", "1", and so on. Count
 					// bounds the loop, so keys are expected to be contiguous from "0".
-					Hashtable meta = (Hashtable)playerMeta[count.ToString()];
+					Hashtable meta = (Hashtable)playerMeta[index.ToString()];
 					string metaKey = (string)meta["metaKey"];
 					if (metaKey != null && !metaKey.Equals(string.Empty))
 					{
@@ -112,7 +111,6 @@ public class Friends
 							player.PlayerDLCVersion = intValue;
 						}
 					}
-					count++;
 				}
 			}
 		}
@@ -121,10 +119,9 @@ public class Friends
 			Hashtable playerSocial = (Hashtable)fh["playerSocial"];
 			if (playerSocial != null)
 			{
-				int count1 = 0;
-				while (count1 < playerSocial.Count)
+				for (int index = 0; index < playerSocial.Count; index++)
 				{
-					Hashtable social = (Hashtable)playerSocial[count1.ToString()];
+					Hashtable social = (Hashtable)playerSocial[index.ToString()];
 					string socialId = (string)social["socialNetworkId"];
 					string socialType = (string)social["socialNetworkType"];
 					// Social types from the server are matched in lower case. Unknown types are
@@ -141,7 +138,6 @@ public class Friends
 					{
 						player.twitterElement.socialId = socialId;
 					}
-					count1++;
 				}
 			}
 		}

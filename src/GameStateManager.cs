@@ -274,7 +274,7 @@ public class GameStateManager : MonoBehaviour
 
 	public void HandleOnEventBannerLoadFailed(string error)
 	{
-		Debug.Log(string.Concat("Load banner failed! The error is: ", error));
+		Debug.Log("Load banner failed! The error is: " + error);
 	}
 
 	/// <summary>

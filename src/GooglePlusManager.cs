@@ -100,7 +100,7 @@ public class GooglePlusManager : MonoBehaviour
 	public static string GetProfilePicURL(string googlePlusId, int width)
 	{
 		// With width 100 this gives ".../profile/<id>?sz=100".
-		return string.Concat("https://plus.google.com/s2/photos/profile/", googlePlusId, "?sz=", width);
+		return "https://plus.google.com/s2/photos/profile/" + googlePlusId + "?sz=" + width;
 	}
 	
 	public void SignIn()
@@ -207,7 +207,7 @@ public class GooglePlusManager : MonoBehaviour
 		// that case.
 		Hashtable error = (Hashtable)SuperstarFashionMiniJSON.JsonDecode(errorJson);
 		if(error != null){
-			Log.Debug(string.Concat("Sign in error!! ", (string)error["description"]));
+			Log.Debug("Sign in error!! " + (string)error["description"]);
 		}
 		
 		if(callbackList != null){
@@ -227,7 +227,7 @@ public class GooglePlusManager : MonoBehaviour
 	{
 		Hashtable error = (Hashtable)SuperstarFashionMiniJSON.JsonDecode(errorJson);
 		if(error != null){
-			Log.Debug(string.Concat("Sign Out error!! ", (string)error["description"]));
+			Log.Debug("Sign Out error!! " + (string)error["description"]);
 		}
 		
 		// A silent sign-out consumes the flag once instead of notifying callbacks.
