@@ -232,32 +232,32 @@ public class CharacterManager : MonoBehaviour
 				}
 				else
 				{
-					if (!previousData.ContainsKey(partName) || !previousData[partName].Equals (i.itemId + string.Empty))
+					if (!previousData.ContainsKey(partName) || !previousData[partName].Equals (i.itemId.ToString()))
 					{
 						yield return StartCoroutine(ChangePart(subcat.subcategoryName, it.meta, it.texMeta, it.colorMeta));
 					}
 					if (!previousData.ContainsKey(partName))
 					{
-						previousData.Add (partName, i.itemId + string.Empty);
+						previousData.Add (partName, i.itemId.ToString());
 					}
 					else
 					{
-						previousData [partName] = i.itemId + string.Empty;
+						previousData [partName] = i.itemId.ToString();
 					}
 				}
 			}else if(i!= null && Items.isNoneItem(i)){ // Clear 
-				if (!previousData.ContainsKey(partName) || !previousData[partName].Equals (i.itemId + string.Empty))
+				if (!previousData.ContainsKey(partName) || !previousData[partName].Equals (i.itemId.ToString()))
 				{
 					yield return StartCoroutine(ChangePart(subcat.subcategoryName, string.Empty, string.Empty, string.Empty));
 				}
 				
 				if (!previousData.ContainsKey(partName))
 				{
-					if (i!=null) previousData.Add (partName, i.itemId + string.Empty);
+					if (i!=null) previousData.Add (partName, i.itemId.ToString());
 				}
 				else if (i!=null)
 				{
-					previousData [partName] = i.itemId + string.Empty;
+					previousData [partName] = i.itemId.ToString();
 				}
 			}
 		}

@@ -30,7 +30,7 @@ public class Jobs {
 				job.rewardId = job.jobId;
 				job.levelRequired = 1;
 				job.expireTime = 0;
-				job.visibleForSkill = string.Empty + skillTypes[s];
+				job.visibleForSkill = skillTypes[s].ToString();
 				initialJobsList.Add(job);
 			}
 		}

@@ -743,7 +743,7 @@ public class Quests {
 			{
 				s+=",";
 			}
-			s+=string.Empty+i;
+			s+=i;
 		}
 		return s;
 	}

@@ -390,7 +390,7 @@ public class Shops {
 		foreach (int id in list) {
 			if (! itemStr.Equals(string.Empty))
 				itemStr = itemStr + ",";
-			itemStr = itemStr +string.Empty +id;
+			itemStr = itemStr + id;
 		}
 		return itemStr;
 	}

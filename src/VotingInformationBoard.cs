@@ -40,8 +40,8 @@ public class VotingInformationBoard : MonoBehaviour {
 
 	public void UpdateCachedInformation()
 	{
-		votesNumber.text = Globals.viewingTopic.votes + string.Empty;
-		rankNumber.text = Globals.viewingTopic.rank + string.Empty;
+		votesNumber.text = Globals.viewingTopic.votes.ToString();
+		rankNumber.text = Globals.viewingTopic.rank.ToString();
 		UpdateProgress();
 		UpdateTier();
 	}
@@ -78,13 +78,13 @@ public class VotingInformationBoard : MonoBehaviour {
 	string twoDigit(int i)
 	{
 		// Pads only values under 10; negative values would come out as "0-1".
-		return i >= 10? i + string.Empty : "0" + i;
+		return i >= 10? i.ToString() : "0" + i;
 	}
 	
 	public void UpdateProgress()
 	{
-		votesNumber.text = Globals.viewingTopic.votes + string.Empty;
-		rankNumber.text = Globals.viewingTopic.rank + string.Empty;
+		votesNumber.text = Globals.viewingTopic.votes.ToString();
+		rankNumber.text = Globals.viewingTopic.rank.ToString();
 		
 		Log.Debug("????" + Globals.viewingTopic.votes + "," + Globals.viewingTopic.rank);
 		
@@ -109,7 +109,7 @@ public class VotingInformationBoard : MonoBehaviour {
 		var tiers = Globals.viewingTopic.getCountTiers();
 		for (int i = 0; i < tiers.Count; ++i)
 		{
-			tierNumbers[i].text = tiers[i] + string.Empty;
+			tierNumbers[i].text = tiers[i].ToString();
 			
 			Vector3 position = tierNumbers[i].transform.localPosition;
 			// Places each tier marker in proportion to its count over the top tier, e.g. 50 of 100
