@@ -12,11 +12,11 @@ public class DailyBonus
 		// or index past the end.
 		DailyBonus.cycleLength = 5;
 		List<Reward> list = new List<Reward>();
-		list.Add(new Reward(999, -1, 1000, 0, 0, 0, string.Empty, new Skill(new int[5])));
-		list.Add(new Reward(999, -1, 2000, 0, 0, 0, string.Empty, new Skill(new int[5])));
-		list.Add(new Reward(999, -1, 3000, 0, 0, 0, string.Empty, new Skill(new int[5])));
-		list.Add(new Reward(999, -1, 4000, 0, 0, 0, string.Empty, new Skill(new int[5])));
-		list.Add(new Reward(999, -1, 0, 20, 0, 0, string.Empty, new Skill(new int[5])));
+		list.Add(new Reward(999, -1, 1000, 0, 0, 0, string.Empty, new Skill(new int[Skill.skillTypes])));
+		list.Add(new Reward(999, -1, 2000, 0, 0, 0, string.Empty, new Skill(new int[Skill.skillTypes])));
+		list.Add(new Reward(999, -1, 3000, 0, 0, 0, string.Empty, new Skill(new int[Skill.skillTypes])));
+		list.Add(new Reward(999, -1, 4000, 0, 0, 0, string.Empty, new Skill(new int[Skill.skillTypes])));
+		list.Add(new Reward(999, -1, 0, 20, 0, 0, string.Empty, new Skill(new int[Skill.skillTypes])));
 		DailyBonus.bonusList = list;
 	}
 

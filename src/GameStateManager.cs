@@ -119,7 +119,7 @@ public class GameStateManager : MonoBehaviour
 					if(reward != 0){
 						// Only gems is set from cargo. The other reward fields are fixed
 						// placeholders.
-						Reward r = new Reward (999, -1, 0, 0, 0, 0, string.Empty, new Skill(new int[5]));
+						Reward r = new Reward (999, -1, 0, 0, 0, 0, string.Empty, new Skill(new int[Skill.skillTypes]));
 						r.gems = reward;
 						Debug.Log("Video Get Reward :" + reward);
 						PopupManager.ShowRewardPopup(r, true);

@@ -367,7 +367,7 @@ public class MunerisCallback :
 					}
 				}
 				
-				Reward reward = new Reward(999, -1, 0, 0, 0, 0, string.Empty, new Skill(new int[5]));
+				Reward reward = new Reward(999, -1, 0, 0, 0, 0, string.Empty, new Skill(new int[Skill.skillTypes]));
 
 				if(productId.ToLowerInvariant().Equals(("gem")))
 				{
@@ -394,8 +394,8 @@ public class MunerisCallback :
 					
 				if(reward != null)
 				{
-					// Scene 0 has no popup UI, so the reward is claimed at once without a popup.
-					if(Application.loadedLevel != 0)
+					// The INITDB scene has no popup UI, so the reward is claimed at once without a popup.
+					if(Application.loadedLevel != (int)Scenes.INITDB)
 					{
 						PopupManager.HideLoadingFlower();
 						

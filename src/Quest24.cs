@@ -81,7 +81,7 @@ public class Quest24 : QuestAction {
 	public override Reward GetQuestReward () {
 		// Half the job reward; each field is truncated, so 15 coins gives 7.
 		float k = 0.5f;
-		Reward reward = new Reward(999, -1, 0,0,0,0,string.Empty, new Skill(new int[5]));
+		Reward reward = new Reward(999, -1, 0,0,0,0,string.Empty, new Skill(new int[Skill.skillTypes]));
 		Reward jobReward = Rewards.getReward (Jobs.getJob (QuestFlags.GetFlag (11).intValue).rewardId);
 		reward.coins = (int)(jobReward.coins * k);
 		reward.gems = (int)(jobReward.gems * k);

@@ -86,7 +86,7 @@ public class Quest25 : QuestAction {
 
 		// Full job reward, each field truncated to int.
 		float k = 1f;
-		Reward reward = new Reward(999, -1, 0,0,0,0,string.Empty, new Skill(new int[5]));
+		Reward reward = new Reward(999, -1, 0,0,0,0,string.Empty, new Skill(new int[Skill.skillTypes]));
 		Reward jobReward = Rewards.getReward (Jobs.getJob (QuestFlags.GetFlag (11).intValue).rewardId);
 
 		reward.coins = (int)(jobReward.coins * k);

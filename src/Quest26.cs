@@ -86,7 +86,7 @@ public class Quest26 : QuestAction {
 
 		// One and a half times the job reward, truncated: 15 coins gives 22.
 		float k = 1.5f;
-		Reward reward = new Reward(999, -1, 0,0,0,0,string.Empty, new Skill(new int[5]));
+		Reward reward = new Reward(999, -1, 0,0,0,0,string.Empty, new Skill(new int[Skill.skillTypes]));
 		Reward jobReward = Rewards.getReward (Jobs.getJob (QuestFlags.GetFlag (11).intValue).rewardId);
 		
 		reward.coins = (int)(jobReward.coins * k);

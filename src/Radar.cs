@@ -7,7 +7,7 @@ using UnityEngine;
 public class Radar : MonoBehaviour {
 	
 	public GameObject occupationText;
-	public GameObject[] icons = new GameObject[5];
+	public GameObject[] icons = new GameObject[Skill.skillTypes];
 
 	// Use this for initialization
 	void Start () {
@@ -24,7 +24,7 @@ public class Radar : MonoBehaviour {
 		int max = findMax();
 		
 		//update icon : w/o "_b" when not max, with "_b" when max
-		for(int i=0; i<5; ++i)
+		for(int i=0; i<Skill.skillTypes; ++i)
 		{
 			// Strips a trailing "_b" so only the current maximum keeps the highlighted sprite.
 			icons[i].GetComponent<UISprite>().spriteName = icons[i].GetComponent<UISprite>().spriteName.TrimEnd(new char[]{'b'}).TrimEnd(new char[]{'_'});
@@ -74,7 +74,7 @@ public class Radar : MonoBehaviour {
 		int maxIdx = 0;
 		float maxValue = 0;
 		
-		for(int i=0; i<5; ++i)
+		for(int i=0; i<Skill.skillTypes; ++i)
 		{
 			if(Globals.mainPlayer.getSkill().skill[i] > maxValue)
 			{

@@ -25,7 +25,7 @@ public class RadarChartDrawer : MonoBehaviour {
 		int maxIdx = 0;
 		float maxValue = 0;
 		
-		for(int i=0; i<5; ++i)
+		for(int i=0; i<Skill.skillTypes; ++i)
 		{
 			if(Globals.mainPlayer.getSkill().skill[i] > maxValue)
 			{
@@ -44,17 +44,17 @@ public class RadarChartDrawer : MonoBehaviour {
 			};
 		
 		
-		nodePositions = new Vector3[5];
+		nodePositions = new Vector3[Skill.skillTypes];
 		
 		//get skill as polygon values
-		proportion = new float[5];
-		for(int i=0; i<5; ++i)
+		proportion = new float[Skill.skillTypes];
+		for(int i=0; i<Skill.skillTypes; ++i)
 		{
 			// Skills are scaled to 0..1 with 100 as full; higher values are capped at 1.
 			proportion[i] = Mathf.Min((Globals.mainPlayer.getSkill().skill[i]) / 100.0f,1);
 			// Node i lies at angle 90° - 72°·i, so node 0 points straight up and the rest go
 			// clockwise.
-			nodePositions[i] = new Vector3( proportion[i] * Mathf.Cos(-2*Mathf.PI/5*i + Mathf.PI/2), proportion[i] * Mathf.Sin(-2*Mathf.PI/5*i + Mathf.PI/2), 0);
+			nodePositions[i] = new Vector3( proportion[i] * Mathf.Cos(-2*Mathf.PI/Skill.skillTypes*i + Mathf.PI/2), proportion[i] * Mathf.Sin(-2*Mathf.PI/Skill.skillTypes*i + Mathf.PI/2), 0);
 		}
 		
 		
