@@ -10,29 +10,29 @@ public class Characters {
 	/// </summary>
 	static Characters() {
 		CharacterType type = CharacterType.FEMALE;
-		// The order of the list is kept as written, with 15 and 22 placed between 2 and 3. Any use
-		// that depends on order will see it this way.
+		// The order of the list is kept as written, with BRA and PANTIES placed between BACKHAIR and
+		// SKINCOLOR. Any use that depends on order will see it this way.
 		List<ItemSubcategory> subs = new List<ItemSubcategory> {
-			ItemSubcategories.getSubcategory(1),
-			ItemSubcategories.getSubcategory(2),
-			ItemSubcategories.getSubcategory(15),
-			ItemSubcategories.getSubcategory(22),
-			ItemSubcategories.getSubcategory(3),
-			ItemSubcategories.getSubcategory(4),
-			ItemSubcategories.getSubcategory(5),
-			ItemSubcategories.getSubcategory(6),
-			ItemSubcategories.getSubcategory(7),
-			ItemSubcategories.getSubcategory(8),
-			ItemSubcategories.getSubcategory(9),
-			ItemSubcategories.getSubcategory(10),
-			ItemSubcategories.getSubcategory(13),
-			ItemSubcategories.getSubcategory(14),
-			ItemSubcategories.getSubcategory(16),
-			ItemSubcategories.getSubcategory(17),
-			ItemSubcategories.getSubcategory(23),
-			ItemSubcategories.getSubcategory(24),
-			ItemSubcategories.getSubcategory(25),
-			ItemSubcategories.getSubcategory(27)
+			ItemSubcategories.getSubcategory((int)ItemSubcategories.Id.FRONTHAIR),
+			ItemSubcategories.getSubcategory((int)ItemSubcategories.Id.BACKHAIR),
+			ItemSubcategories.getSubcategory((int)ItemSubcategories.Id.BRA),
+			ItemSubcategories.getSubcategory((int)ItemSubcategories.Id.PANTIES),
+			ItemSubcategories.getSubcategory((int)ItemSubcategories.Id.SKINCOLOR),
+			ItemSubcategories.getSubcategory((int)ItemSubcategories.Id.EYEBROWS),
+			ItemSubcategories.getSubcategory((int)ItemSubcategories.Id.EYESHAPE),
+			ItemSubcategories.getSubcategory((int)ItemSubcategories.Id.EYEBALLS),
+			ItemSubcategories.getSubcategory((int)ItemSubcategories.Id.ROUGE),
+			ItemSubcategories.getSubcategory((int)ItemSubcategories.Id.LIPS),
+			ItemSubcategories.getSubcategory((int)ItemSubcategories.Id.TOP),
+			ItemSubcategories.getSubcategory((int)ItemSubcategories.Id.DRESS),
+			ItemSubcategories.getSubcategory((int)ItemSubcategories.Id.SKIRT),
+			ItemSubcategories.getSubcategory((int)ItemSubcategories.Id.SHOES),
+			ItemSubcategories.getSubcategory((int)ItemSubcategories.Id.SOCKS),
+			ItemSubcategories.getSubcategory((int)ItemSubcategories.Id.HANDBAGS),
+			ItemSubcategories.getSubcategory((int)ItemSubcategories.Id.HAT),
+			ItemSubcategories.getSubcategory((int)ItemSubcategories.Id.GLASSES),
+			ItemSubcategories.getSubcategory((int)ItemSubcategories.Id.NECKLACE),
+			ItemSubcategories.getSubcategory((int)ItemSubcategories.Id.LEGGINGS)
 		};
 		FEMALE = new Character(type, subs, "pose01");
 	}
